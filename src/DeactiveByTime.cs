@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class DeactiveByTime : MonoBehaviour {
+
+    /// <summary>
+    /// The object hides itself this many seconds after its last Activate.
+    /// </summary>
+    public float secondsToDeactivate;
+    float lastDeactivate;
+
+	// Use this for initialization
+	void Start ()
+    {
+        Activate();
+	}
+	
+	// Update is called once per frame
+	void Update () 
+    {
+        // Uses scaled time, so a zero time scale holds the object visible.
+        if (secondsToDeactivate + lastDeactivate < Time.time)
+            Deactivate();
+	}
+
+    public void Deactivate()
+    {
+        this.gameObject.SetActive(false);
+    }
+
+    public void Activate()
+    {
+        lastDeactivate = Time.time;
+        this.gameObject.SetActive(true);
+    }
+}

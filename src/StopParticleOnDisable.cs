@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class StopParticleOnDisable : MonoBehaviour
+{
+
+    void OnDisable()
+    {
+        Debug.Log("Desactivando particula");
+        gameObject.SetActive(false);
+    }
+}
