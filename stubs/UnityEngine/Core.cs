@@ -1,0 +1,343 @@
+// Stand-in for Unity's object model: Object, GameObject, Component, Transform/RectTransform, Behaviour and
+// MonoBehaviour, with the lifecycle run in Unity's order (Awake and OnEnable on activation, Start before the
+// first Update, OnDisable, OnDestroy), coroutines, Invoke, Instantiate (deep clone) and Destroy. The frame loop
+// that drives them is UnityEngine.Engine (Engine.cs).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum Space { World, Self }
+
+    public class Object
+    {
+        static int nextId = 1;
+        readonly int id = nextId++;
+        string objName;
+        internal bool destroyed;
+        public HideFlags hideFlags;
+
+        public virtual string name { get => objName; set => objName = value; }
+        public int GetInstanceID() => id;
+        public override string ToString() => $"{name} ({GetType().Name})";
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = (object)a == null || a.destroyed, bn = (object)b == null || b.destroyed;
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => o != null;
+        public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
+        public override int GetHashCode() => id;
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, null, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, position, rotation);
+        public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
+        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+        public static void DontDestroyOnLoad(Object obj)
+        {
+            var go = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.dontDestroy = true;
+        }
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static Object FindObjectOfType(Type t) => Engine.FindObjects(t, false).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).Cast<T>().ToArray();
+    }
+
+    public class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool active = true, dontDestroy, isPrefab, prefabFilled;
+        internal Transform tr;
+        public string tag = "Untagged";
+        public int layer;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            tr = new RectTransform();
+            tr.go = this;
+            this.components.Add(tr);
+            Engine.Register(this);
+            foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+        }
+
+        public Transform transform => tr;
+        public GameObject gameObject => this;
+        public bool activeSelf => active;
+        public bool activeInHierarchy => active && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
+        public bool isStatic;
+
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            bool before = activeInHierarchy;
+            active = value;
+            if (!isPrefab && before != activeInHierarchy) Engine.HierarchyActiveChanged(this, !before);
+        }
+
+        public bool CompareTag(string t) => tag == t;
+
+        public Component AddComponent(Type t)
+        {
+            var c = (Component)Activator.CreateInstance(t);
+            c.go = this;
+            components.Add(c);
+            Engine.ComponentAdded(c);
+            return c;
+        }
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
+        public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            Collect(this, includeInactive, list);
+            return list.ToArray();
+        }
+        static void Collect<T>(GameObject g, bool inactive, List<T> list)
+        {
+            if (!inactive && !g.activeInHierarchy) return;
+            list.AddRange(g.GetComponents<T>());
+            foreach (var c in g.tr.children.ToArray()) Collect(c.gameObject, inactive, list);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (var t = tr; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
+            return default;
+        }
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+            => Engine.SendMessage(this, methodName, value, options);
+        public void SendMessage(string methodName, SendMessageOptions options) => Engine.SendMessage(this, methodName, null, options);
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (var t in tr.children.ToArray()) t.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+            Engine.SendMessage(this, methodName, value, SendMessageOptions.DontRequireReceiver);
+        }
+
+        public static GameObject Find(string name) => Engine.FindByPath(name);
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag) => Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
+    }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        public GameObject gameObject => go;
+        public Transform transform => go?.tr;
+        public override string name { get => go?.name; set { if (go != null) go.name = value; } }
+        public string tag { get => go.tag; set => go.tag = value; }
+        public bool CompareTag(string t) => go.tag == t;
+        public T GetComponent<T>() => go.GetComponent<T>();
+        public Component GetComponent(Type t) => go.GetComponent(t);
+        public Component GetComponent(string t) => go.GetComponent(t);
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
+        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform par;
+        internal readonly List<Transform> children = new List<Transform>();
+        public Vector3 localPosition;
+        public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localScale = Vector3.one;
+
+        public Transform parent { get => par; set => SetParent(value); }
+        public void SetParent(Transform p) => SetParent(p, true);
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == par) return;
+            Vector3 pos = position;
+            bool before = go.activeInHierarchy;
+            par?.children.Remove(this);
+            par = p;
+            p?.children.Add(this);
+            if (p != null && p.go.dontDestroy) go.dontDestroy = true;
+            if (worldPositionStays) position = pos;
+            if (!go.isPrefab && before != go.activeInHierarchy) Engine.HierarchyActiveChanged(go, !before);
+        }
+        public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
+        public int childCount => children.Count;
+        public Transform GetChild(int i) => children[i];
+        public int GetSiblingIndex() => par == null ? 0 : par.children.IndexOf(this);
+        public void SetSiblingIndex(int i) { if (par == null) return; par.children.Remove(this); par.children.Insert(Math.Min(i, par.children.Count), this); }
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (var part in path.Split('/'))
+            {
+                t = t.children.FirstOrDefault(c => c.go.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+        public Transform FindChild(string path) => Find(path);
+        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
+        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+
+        public Vector3 position
+        {
+            get => par == null ? localPosition : par.position + par.rotation.Rotate(Vector3.Scale(par.lossyScale, localPosition));
+            set => localPosition = par == null ? value : Vector3.Scale(Inverse(par.lossyScale), par.rotation.Inverse().Rotate(value - par.position));
+        }
+        public Quaternion rotation
+        {
+            get => par == null ? localRotation : par.rotation * localRotation;
+            set => localRotation = par == null ? value : par.rotation.Inverse() * value;
+        }
+        public Vector3 lossyScale => par == null ? localScale : Vector3.Scale(par.lossyScale, localScale);
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        static Vector3 Inverse(Vector3 s) => new Vector3(s.x == 0 ? 0 : 1 / s.x, s.y == 0 ? 0 : 1 / s.y, s.z == 0 ? 0 : 1 / s.z);
+
+        public void Translate(Vector3 d) => Translate(d, Space.Self);
+        public void Translate(Vector3 d, Space space) => position += space == Space.World ? d : rotation.Rotate(d);
+        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
+        public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
+        public void Rotate(Vector3 euler, Space space)
+        {
+            if (space == Space.Self) localRotation = localRotation * Quaternion.Euler(euler);
+            else rotation = Quaternion.Euler(euler) * rotation;
+        }
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        public void LookAt(Transform target) { }
+        public void LookAt(Vector3 target) { }
+        public Vector3 TransformPoint(Vector3 p) => position + rotation.Rotate(Vector3.Scale(lossyScale, p));
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 sizeDelta = new Vector2(100, 100);
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), offsetMin, offsetMax;
+        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+        public void SetSizeWithCurrentAnchors(int axis, float size) { if (axis == 0) sizeDelta.x = size; else sizeDelta.y = size; }
+    }
+
+    static class QuaternionOps
+    {
+        public static Quaternion Inverse(this Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+        public static Vector3 Rotate(this Quaternion q, Vector3 v)
+        {
+            var r = q * new Quaternion(v.x, v.y, v.z, 0) * q.Inverse();
+            return new Vector3(r.x, r.y, r.z);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool en = true;
+        public bool enabled
+        {
+            get => en;
+            set
+            {
+                if (en == value) return;
+                en = value;
+                if (this is MonoBehaviour mb && go != null && !go.isPrefab && go.activeInHierarchy && mb.awoken)
+                    Engine.Call(mb, value ? "OnEnable" : "OnDisable");
+            }
+        }
+        public bool isActiveAndEnabled => en && go != null && go.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started;
+        public bool useGUILayout;
+
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            var it = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+            return Engine.StartCoroutine(this, it, methodName);
+        }
+        public void StopCoroutine(Coroutine c) => Engine.StopCoroutines(this, r => r == c);
+        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, r => r.Root == routine);
+        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, r => r.MethodName == methodName);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this, r => true);
+
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke() => Engine.CancelInvoke(this, null);
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+        public bool IsInvoking() => Engine.IsInvoking(this, null);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+
+    public class YieldInstruction { }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public void Reset() { }
+    }
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
+        public override bool keepWaiting => Time.realtimeSinceStartup < until;
+    }
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => !predicate();
+    }
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => predicate();
+    }
+
+    /// <summary>A running coroutine: a stack of iterators, the top one waiting on its current yield.</summary>
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour Owner;
+        internal IEnumerator Root;
+        internal string MethodName;
+        internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
+        internal object Waiting;
+        internal float WaitUntilTime;
+        internal bool Done;
+    }
+}

@@ -1,0 +1,219 @@
+// Stand-in for Unity's static services: Time, Application, PlayerPrefs (kept in a file under
+// Application.persistentDataPath), Resources (assets the example registers, files under the game's Resources
+// folder, a blank placeholder for missing art), Debug, Input (keys the console presses), Screen, TextAsset,
+// the serialization attributes, and SceneManagement.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float timeSinceLevelLoad => time;
+        public static int frameCount { get; private set; }
+        public static float timeScale = 1f;
+        public static float fixedDeltaTime = 0.02f;
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDeltaTime = dt; unscaledTime += dt; realtimeSinceStartup += dt;
+            deltaTime = dt * timeScale; time += deltaTime;
+        }
+        internal static void ResetClock() { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
+    }
+
+    public static class Application
+    {
+        static string dataPath;
+        /// <summary>The save folder: the environment variable GAME_DATA_PATH, else "persistent" beside the program; settable.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                dataPath ??= Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(AppContext.BaseDirectory, "persistent");
+                Directory.CreateDirectory(dataPath);
+                return dataPath;
+            }
+            set { dataPath = value; PlayerPrefs.Forget(); }
+        }
+        public static readonly List<string> OpenedUrls = new List<string>();
+        public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL: " + url); }
+        public static void Quit() => Engine.Quit();
+        public static void CaptureScreenshot(string file) => File.WriteAllBytes(Path.Combine(persistentDataPath, file), new byte[0]);
+        public static bool isEditor => false;
+    }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> values;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+        internal static void Forget() => values = null;
+        static Dictionary<string, string> Values
+        {
+            get
+            {
+                if (values != null) return values;
+                values = new Dictionary<string, string>();
+                if (File.Exists(FilePath))
+                    foreach (var line in File.ReadAllLines(FilePath))
+                    {
+                        int tab = line.IndexOf('\t');
+                        if (tab > 0) values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+                    }
+                return values;
+            }
+        }
+        static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
+        static string Unescape(string s)
+        {
+            var b = new StringBuilder();
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (s[i] != '\\' || i + 1 == s.Length) { b.Append(s[i]); continue; }
+                char c = s[++i];
+                b.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
+            }
+            return b.ToString();
+        }
+        static void Set(string key, string v) { Values[key] = v; Save(); }
+        public static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => Escape(kv.Key) + "\t" + Escape(kv.Value)));
+        public static void SetInt(string key, int v) => Set(key, v.ToString());
+        public static void SetFloat(string key, float v) => Set(key, v.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+        public static void SetString(string key, string v) => Set(key, v ?? "");
+        public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : def;
+        public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : def;
+        public static string GetString(string key, string def = "") => Values.TryGetValue(key, out var v) ? v : def;
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get; }
+        public byte[] bytes => Encoding.UTF8.GetBytes(text ?? "");
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { this.text = text; }
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+        /// <summary>Registers an asset under a Resources path (the example's prefabs and art).</summary>
+        public static void Register(string path, Object asset) => assets[path] = asset;
+        /// <summary>The folder of data files shipped with the game (src/Resources, copied beside the program).</summary>
+        public static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path, Type t)
+        {
+            if (assets.TryGetValue(path, out var a) && t.IsInstanceOfType(a)) return a;
+            var dir = Path.GetDirectoryName(Path.Combine(Folder, path));
+            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+            if (file != null && t.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+            if (t == typeof(GameObject) || t.IsAbstract || t.GetConstructor(Type.EmptyTypes) == null || typeof(Component).IsAssignableFrom(t)) return null;
+            var placeholder = (Object)Activator.CreateInstance(t);
+            placeholder.name = Path.GetFileName(path);
+            return assets[path] = placeholder;
+        }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Engine.Log.WriteLine(message);
+        public static void LogWarning(object message) => Engine.Log.WriteLine("Warning: " + message);
+        public static void LogError(object message) => Engine.Log.WriteLine("Error: " + message);
+        public static void LogException(Exception e) => Engine.LogException(e);
+        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+    }
+
+    public enum KeyCode
+    {
+        None, Backspace, Tab, Return, Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, UpArrow, DownArrow, RightArrow, LeftArrow, Menu
+    }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public struct Touch
+    {
+        public Vector2 position, deltaPosition;
+        public TouchPhase phase;
+        public int fingerId;
+    }
+
+    public static class Input
+    {
+        /// <summary>Presses a key for the next frame (the console's "key" command).</summary>
+        public static void PressKey(KeyCode k) => Engine.keysDown.Add(k);
+        public static bool GetKeyDown(KeyCode k) => Engine.keysDown.Contains(k);
+        public static bool GetKey(KeyCode k) => Engine.keysDown.Contains(k);
+        public static bool GetKeyUp(KeyCode k) => false;
+        public static bool GetMouseButton(int b) => false;
+        public static bool GetMouseButtonDown(int b) => false;
+        public static bool GetMouseButtonUp(int b) => false;
+        public static Vector3 mousePosition => Vector3.zero;
+        public static int touchCount => 0;
+        public static Touch GetTouch(int i) => default;
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+    public static class Screen
+    {
+        public static int sleepTimeout = SleepTimeout.SystemSetting;
+        public static int width = 720, height = 1280;
+    }
+
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tip) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string old) { } }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public bool isLoaded => name != null && name == Engine.CurrentScene;
+        public bool IsValid() => name != null && Engine.HasScene(name);
+        public GameObject[] GetRootGameObjects() => Engine.AllObjects().Where(g => g.transform.parent == null).ToArray();
+    }
+
+    public static class SceneManager
+    {
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+        internal static void RaiseLoaded(string name) => sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
+        /// <summary>Loads the scene at the end of the frame, as Unity does.</summary>
+        public static void LoadScene(string name) => Engine.RequestScene(name);
+        public static void LoadScene(string name, LoadSceneMode mode) => Engine.RequestScene(name);
+        public static Scene GetActiveScene() => new Scene { name = Engine.CurrentScene };
+        public static Scene GetSceneByName(string name) => new Scene { name = Engine.HasScene(name) ? name : null };
+        public static bool SetActiveScene(Scene s) => s.isLoaded;
+        public static void MoveGameObjectToScene(GameObject g, Scene s) { if (s.name != null) g.dontDestroy = false; }
+        public static bool UnloadScene(string name) => false;
+    }
+}
