@@ -5,6 +5,8 @@ using System.Net;
 
 public class TimeFromServer
 {
+    public static string server = "time.windows.com";
+    public static int port = 123;
 
     public static DateTime GetNetworkTime(out string errorMessage)
     {
@@ -18,10 +20,10 @@ public class TimeFromServer
             ntpData[0] = 0x1B; //LI = 0 (no warning), VN = 3 (IPv4 only), Mode = 3 (Client Mode)
 
             // Only the first resolved address is tried, and a lookup failure falls into the catch.
-            IPAddress[] addresses = Dns.GetHostEntry("time.windows.com").AddressList;
+            IPAddress[] addresses = Dns.GetHostEntry(server).AddressList;
 
             //The UDP port number assigned to NTP is 123
-            var ipEndPoint = new IPEndPoint(addresses[0], 123);
+            var ipEndPoint = new IPEndPoint(addresses[0], port);
             //NTP uses UDP
 
             using (var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))

@@ -226,6 +226,11 @@ namespace UnityEngine
             else rotation = Quaternion.Euler(euler) * rotation;
         }
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        public void Rotate(Vector3 axis, float angle)
+        {
+            var a = axis.normalized; float h = angle * Mathf.PI / 360f, s = Mathf.Sin(h);
+            localRotation = localRotation * new Quaternion(a.x * s, a.y * s, a.z * s, Mathf.Cos(h));
+        }
         public void LookAt(Transform target) { }
         public void LookAt(Vector3 target) { }
         public Vector3 TransformPoint(Vector3 p) => position + rotation.Rotate(Vector3.Scale(lossyScale, p));

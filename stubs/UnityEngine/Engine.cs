@@ -45,7 +45,7 @@ namespace UnityEngine
         {
             foreach (var g in objects.Where(g => g.tr.parent == null).ToList()) DestroyNow(g);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); keysDown.Clear();
-            Frame = null; pendingScene = null; QuitRequested = false; CurrentScene = null;
+            Frame = null; StandIns.NextFrame.Clear(); pendingScene = null; QuitRequested = false; CurrentScene = null;
             Time.ResetClock();
         }
 
@@ -382,7 +382,7 @@ namespace UnityEngine
             for (var k = t; k != null && k != typeof(MonoBehaviour) && k != typeof(Behaviour) && k != typeof(Component) && k != typeof(Object); k = k.BaseType)
                 foreach (var f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (serializedOnly && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     yield return f;
                 }
@@ -457,6 +457,7 @@ namespace UnityEngine
         /// </summary>
         public static void FillSlots(GameObject root, bool prefab)
         {
+            // (slots the scene marks as None with LeaveEmpty stay null)
             suspended++;
             try
             {
@@ -468,7 +469,7 @@ namespace UnityEngine
                     if (c.GetType().Assembly == EngineAssembly) continue;
                     foreach (var f in Fields(c.GetType(), true))
                     {
-                        if (f.GetCustomAttribute<HideInInspector>() != null) continue;
+                        if (f.GetCustomAttribute<HideInInspector>() != null || emptySlots.Contains((c, f.Name))) continue;
                         var cur = f.GetValue(c);
                         if (cur != null && !(cur is Object uo && uo.destroyed)) { FillPlain(cur, 1); continue; }
                         var v = Placeholder(f.FieldType, f.Name, c, scope, prefab);
@@ -478,6 +479,10 @@ namespace UnityEngine
             }
             finally { suspended--; }
         }
+
+        static readonly HashSet<(Object, string)> emptySlots = new HashSet<(Object, string)>();
+        /// <summary>Marks reference slots that the scene holds as None: FillSlots leaves them null.</summary>
+        public static void LeaveEmpty(Component owner, params string[] fields) { foreach (var f in fields) emptySlots.Add((owner, f)); }
 
         static object Placeholder(Type t, string name, Component owner, List<Component> scope, bool prefab)
         {

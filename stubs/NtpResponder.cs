@@ -1,0 +1,79 @@
+// Stand-in for the NTP time server that TimeFromServer asks (by default "time.windows.com", UDP 123): a
+// small SNTP responder on 127.0.0.1, on a free port, answering each client request with this machine's
+// clock (plus Offset, zero by default) in the reply's transmit timestamp. The example and the tests start
+// one and point the game at it:
+//   var ntp = NtpResponder.Start(); TimeFromServer.server = ntp.Host; TimeFromServer.port = ntp.Port;
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace StandIns
+{
+    public sealed class NtpResponder : IDisposable
+    {
+        static readonly DateTime Epoch = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        readonly UdpClient udp;
+        public string Host => "127.0.0.1";
+        public int Port { get; }
+        /// <summary>Added to the machine clock in the answers (to test a server time that differs).</summary>
+        public TimeSpan Offset { get; set; }
+        /// <summary>Requests answered so far.</summary>
+        public int Requests => requests;
+        int requests;
+
+        NtpResponder()
+        {
+            udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            Port = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
+            new Thread(Serve) { IsBackground = true, Name = "NtpResponder" }.Start();
+        }
+
+        public static NtpResponder Start() => new NtpResponder();
+
+        void Serve()
+        {
+            while (true)
+            {
+                IPEndPoint client = new IPEndPoint(IPAddress.Any, 0);
+                byte[] request;
+                try { request = udp.Receive(ref client); }
+                catch (ObjectDisposedException) { return; }
+                catch (SocketException) { if (udp.Client == null) return; continue; }
+                DateTime received = DateTime.UtcNow + Offset;
+                if (request.Length < 48 || (request[0] & 0x7) != 3) continue; // only client-mode requests
+
+                var reply = new byte[48];
+                reply[0] = (byte)((request[0] & 0x38) | 4); // LI 0, the client's version, mode 4 (server)
+                reply[1] = 1;                                // stratum 1: a primary reference
+                reply[2] = request[2];                       // poll interval, echoed
+                reply[3] = 0xEC;                             // precision about 2^-20 s
+                reply[12] = (byte)'L'; reply[13] = (byte)'O'; reply[14] = (byte)'C'; reply[15] = (byte)'L';
+                WriteTimestamp(reply, 16, received);         // reference timestamp
+                Array.Copy(request, 40, reply, 24, 8);       // originate = the client's transmit timestamp
+                WriteTimestamp(reply, 32, received);         // receive timestamp
+                WriteTimestamp(reply, 40, DateTime.UtcNow + Offset); // transmit timestamp
+                try { udp.Send(reply, reply.Length, client); }
+                catch (ObjectDisposedException) { return; }
+                catch (SocketException) { continue; }
+                Interlocked.Increment(ref requests);
+            }
+        }
+
+        /// <summary>Seconds since 1900 and the 32-bit binary fraction, both big-endian.</summary>
+        static void WriteTimestamp(byte[] buffer, int offset, DateTime utc)
+        {
+            double seconds = (utc - Epoch).TotalSeconds;
+            uint whole = (uint)Math.Floor(seconds);
+            uint fraction = (uint)((seconds - Math.Floor(seconds)) * 4294967296.0);
+            for (int i = 0; i < 4; i++)
+            {
+                buffer[offset + i] = (byte)(whole >> (24 - 8 * i));
+                buffer[offset + 4 + i] = (byte)(fraction >> (24 - 8 * i));
+            }
+        }
+
+        public void Dispose() => udp.Dispose();
+    }
+}

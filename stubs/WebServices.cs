@@ -1,0 +1,103 @@
+// Stand-ins for the web servers that the scripts reach through WWW (registered in StandIns.WebHosts by
+// default, from WebHosts' static constructor through Install()):
+//  - assets.example: the remote parameters file /downloadable/tapdragons/dat.dat (ParametersJson, which a
+//    test may change), read by ParametersManager into RemoteParameters;
+//  - google.com: the connectivity probe of RewardBalloonPanel (any page means "online");
+//  - mail-register.example: GameManager.RegisterEmail's "/?mail=address" register (records the address);
+//  - highscore.example: the score page /TapsDragonsHighScore/?lang=..&data=<base64 JSON of the stats>
+//    that FBManager builds for a share (decodes and records the stats, answers them as a page);
+//  - game-page.example: the game's page linked by a share.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json;
+
+namespace StandIns
+{
+    public static class WebServices
+    {
+        public const string ParametersHost = "assets.example";
+        public const string ParametersPath = "/downloadable/tapdragons/dat.dat";
+
+        /// <summary>The balance values the server publishes (JSON of RemoteParameters fields; absent
+        /// fields keep the game's defaults). The default equals the game's built-in values.</summary>
+        public static string ParametersJson = DefaultParametersJson;
+        public const string DefaultParametersJson =
+            "{\"IDVersion\":1,\"monsterGoldMultiplier\":0.02,\"monsterHPMultiplier\":18.5,\"BossGold\":1.0," +
+            "\"softCurrencyRewardedAdMultiplier\":30.0,\"ShowInterstitialAfterLevel\":45,\"ShowInterstitialFrequency\":10," +
+            "\"offlineGoldMultiplier\":1.0,\"BossMultiplierSequence\":[2.0,4.0,6.0,7.0,10.0]}";
+
+        /// <summary>How many times each server answered, by host.</summary>
+        public static readonly Dictionary<string, int> Hits = new Dictionary<string, int>();
+        /// <summary>E-mail addresses registered, in order, each once.</summary>
+        public static readonly List<string> RegisteredEmails = new List<string>();
+        /// <summary>Score pages asked for: the language and the decoded stats JSON.</summary>
+        public static readonly List<KeyValuePair<string, string>> ScorePages = new List<KeyValuePair<string, string>>();
+
+        public static void Install()
+        {
+            WebHosts.Register(ParametersHost, (path, method, body) =>
+            {
+                Count(ParametersHost);
+                return Path(path) == ParametersPath ? ParametersJson : null;
+            });
+            WebHosts.Register("google.com", (path, method, body) =>
+            {
+                Count("google.com");
+                return "<html><head><title>Search</title></head><body>Search</body></html>";
+            });
+            WebHosts.Register("mail-register.example", (path, method, body) =>
+            {
+                Count("mail-register.example");
+                string mail = Query(path, "mail");
+                if (string.IsNullOrWhiteSpace(mail) || !mail.Contains("@"))
+                    throw new InvalidOperationException("400 Bad Request");
+                lock (RegisteredEmails)
+                    if (!RegisteredEmails.Contains(mail)) RegisteredEmails.Add(mail);
+                return "OK";
+            });
+            WebHosts.Register("highscore.example", (path, method, body) =>
+            {
+                Count("highscore.example");
+                if (Path(path).TrimEnd('/') != "/TapsDragonsHighScore") return null;
+                string json;
+                try { json = Encoding.UTF8.GetString(Convert.FromBase64String(Query(path, "data") ?? string.Empty)); }
+                catch (FormatException) { throw new InvalidOperationException("400 Bad Request"); }
+                var page = new StringBuilder("<html><body><h1>High score</h1><ul>");
+                using (var doc = JsonDocument.Parse(json))
+                    foreach (var p in doc.RootElement.EnumerateObject())
+                        page.Append("<li>").Append(WebUtility.HtmlEncode(p.Name)).Append(": ").Append(WebUtility.HtmlEncode(p.Value.ToString())).Append("</li>");
+                lock (ScorePages) ScorePages.Add(new KeyValuePair<string, string>(Query(path, "lang"), json));
+                return page.Append("</ul></body></html>").ToString();
+            });
+            WebHosts.Register("game-page.example", (path, method, body) =>
+            {
+                Count("game-page.example");
+                return "<html><body>Taps &amp; Dragons</body></html>";
+            });
+        }
+
+        static void Count(string host)
+        {
+            lock (Hits) Hits[host] = (Hits.TryGetValue(host, out int n) ? n : 0) + 1;
+        }
+
+        static string Path(string pathAndQuery) => pathAndQuery.Split('?')[0];
+
+        /// <summary>A query value, unescaped ('+' stands for a space, as WWW.EscapeURL writes it).</summary>
+        static string Query(string pathAndQuery, string name)
+        {
+            int q = pathAndQuery.IndexOf('?');
+            if (q < 0) return null;
+            foreach (string pair in pathAndQuery.Substring(q + 1).Split('&'))
+            {
+                int eq = pair.IndexOf('=');
+                string key = eq < 0 ? pair : pair.Substring(0, eq);
+                if (key == name) return WebUtility.UrlDecode(eq < 0 ? string.Empty : pair.Substring(eq + 1));
+            }
+            return null;
+        }
+    }
+}
