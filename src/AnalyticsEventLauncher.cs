@@ -285,7 +285,7 @@ public class AnalyticsEventLauncher : MonoBehaviour {
 		GameAnalyticsSDK.GameAnalytics.NewDesignEvent ("FB:Share");
 	}
 
-	public static void BalloonExitScreen(bool userPressed, string prize = "") {
+	public static void BalloonExitScreen(bool continueButton, string exitPosition = "") {
 	}
 
 	public static void BalloonEnterScreen () {
@@ -311,13 +311,13 @@ public class AnalyticsEventLauncher : MonoBehaviour {
 		//evento de empeza el video
 	}
 
-	public static void BalloonVideoFail(string prize, string reason) {
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent ("Balloon:Video_Fail:" + reason + ":" + prize + ":" + GameManager._instance.monstersLeft, (float)GameManager._instance.level);
+	public static void BalloonVideoFail(string rewardPrize, string rewardReasonFail) {
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent ("Balloon:Video_Fail:" + rewardReasonFail + ":" + rewardPrize + ":" + GameManager._instance.monstersLeft, (float)GameManager._instance.level);
 		//evento de video fallido
 	}
 	
-	public static void BalloonVideoReward(string prize, string reason) {
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent ("Balloon:Video_Reward:" + reason + ":" + prize + ":" + GameManager._instance.monstersLeft, (float)GameManager._instance.level);
+	public static void BalloonVideoReward(string rewardPrize, string rewardReason) {
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent ("Balloon:Video_Reward:" + rewardReason + ":" + rewardPrize + ":" + GameManager._instance.monstersLeft, (float)GameManager._instance.level);
 		//evento de video acabado
 	}
 

@@ -39,12 +39,12 @@ public class DailyRewardPanelView : MonoBehaviour {
 
 			OneDayRewardView.DayRewardStatus dayStatus;
 			if (i < currentDay) {
-				dayStatus = OneDayRewardView.DayRewardStatus.PreviouslyDone;
+				dayStatus = OneDayRewardView.DayRewardStatus.Collected;
 			} else if (i > currentDay) {
-				dayStatus = OneDayRewardView.DayRewardStatus.After;
+				dayStatus = OneDayRewardView.DayRewardStatus.Future;
 			} else {
 				if (GameManager._instance.state.todayStreakPrizeClaimed) {
-					dayStatus = OneDayRewardView.DayRewardStatus.PreviouslyDone;
+					dayStatus = OneDayRewardView.DayRewardStatus.Collected;
 				} else {
 					dayStatus = OneDayRewardView.DayRewardStatus.Ready;
 				}

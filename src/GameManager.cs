@@ -2722,6 +2722,23 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Counts a soft reward paid by a rewarded video. The callers already spawn the coins, so this
+    /// only keeps the tally (PlayerPrefs "softRewardsFromVideo").
+    /// </summary>
+    public void AddSoftFromVideo()
+    {
+        PlayerPrefs.SetInt("softRewardsFromVideo", PlayerPrefs.GetInt("softRewardsFromVideo", 0) + 1);
+    }
+
+    /// <summary>
+    /// Counts a hard reward paid by a rewarded video; the callers already spawn the diamonds.
+    /// </summary>
+    public void AddHardFromVideo()
+    {
+        PlayerPrefs.SetInt("hardRewardsFromVideo", PlayerPrefs.GetInt("hardRewardsFromVideo", 0) + 1);
+    }
+
     public void UpdateTotalMoneySpent(float moneyInUSD)
     {
         state.moneySpent += moneyInUSD;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using SeltarexUtilities;
 using SmartLocalization;
 public class ItemInfoViewer : MonoBehaviour {
     public static List<ItemInfoViewer> instances;

@@ -149,7 +149,7 @@ public class PowerHandOfMidas : MonoBehaviour
                 GameManager._instance.HandOfMidasActivated();
                 AnalyticsEventLauncher.UseSkill("HandOfMidas", level);
                 if (!TutorialManager.GetTutorialCompleted(TutorialManager.Tutorial.FirstSkill))
-                    TutorialManager.TutorialStepCompleted(TutorialManager.Tutorial.FirstSkill, "Final");
+                    TutorialManager.TutorialStepCompleted(TutorialManager.Tutorial.FirstSkill, "Final", true);
             }
         }
         else

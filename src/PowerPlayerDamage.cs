@@ -152,7 +152,7 @@ public class PowerPlayerDamage : MonoBehaviour
                 GameManager._instance.PlayerDamageActivated();
                 AnalyticsEventLauncher.UseSkill("PlayerDamage", level);
                 if (!TutorialManager.GetTutorialCompleted(TutorialManager.Tutorial.FirstSkill))
-                    TutorialManager.TutorialStepCompleted(TutorialManager.Tutorial.FirstSkill, "Final");
+                    TutorialManager.TutorialStepCompleted(TutorialManager.Tutorial.FirstSkill, "Final", true);
             }
         }
         else

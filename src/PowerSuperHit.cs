@@ -74,7 +74,7 @@ public class PowerSuperHit : MonoBehaviour
             soundGameplay.Play();
             AnalyticsEventLauncher.UseSkill("SuperHit", level);
             if (!TutorialManager.GetTutorialCompleted(TutorialManager.Tutorial.FirstSkill))
-                TutorialManager.TutorialStepCompleted(TutorialManager.Tutorial.FirstSkill, "Final");
+                TutorialManager.TutorialStepCompleted(TutorialManager.Tutorial.FirstSkill, "Final", true);
         }
     }
 

@@ -42,6 +42,8 @@ public class RemoteParameters
     // ENEMIGOS
     public double BossGold = 1.0;
     public double BossKillHeroChance = .3;
+    // Final-round bosses kill heroes only from this level on, as relics drop from level 80.
+    public int stopReduceDamageFromLevel = 80;
     public int TimeBetween2xGoldBonus = 7200;
     public int Duration2xGoldBonus = 120;
 

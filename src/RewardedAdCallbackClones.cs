@@ -65,7 +65,7 @@ public class RewardedAdCallbackClones : T_D_RewardedAdCallback
             AnalyticsEventLauncher.BalloonExitScreen(continueButton: true, exitPosition: "Video_Timeout:" + "Clone");
             AnalyticsEventLauncher.BalloonVideoReward(rewardPrize: rewardPrize, rewardReason: "FyberError");
         }
-        else if (this.resultBeforeSeeAd.Status == AdStatus.OK && this.resultBeforeSeeAd.Message == "CLOSE_FINISHED")
+        else if (this.resultBeforeSeeAd.Status == AdStatus.Ok && this.resultBeforeSeeAd.Message == "CLOSE_FINISHED")
         {
             //report reward
             GameManager._instance.PWClone.ActivatePower(true, true);
@@ -77,7 +77,7 @@ public class RewardedAdCallbackClones : T_D_RewardedAdCallback
             AnalyticsEventLauncher.BalloonExitScreen(continueButton: true, exitPosition: "Video_Success:" + "Clone");
             AnalyticsEventLauncher.BalloonVideoReward(rewardPrize: rewardPrize, rewardReason: "Success");
         }
-        else if (this.resultBeforeSeeAd.Status == AdStatus.OK && this.resultBeforeSeeAd.Message == "CLOSE_ABORTED")
+        else if (this.resultBeforeSeeAd.Status == AdStatus.Ok && this.resultBeforeSeeAd.Message == "CLOSE_ABORTED")
         {
             AnalyticsEventLauncher.NavigationVideoView("Clone");
             AnalyticsEventLauncher.BalloonExitScreen(continueButton: true, exitPosition: "Video_Aborted:" + "Clone");

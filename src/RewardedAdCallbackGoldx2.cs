@@ -59,7 +59,7 @@ public class RewardedAdCallbackGoldx2 : T_D_RewardedAdCallback
             AnalyticsEventLauncher.BalloonExitScreen(continueButton: true, exitPosition: "Video_Timeout:" + "Soft");
             AnalyticsEventLauncher.BalloonVideoReward(rewardPrize: rewardPrize, rewardReason: "FyberError");
         }
-        else if (this.resultBeforeSeeAd.Status == AdStatus.OK && this.resultBeforeSeeAd.Message == "CLOSE_FINISHED")
+        else if (this.resultBeforeSeeAd.Status == AdStatus.Ok && this.resultBeforeSeeAd.Message == "CLOSE_FINISHED")
         {
             //report reward
             GameManager._instance.Goldx2Ad.GetReward_And_Active();
@@ -76,7 +76,7 @@ public class RewardedAdCallbackGoldx2 : T_D_RewardedAdCallback
             AnalyticsEventLauncher.BalloonExitScreen(continueButton: true, exitPosition: "Video_Success:" + "Soft");
             AnalyticsEventLauncher.BalloonVideoReward(rewardPrize: rewardPrize, rewardReason: "Success");
         }
-        else if (this.resultBeforeSeeAd.Status == AdStatus.OK && this.resultBeforeSeeAd.Message == "CLOSE_ABORTED")
+        else if (this.resultBeforeSeeAd.Status == AdStatus.Ok && this.resultBeforeSeeAd.Message == "CLOSE_ABORTED")
         {
             AnalyticsEventLauncher.NavigationVideoView("soft");
             AnalyticsEventLauncher.BalloonExitScreen(continueButton: true, exitPosition: "Video_Aborted:" + "Soft");

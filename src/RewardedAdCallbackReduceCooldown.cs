@@ -56,7 +56,7 @@ public class RewardedAdCallbackReduceCooldown : T_D_RewardedAdCallback
 
             
         }
-        else if (this.resultBeforeSeeAd.Status == AdStatus.OK && this.resultBeforeSeeAd.Message == "CLOSE_FINISHED")
+        else if (this.resultBeforeSeeAd.Status == AdStatus.Ok && this.resultBeforeSeeAd.Message == "CLOSE_FINISHED")
         {
             //report reward
             GameManager._instance.ReduceCooldown(600);
@@ -64,7 +64,7 @@ public class RewardedAdCallbackReduceCooldown : T_D_RewardedAdCallback
             AnalyticsEventLauncher.BalloonExitScreen(continueButton: true, exitPosition: "Video_Success:" + "Soft");
             AnalyticsEventLauncher.BalloonVideoReward(rewardPrize: rewardPrize, rewardReason: "Success");
         }
-        else if (this.resultBeforeSeeAd.Status == AdStatus.OK && this.resultBeforeSeeAd.Message == "CLOSE_ABORTED")
+        else if (this.resultBeforeSeeAd.Status == AdStatus.Ok && this.resultBeforeSeeAd.Message == "CLOSE_ABORTED")
         {
             AnalyticsEventLauncher.BalloonExitScreen(continueButton: true, exitPosition: "Video_Aborted:" + "Soft");
             AnalyticsEventLauncher.BalloonVideoFail(rewardPrize: rewardPrize, rewardReasonFail: "Incomplete");
