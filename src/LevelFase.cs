@@ -30,9 +30,9 @@ public class LevelFase : MonoBehaviour {
 		if(monsterSpawnPoints == null || monsterSpawnPoints.Length==0)
 		{
             var points = new System.Collections.Generic.List<GameObject>();
-			// Spawn points are taken from the first child of child 1, indexed from its child count
+			// Spawn points are taken from the first child of child 1, from its first child
 			// up to numberOfPhases.
-			for(int i=transform.GetChild(1).GetChild(0).childCount;i<LFManager.numberOfPhases;i++)
+			for(int i=0;i<LFManager.numberOfPhases;i++)
 			{
                 points.Add(transform.GetChild(1).GetChild(0).GetChild(i).gameObject);
 			}
@@ -42,7 +42,7 @@ public class LevelFase : MonoBehaviour {
 			 if(monsterSpawnPoints.Length < LFManager.numberOfPhases)
 		{
             var points = new System.Collections.Generic.List<GameObject>();
-            for (int i = transform.GetChild(1).GetChild(0).childCount; i < LFManager.numberOfPhases; i++)
+            for (int i = 0; i < LFManager.numberOfPhases; i++)
 			{
                 points.Add(transform.GetChild(1).GetChild(0).GetChild(i).gameObject);
 			}

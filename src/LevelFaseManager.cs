@@ -149,7 +149,14 @@ public class LevelFaseManager : MonoBehaviour {
 			return IndicatorsOfWorld5;
 		case 6:
 			return IndicatorsOfWorld6;
-		// Only worlds 1 to 6 have an indicator list here. Any other case returns null.
+		case 7:
+			return IndicatorsOfWorld7;
+		case 8:
+			return IndicatorsOfWorld8;
+		case 9:
+			return IndicatorsOfWorld9;
+		case 10:
+			return IndicatorsOfWorld10;
 		default:
 			return null;
 		}
