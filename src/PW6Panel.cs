@@ -54,9 +54,8 @@ public class PW6Panel : MonoBehaviour
 
         LevelUpButton.interactable = false;
 
-        // Unlike the current-value line, the increase is printed with F2 and a literal "%" with no
-        // scaling. A difference of 0.05 shows as "+0.05%", not "+5%".
-        LevelUpButton_PropertyCountWhenLvUp.text = "+" + (GameManager._instance.PWHandOfMidas.BonusToLevel(GameManager._instance.PWHandOfMidas.level + 1) - GameManager._instance.PWHandOfMidas.BonusToLevel(GameManager._instance.PWHandOfMidas.level)).ToString("F2") + "%";
+        // The gain is multiplied by 100 by hand, like the current-value line, so 0.05 shows as "+5.00%".
+        LevelUpButton_PropertyCountWhenLvUp.text = "+" + ((GameManager._instance.PWHandOfMidas.BonusToLevel(GameManager._instance.PWHandOfMidas.level + 1) - GameManager._instance.PWHandOfMidas.BonusToLevel(GameManager._instance.PWHandOfMidas.level))*100).ToString("F2") + "%";
 
         if (GameManager._instance.pjLvl >= GameManager.levelNeededToPW[PWID])
         {
