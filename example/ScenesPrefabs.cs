@@ -104,16 +104,16 @@ public static partial class Scenes
         Anim(box, "Fall", Clip("Fall", 1f, (0f, "AnimationStartFalling", null), (1f, "OnCollisionEnter", landing)));
         boxPrefab = Engine.MakePrefab(box);
 
-        // The balloon floats across the screen and leaves after 12 s unless the player pops it
+        // The balloon floats across the screen and back, and leaves after 12 s unless the player pops it
         // (call Balloon AnimationStartExplode).
         var balloon = Obj("Balloon");
         var bs = Skeleton(balloon, new SpineClip("Falling", 1f), new SpineClip("LeftToRight", 2f), new SpineClip("MoveToRight", 2f),
-            new SpineClip("MoveToLeft", 2f), new SpineClip("Explode", 0.3f));
+            new SpineClip("RightToLeft", 2f), new SpineClip("MoveToLeft", 2f), new SpineClip("Explode", 0.3f));
         var b = balloon.AddComponent<Balloon>();
         b.skeletonAnimation = bs;
         b.boxPrefab = boxPrefab;
         b.handTuto = Obj("HandTuto", balloon.transform);
-        Anim(balloon, "Fly", Clip("Fly", 12f, (0f, "AnimationStartFalling", null), (2f, "AnimationStartLeftToRight", null), (12f, "DestroyThis", null)));
+        Anim(balloon, "Fly", Clip("Fly", 12f, (0f, "AnimationStartFalling", null), (2f, "AnimationStartLeftToRight", null), (7f, "AnimationStartRightToLeft", null), (12f, "DestroyThis", null)));
         balloonPrefab = Engine.MakePrefab(balloon);
 
         goblinPrefab = MonsterPrefab("Goblin", "Goblin");

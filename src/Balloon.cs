@@ -46,7 +46,7 @@ public class Balloon : MonoBehaviour
 
     public void AnimationStartRightToLeft()
     {
-        skeletonAnimation.state.SetAnimation(0, "LeftToLeft", true);
+        skeletonAnimation.state.SetAnimation(0, "RightToLeft", true);
         skeletonAnimation.state.AddAnimation(0, "MoveToLeft", true, 0);
     }
 

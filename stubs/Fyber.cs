@@ -2,7 +2,8 @@
 // A requested rewarded video is always available: a frame after Request() FyberCallback.AdAvailable is
 // raised; Ad.Start() plays it: a frame later the ad's callback and FyberCallback.AdStarted get
 // OnAdStarted, the next frame OnAdFinished with status Ok and message "CLOSE_FINISHED" (or
-// "CLOSE_ABORTED" when a test set Fyber.AbortNextVideo). Requests before Fyber.With(..).Start() fail.
+// "CLOSE_ABORTED" when a test set Fyber.AbortNextVideo). Requests before Fyber.With(..).Start() fail, and
+// so does the next one after a test set Fyber.FailNextRequest (FyberCallback.RequestFail).
 using System;
 using System.Collections.Generic;
 using StandIns;
@@ -54,6 +55,8 @@ namespace FyberPlugin
     {
         /// <summary>Test switch: the next video that plays is closed by the user before its end.</summary>
         public static bool AbortNextVideo;
+        /// <summary>Test switch: the next video request fails (no network reached the SDK's server).</summary>
+        public static bool FailNextRequest;
         /// <summary>Every video that finished playing, in order (what the SDK reported).</summary>
         public static readonly List<AdResult> Played = new List<AdResult>();
         internal static bool started;
@@ -80,8 +83,10 @@ namespace FyberPlugin
             string placement = placementId;
             NextFrame.Run(() =>
             {
-                if (!Fyber.started)
-                    FyberCallback.RaiseRequestFail(new RequestError { Description = "The SDK was not started" });
+                bool fail = Fyber.FailNextRequest;
+                Fyber.FailNextRequest = false;
+                if (!Fyber.started || fail)
+                    FyberCallback.RaiseRequestFail(new RequestError { Description = fail ? "Request failed" : "The SDK was not started" });
                 else
                     FyberCallback.RaiseAdAvailable(new Ad(AdFormat.REWARDED_VIDEO, placement));
             });

@@ -156,7 +156,10 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode k) => Engine.keysDown.Contains(k);
         public static bool GetKey(KeyCode k) => Engine.keysDown.Contains(k);
         public static bool GetKeyUp(KeyCode k) => false;
-        public static bool GetMouseButton(int b) => false;
+        /// <summary>Holds (true) or lets go (false) the player's touch, read as the left mouse button held (console: "call Input HoldTouch true").</summary>
+        public static void HoldTouch(bool held) => touchHeld = held;
+        static bool touchHeld;
+        public static bool GetMouseButton(int b) => b == 0 && touchHeld;
         public static bool GetMouseButtonDown(int b) => false;
         public static bool GetMouseButtonUp(int b) => false;
         public static Vector3 mousePosition => Vector3.zero;

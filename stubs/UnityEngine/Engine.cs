@@ -44,7 +44,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in objects.Where(g => g.tr.parent == null).ToList()) DestroyNow(g);
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); keysDown.Clear();
+            objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); keysDown.Clear(); Input.HoldTouch(false);
             Frame = null; StandIns.NextFrame.Clear(); pendingScene = null; QuitRequested = false; CurrentScene = null;
             Time.ResetClock();
         }
