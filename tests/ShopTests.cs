@@ -1,0 +1,157 @@
+using System;
+using System.Linq;
+using UnityEngine.Purchasing;
+using Xunit;
+
+// G14: the shop (ItemInfoViewer rows, Item.ActionWhenPurchaseThisItem, GameManager perks, TDStoreManager).
+public class ShopTests
+{
+    static GameManager Open(GameRun run, double diamonds)
+    {
+        var gm = GameRun.Find<GameManager>();
+        gm.HardCurrency = diamonds;
+        run.Cmd("click ShopButton");
+        run.Wait(0);
+        return gm;
+    }
+
+    static string Buy(GameRun run, int item) => run.Cmd($"click Item{item}/BuyButton");
+
+    static string Row(GameRun run, int item, string text) =>
+        run.Screen().First(l => l.Contains($"/Item{item}/{text}:")).Split(": ", 2)[1];
+
+    // The job: the rows show the items; Zantetsuken costs its price and kills the current monster.
+    [Fact]
+    public void RowsShowTheItemsAndABuySpendsDiamondsOnTheEffect()
+    {
+        using var run = new GameRun();
+        var gm = Open(run, 150);
+        Assert.Equal("Zantetsuken", Row(run, 0, "nameText"));
+        Assert.Equal("100", Row(run, 0, "costValueText"));
+        Assert.Equal("1.90€", Row(run, 5, "costValueText"));   // the store's price text
+
+        Buy(run, 0);
+        run.Wait(1);
+        Assert.Equal(50, gm.HardCurrency);
+        Assert.Equal(1, gm.monstersKilled);
+        Assert.Empty(run.Exceptions());
+    }
+
+    // With too few diamonds the row refuses the buy, and the item itself spends nothing either.
+    [Fact]
+    public void TooFewDiamondsBuyNothing()
+    {
+        using var run = new GameRun();
+        var gm = Open(run, 99);
+        Assert.Equal("not interactable", Buy(run, 0).Trim());
+        ItemManager.instance.itemsAvaiable[0].ActionWhenPurchaseThisItem("test");
+        run.Wait(1);
+        Assert.Equal(99, gm.HardCurrency);
+        Assert.Equal(0, gm.monstersKilled);
+    }
+
+    // Instant perks: gold rain, phoenix, power refresh.
+    [Fact]
+    public void InstantPerksDoTheirEffect()
+    {
+        using var run = new GameRun();
+        var gm = Open(run, 500);
+        Buy(run, 3);                                   // gold rain: level gold x 30 (16 here), floored at 200000
+        run.Wait(10);
+        Assert.InRange(gm.gold, 200000, 200003);      // split into 2..6 rounded coins
+
+        Assert.Equal("not interactable", Buy(run, 4).Trim());   // no dead hero: nothing to revive
+        gm.gold = 1000;
+        HeroManager.instance.BuyHero("Lonk");
+        run.Wait(1);
+        var hero = HeroManager.instance.CurrentHeroes.Values.Single();
+        HeroManager.instance.KillRandomHero();
+        run.Wait(0);
+        Buy(run, 4);
+        Assert.True(hero.alive);
+
+        gm.PWCriticalPower.nextTimeAvailable = DateTime.Now.AddMinutes(10);
+        Buy(run, 12);
+        Assert.True(gm.PWCriticalPower.nextTimeAvailable <= DateTime.Now);
+        Assert.Equal(0, gm.HardCurrency);
+        Assert.Empty(run.Exceptions());
+    }
+
+    // Timed perks: the shield keeps heroes alive for 24 h; the storm potion taps while the player holds
+    // the screen; the boss-rush ticket starts a boss fight with the quota 10 lower for its time.
+    [Fact]
+    public void TimedPerksLastTheirTime()
+    {
+        using var run = new GameRun();
+        var gm = Open(run, 250);
+        gm.gold = 1000;
+        HeroManager.instance.BuyHero("Lonk");
+        run.Wait(1);
+        Buy(run, 1);
+        HeroManager.instance.KillRandomHero();
+        Assert.True(HeroManager.instance.CurrentHeroes.Values.Single().alive);
+        Assert.InRange((gm.state.heroesCantDieUntil - DateTime.Now).TotalHours, 23.9, 24);
+        run.Wait(0);
+        Assert.Equal("not interactable", Buy(run, 1).Trim());
+
+        Buy(run, 2);
+        run.Wait(1);
+        Assert.Equal(0, gm.state.totalTaps);           // not held: no taps
+        UnityEngine.Input.HoldTouch(true);
+        run.Wait(1);
+        UnityEngine.Input.HoldTouch(false);
+        Assert.True(gm.state.totalTaps > 0);
+
+        Buy(run, 13);
+        run.Wait(4);                                   // the "3, 2, 1, Go!" animation
+        Assert.True(gm.isBossRushActive && gm.fightingAgainstBoss);
+        Assert.Equal(0, gm.monstersToKill);
+        run.Wait(120);
+        Assert.False(gm.isBossRushActive);
+        Assert.Equal(10, gm.monstersToKill);
+        Assert.Equal(0, gm.HardCurrency);
+        Assert.Empty(run.Exceptions());
+    }
+
+    // Items held in ItemBalanceRegister are used before diamonds; the extract is kept (one at most).
+    [Fact]
+    public void HeldItemsAreUsedBeforeDiamonds()
+    {
+        using var run = new GameRun();
+        var gm = Open(run, 100);
+        ItemBalanceRegister.AddOneOf("ItemParameters.Name.Zantetsuken");   // as a daily reward gives it
+        run.Wait(0);
+        Assert.Equal("You have 1 /  Use", Row(run, 0, "BuyButton_GetIt"));
+        Buy(run, 0);
+        run.Wait(1);
+        Assert.Equal(0, ItemBalanceRegister.BalanceOf("ItemParameters.Name.Zantetsuken"));
+        Assert.Equal(1, gm.monstersKilled);
+        Assert.Equal(100, gm.HardCurrency);
+
+        Buy(run, 11);
+        run.Wait(0);
+        Assert.Equal(1, ItemBalanceRegister.BalanceOf("ItemParameters.Name.ExtractoGrandeza"));
+        Assert.Equal(0, gm.HardCurrency);
+        gm.HardCurrency = 100;
+        run.Wait(0);
+        Assert.Equal("not interactable", Buy(run, 11).Trim());
+    }
+
+    // A diamond pack: the billing stand-in declines unless the test pays; paid, the pack's diamonds land.
+    [Theory]
+    [InlineData(false, 0)]
+    [InlineData(true, 180)]
+    public void DiamondPackGrantsOnlyWhenPaid(bool pay, double diamonds)
+    {
+        using var run = new GameRun();
+        var gm = Open(run, 0);
+        int failed = StoreStandIn.Failed.Count;
+        StoreStandIn.PayNextPurchase = pay;
+        Buy(run, 5);
+        run.Wait(10);
+        Assert.Equal(diamonds, gm.HardCurrency);
+        Assert.Equal(pay ? 2f : 0f, gm.state.moneySpent);
+        Assert.Equal(pay ? failed : failed + 1, StoreStandIn.Failed.Count);
+        Assert.Empty(run.Exceptions());
+    }
+}
