@@ -2290,9 +2290,9 @@ public class GameManager : MonoBehaviour
     public bool launchingFairies=true;
     IEnumerator LaunchFairyAtStartOnlyOnce()
     {
-        // The start-up balloon is skipped once FairyAtStartOnlyOnce_TimeBetweenFairies seconds
-        // have passed since the last first balloon was claimed.
-        if (RemoteParameters.GetInstance().FairyAtStartOnlyOnce_TimeBetweenFairies - (int)(DateTime.Now - GameManager._instance.state.LastTimeFirstBalloonPressed).TotalSeconds >= 0)
+        // The start-up balloon comes only once FairyAtStartOnlyOnce_TimeBetweenFairies seconds
+        // have passed since the last start-up balloon was claimed.
+        if (RemoteParameters.GetInstance().FairyAtStartOnlyOnce_TimeBetweenFairies - (int)(DateTime.Now - GameManager._instance.state.LastTimeFirstBalloonPressed).TotalSeconds < 0)
         {
             yield return new WaitForSeconds(RemoteParameters.GetInstance().FairyAtStartOnlyOnce_SecondsAfterStart);
             if (level >= RemoteParameters.GetInstance().minLevelForFairy && UIcontroller.rewardBalloonPanel.IsPanelActive == false)

@@ -67,6 +67,25 @@ public class RewardsTests
         Assert.Empty(run.Exceptions());
     }
 
+    // Once the first balloon is past, a start at level 6+ brings a balloon after 7 s, at most every 2 h.
+    [Theory]
+    [InlineData(3, 1)]
+    [InlineData(1, 0)]
+    public void StartUpBalloonAtMostEveryTwoHours(int hoursSinceLast, int balloons)
+    {
+        using var run = new GameRun();
+        GM.level = 6;
+        GM.state.FirstBalloon = false;
+        GM.state.LastTimeFirstBalloonPressed = DateTime.Now.AddHours(-hoursSinceLast);
+        run.Restart();
+        run.Wait(8);
+        Assert.Equal(balloons, Balloons());
+        if (balloons == 0) return;
+        run.Cmd("call Balloon AnimationStartExplode");
+        run.Wait(2);
+        Assert.True((DateTime.Now - GM.state.LastTimeFirstBalloonPressed).TotalMinutes < 1);   // its claim restarts the 2 h
+    }
+
     // The first six balloons follow a script: gold, gold, gold video, clones, damage, meteor video.
     [Theory]
     [InlineData(0, "gold")]
