@@ -41,9 +41,8 @@ public static partial class Scenes
     /// <summary>The 24 heroes: key (HeroManager.BaseCosts), spawn slot, whether it is a fusion parent.</summary>
     static readonly (string key, ApparitionPosition.PositionInOutScene slot)[] HeroTable =
     {
-        // Slots B..J; a fused hero takes the slot of its first parent. Slot A is left unused: clones do not
-        // keep positionInOutScene (it is not serialized), so every hero in the scene reads slot A, and a
-        // hero whose own slot is A would be refused whenever another hero is present.
+        // Slots B..J; a fused hero takes the slot of its first parent, and a later hero reuses a slot that a
+        // fusion freed (HeroManager.BuyHero refuses a hero whose slot is taken by a hero it is not fused from).
         ("Lonk", ApparitionPosition.PositionInOutScene.B),
         ("Eda", ApparitionPosition.PositionInOutScene.C),
         ("Vivi", ApparitionPosition.PositionInOutScene.D),

@@ -46,6 +46,7 @@ public class Hero : MonoBehaviour {
 
 	public AudioSource LevelUpSound;
 	public AudioSource[] HitAudioSources;
+	[SerializeField]
 	private ApparitionPosition.PositionInOutScene _positionInOutScene;
 	public ApparitionPosition.PositionInOutScene positionInOutScene
 	{

@@ -30,6 +30,7 @@ public class ReviveHeroConfirmPanel : MonoBehaviour {
 		// Cost is read again here so a change since ShowPanel is respected; with too few diamonds
 		// nothing is spent and the shop opens instead.
 		if(GameManager._instance.HardCurrency >= heroReference.ResurrectCost()){
+			GameManager._instance.HardCurrency -= heroReference.ResurrectCost();
 			AnalyticsEventLauncher.ResurrectHero(heroReference,  AnalyticsEventLauncher.ResurrectCause.NormalBuy);
 			heroReference.Resurrect();//resurrect hero
 			HidePanel();

@@ -1,0 +1,220 @@
+using System;
+using System.Linq;
+using Xunit;
+
+// Jobs G6-G9 (heroes: buy, level, abilities, details, fusion, death and revive), G12 (prestige), G13 (artifacts).
+public class HeroesTests
+{
+    static GameManager GM => GameManager._instance;
+    static HeroManager HM => HeroManager.instance;
+    static HeroPanel Panel(string key) => HeroPanelManager.instance.heroPanels.First(p => p.KeyHeroIDPanel == key);
+
+    /// <summary>Buys a hero through its row with plenty of gold and brings it to the level.</summary>
+    static Hero Buy(string key, int level = 1)
+    {
+        GM.gold = 1e300;
+        Panel(key).LevelUp(true);
+        var h = HM.CurrentHeroes[key];
+        if (level > 1) h.LevelUp(level - 1);
+        return h;
+    }
+
+    static void NoExceptions(GameRun run) => Assert.True(run.Exceptions().Length == 0, string.Join("\n", run.Exceptions()));
+
+    // G6: the row buys Lonk for its base cost and places it in its slot; +10 levels cost the bulk price; the hero
+    // then hits the monster on its own (no taps), and the HUD's hero damage is its DPS.
+    [Fact]
+    public void BuyingAHeroPlacesItAndItHitsTheMonsterWithoutTaps()
+    {
+        using var run = new GameRun();
+        GM.gold = 1000;
+        run.Cmd("call HeroPanel#0 LevelUp true");
+        var lonk = HM.CurrentHeroes["Lonk"];
+        Assert.Equal(950, GM.gold);
+        Assert.Equal(ApparitionPosition.PositionInOutScene.B, lonk.positionInOutScene);
+        double cost10 = lonk.GetUpgradeCost(1, 10);
+        run.Cmd("call HeroPanel#0 LevelUpNLevels 10");
+        Assert.Equal((11, 950 - cost10), (lonk.level, GM.gold));
+        Assert.Equal("11", Panel("Lonk").heroLevelIndicator.text);
+        run.Wait(12);
+        Assert.Equal(lonk.GetDPS(11), GM.heroDamage);
+        Assert.True(GM.TotalDPS > 0);
+        NoExceptions(run);
+    }
+
+    // Rule: cost of a level is the base cost grown by HeroCostMultiplier per level (30x from LevelToEvolve-1);
+    // a bulk buy costs the sum of its single levels; DPS at level 1 and its rise with the level.
+    [Fact]
+    public void HeroCostAndDpsByLevel()
+    {
+        using var run = new GameRun();
+        var rp = RemoteParameters.GetInstance();
+        Hero lonk = HM.HeroesByKey["Lonk"], eda = HM.HeroesByKey["Eda"];
+        Assert.Equal(50, lonk.GetUpgradeCost(0));
+        Assert.Equal(Math.Ceiling(50 * Math.Pow(rp.HeroCostMultiplier, 20)), lonk.GetUpgradeCost(20));
+        Assert.Equal(Math.Ceiling(50 * rp.EvolveExtraCost * Math.Pow(rp.HeroCostMultiplier, 1499)), lonk.GetUpgradeCost(1499));
+        double sum = Enumerable.Range(30, 10).Sum(l => 50 * Math.Pow(rp.HeroCostMultiplier, l));
+        Assert.Equal(Math.Ceiling(sum), lonk.GetUpgradeCost(30, 10), 6);
+        Assert.Equal(50 * rp.HeroDamageDeScale, lonk.GetDPS(1), 9);
+        Assert.Equal(150 * rp.HeroDamageDeScale * (1 - rp.HeroDamageDiscount), eda.GetDPS(1), 9);
+        for (int l = 1; l < 1600; l++) Assert.True(lonk.GetDPS(l + 1) > lonk.GetDPS(l), "level " + l);
+    }
+
+    // Rule: at an unlock level the next click pays the ability (not a level) and its bonus applies: Lonk's first
+    // ability raises its own DPS by half, Eda's the static tap damage by 10%; the click after that levels up.
+    [Fact]
+    public void AtAnUnlockLevelTheClickBuysTheAbility()
+    {
+        using var run = new GameRun();
+        Hero lonk = Buy("Lonk", 10), eda = Buy("Eda", 10);
+        double dps = lonk.GetDPS(10), tap = Bonuses.TapDamage;
+        GM.gold = 1e12;
+        Panel("Lonk").LevelUp(true);
+        Panel("Eda").LevelUp(true);
+        Assert.Equal(1e12 - lonk.GetAbilityCost(0) - eda.GetAbilityCost(0), GM.gold, 3);
+        Assert.Equal((10, true, 10, true), (lonk.level, lonk.unlocked[0], eda.level, eda.unlocked[0]));
+        Assert.Equal(dps * 1.5, lonk.GetDPS(10), 6);
+        Assert.Equal(tap + 0.1, Bonuses.TapDamage, 6);
+        Panel("Lonk").LevelUp(true);
+        Assert.Equal((11, false), (lonk.level, lonk.unlocked[1]));
+    }
+
+    /// <summary>Brings both parents of a fused hero to their fusion level.</summary>
+    static void ReadyParents(string key)
+    {
+        foreach (var p in HM.FusionGuide[key].Select(k => HM.CurrentHeroes[k]))
+            p.LevelUp(p.FusionLevel - p.level);
+    }
+
+    // Rule: with the scene's slots, every hero of the catalogue can be had in catalogue order, the fused ones by
+    // fusing their parents (each fusion frees the parents' slots for the heroes that come after).
+    [Fact]
+    public void EveryHeroIsReachableInCatalogueOrder()
+    {
+        using var run = new GameRun();
+        foreach (var h in HM.Heroes.OrderBy(h => h.heroPosition))
+        {
+            if (HM.HeroNeedFusionToPurchase(h.heroKey)) ReadyParents(h.heroKey);
+            GM.gold = 1e300;
+            HM.BuyHero(h.heroKey);
+            Assert.True(HM.CurrentHeroes.ContainsKey(h.heroKey), h.heroKey);
+            run.Wait(6);
+        }
+        Assert.Equal(8, GM.state.totalFusions);
+        Assert.Equal(24, HM.PurchasedHeroes.Count);
+        NoExceptions(run);
+    }
+
+    // Rule: a hero whose slot is taken is refused (Drahka shares Eda's slot); a fusion is refused while a parent is
+    // below its fusion level; a parent fused away cannot be bought again; once the fusion frees the slot, Drahka comes.
+    [Fact]
+    public void BuyingIsRefusedWhileTheSlotIsTakenOrTheFusionIsNotReady()
+    {
+        using var run = new GameRun();
+        Buy("Lonk", 50);
+        Buy("Eda", 49);
+        HM.BuyHero("Drahka");
+        HM.BuyHero("Edonk");
+        Assert.Equal(new[] { "Eda", "Lonk" }, HM.CurrentHeroes.Keys.OrderBy(k => k));
+        ReadyParents("Edonk");
+        HM.BuyHero("Edonk");
+        run.Wait(6);
+        HM.BuyHero("Lonk");
+        HM.BuyHero("Drahka");
+        Assert.Equal(new[] { "Drahka", "Edonk" }, HM.CurrentHeroes.Keys.OrderBy(k => k));
+    }
+
+    // G7: the detail panel shows the bought hero's level, damage and abilities; the fusion panel shows the
+    // parents and their levels; the fusion map colours the bought hero's node and greys the next one.
+    [Fact]
+    public void DetailPanelsShowLevelDamageAbilitiesAndParents()
+    {
+        using var run = new GameRun();
+        var lonk = Buy("Lonk", 12);
+        run.Wait(0);
+        Panel("Lonk").LoadAndShowHDIP();
+        run.Wait(0);
+        var screen = string.Join("\n", run.Screen());
+        Assert.Contains("Level 12", screen);
+        Assert.Contains("DMG " + GM.formatBigNum(lonk.DPS), screen);
+        Assert.Contains(lonk.getAbilityDescription(0), screen);
+        Panel("Edonk").LevelUp();
+        run.Wait(0);
+        screen = string.Join("\n", run.Screen());
+        Assert.Contains(lonk.HeroName + " al nivel 50", screen);
+        Assert.Contains(HM.HeroesByKey["Eda"].HeroName + " al nivel 50", screen);
+        var nodes = GameRun.Find<SuscribeFusionElements>().nodes;
+        Assert.Equal(2, nodes.First(n => n.HeroKeyToColor == "Lonk").status);
+        Assert.Equal(1, nodes.First(n => n.HeroKeyToColor == "Edonk").status);
+        NoExceptions(run);
+    }
+
+    // G8: with both parents at their fusion level, DoFusion removes them and brings the fused hero, which carries
+    // every ability of its ancestors; the fusion counter rises.
+    [Fact]
+    public void FusionReplacesTheParentsWithTheFusedHero()
+    {
+        using var run = new GameRun();
+        Buy("Lonk", 50);
+        Buy("Eda", 50);
+        double allDamage = Bonuses.AllDamage, tap = Bonuses.TapDamage, crit = Bonuses.CriticalChance;
+        Panel("Edonk").LevelUp();
+        run.Cmd("call HeroFusionDetailInfo DoFusion");
+        run.Wait(6);
+        Assert.Equal(new[] { "Edonk" }, HM.CurrentHeroes.Keys);
+        Assert.True(HM.CurrentHeroes["Edonk"].gameObject.activeSelf);
+        Assert.Equal(1, HM.CurrentHeroes["Edonk"].level);
+        Assert.Equal(1, GM.state.totalFusions);
+        var inherited = new[] { "Lonk", "Eda" }.SelectMany(k => HM.HeroesByKey[k].abilities.Zip(HM.HeroesByKey[k].abilitiesAmmount)).ToList();
+        double Sum(Hero.AbilityType t) => inherited.Where(a => a.First == t).Sum(a => (double)a.Second);
+        Assert.Equal(allDamage + Sum(Hero.AbilityType.increaseAllDamage), Bonuses.AllDamage, 5);
+        Assert.Equal(tap + Sum(Hero.AbilityType.increaseTapDamage), Bonuses.TapDamage, 5);
+        Assert.Equal(crit + Sum(Hero.AbilityType.increaseCriticalChance), Bonuses.CriticalChance, 5);
+        Assert.False(Panel("Lonk").gameObject.activeSelf);
+        NoExceptions(run);
+    }
+
+    // G9: a killed hero deals no damage and its revive is scheduled; the offer panel revives it for half the cost,
+    // the row's confirm panel for the full cost; a hero left dead revives by itself when its time comes.
+    [Fact]
+    public void ADeadHeroDealsNoDamageAndRevivesForDiamondsOrInTime()
+    {
+        using var run = new GameRun();
+        var lonk = Buy("Lonk", 50);
+        var bonus = Bonuses.AllDamage;
+        lonk.UnlockAbility(3);   // increaseAllDamage
+        HM.KillRandomHero();
+        run.Wait(1);
+        Assert.False(lonk.alive);
+        Assert.Equal(0, HM.GetHeroDPS());
+        Assert.Equal(bonus, Bonuses.AllDamage, 9);
+        Assert.Contains(StandIns.DeviceNotifications.Scheduled, n => n.Message.Contains(lonk.HeroName));
+        int cost = lonk.ResurrectCost();
+        Assert.Equal(RemoteParameters.GetInstance().ResurrectHero_Min_Cost + (RemoteParameters.GetInstance().ResurrectHero_Maxi_Cost - RemoteParameters.GetInstance().ResurrectHero_Min_Cost) * 59 / 1440, cost);
+
+        GM.HardCurrency = 1000;
+        GM.heroKillPanel.UpdateHeroData(lonk);
+        GM.heroKillPanel.gameObject.SetActive(true);
+        run.Cmd("call HeroKillPanel GotoConfirm");
+        Assert.Equal((true, 1000 - cost / 2), (lonk.alive, GM.HardCurrency));
+        Assert.Equal(bonus + 0.1, Bonuses.AllDamage, 6);
+        Assert.DoesNotContain(StandIns.DeviceNotifications.Scheduled, n => n.Message.Contains(lonk.HeroName));
+
+        lonk.Kill();
+        GM.HardCurrency = 1000;
+        Panel("Lonk").ShowReviveConfirmation();
+        run.Cmd("call ReviveHeroConfirmPanel PayHCToResurrect");
+        Assert.Equal((true, 1000 - lonk.ResurrectCost()), (lonk.alive, GM.HardCurrency));
+
+        lonk.Kill();
+        GM.HardCurrency = 10;
+        Panel("Lonk").ShowReviveConfirmation();
+        run.Cmd("call ReviveHeroConfirmPanel PayHCToResurrect");
+        Assert.Equal((false, 10), (lonk.alive, GM.HardCurrency));
+        lonk.resurrectionTime = DateTime.Now;
+        run.Wait(0.1f);
+        Assert.True(lonk.alive);
+        Assert.True(HM.GetHeroDPS() > 0);
+        NoExceptions(run);
+    }
+}
