@@ -406,7 +406,8 @@ public class HeroManager : MonoBehaviour{
             return;
         }
 
-        CurrentHeroes[HeroKey].UnapplyAbilities();
+        if (CurrentHeroes[HeroKey].alive)
+            CurrentHeroes[HeroKey].UnapplyAbilities();
         GameObject go = CurrentHeroes[HeroKey].gameObject;
         Destroy(go);
         CurrentHeroes.Remove(HeroKey);
@@ -420,8 +421,8 @@ public class HeroManager : MonoBehaviour{
         Hero[] HeroesInGame = new Hero[CurrentHeroes.Values.Count];
         CurrentHeroes.Values.CopyTo(HeroesInGame, 0);
         for (int i = 0; i < HeroesInGame.Length; i++){
-            HeroesInGame[i].HeroPrestige();
             DestroyHero(HeroesInGame[i].heroKey);
+            HeroesInGame[i].HeroPrestige();
         }
         HeroesInGame = null;
         HeroPanelManager.instance.Prestigio();

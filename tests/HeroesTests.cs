@@ -217,4 +217,139 @@ public class HeroesTests
         Assert.True(HM.GetHeroDPS() > 0);
         NoExceptions(run);
     }
+
+    static ArtifactManager AM => ArtifactManager._instance;
+
+    /// <summary>Every static bonus, and the run's tap damage and monster quota.</summary>
+    static string Effects() => string.Join(" ", typeof(Bonuses).GetFields().Select(f => f.Name + "=" + Convert.ToDouble(f.GetValue(null)).ToString("G9"))
+        .Append("tap=" + GM.DamagePerTap().ToString("G9")).Append("quota=" + GM.monstersToKill));
+
+    // G12: from the rebirth button, the confirm panel shows the relic breakdown; StartPrestige plays the animation
+    // whose event runs the prestige: relics granted, and through "Blanca" the new run starts at level 1 without heroes.
+    [Fact]
+    public void PrestigeGrantsTheRelicsAndStartsANewRunAtLevelOne()
+    {
+        using var run = new GameRun();
+        Buy("Lonk", 50);
+        Buy("Eda", 30);
+        GM.level = 120;
+        GM.pjLvl = GameManager.levelNeededToPW[6];
+        run.Cmd("call PrestigioPanel TryPrestigio");
+        Assert.Equal("12", GameRun.Find<ConfirmationPrestigePanel>().Total_Count.text);
+        run.Cmd("call ConfirmationPrestigePanel StartPrestige");
+        run.Wait(8);
+        Assert.Equal((1, 1, 12d, 1), (GM.level, GM.pjLvl, GM.relics, GM.state.prestigesDone));
+        Assert.Empty(HM.CurrentHeroes);
+        Assert.Equal("0", Panel("Lonk").heroLevelIndicator.text);
+        run.Restart();
+        Assert.Equal((1, 12d), (GM.level, GM.relics));
+        NoExceptions(run);
+    }
+
+    // Rule: relics = hero levels/1000 (a fused hero counts its ancestors' fusion levels) + stage bonus, both again
+    // if no hero is dead, and again with an ExtractoGrandeza.
+    [Fact]
+    public void RelicsByHeroLevelsStageFullTeamAndExtract()
+    {
+        using var run = new GameRun();
+        GM.level = 60;
+        Assert.Equal(2, GM.Prestige_TotalRelics());
+        Buy("Lonk", 50);
+        Buy("Eda", 50);
+        HM.BuyHero("Edonk");
+        run.Wait(6);
+        Buy("Ravenna", 900);
+        GM.level = 150;
+        Assert.Equal((1d, 15d, 32d), (GM.Prestige_HeroLevelBonusRelics(), GM.Prestige_StageCompletionBonusRelics(), GM.Prestige_TotalRelics()));
+        ItemBalanceRegister.AddOneOf("ItemParameters.Name.ExtractoGrandeza");
+        Assert.Equal(48, GM.Prestige_TotalRelics());
+        HM.KillRandomHero();
+        Assert.Equal(32, GM.Prestige_TotalRelics());
+    }
+
+    // Rule (G12): the heroes' ability bonuses (living, dead and fused) do not carry into the new run: its effects
+    // are those of a fresh start of the same save, which holds only the artifacts.
+    [Fact]
+    public void AfterAPrestigeTheEffectsAreThoseOfAFreshStart()
+    {
+        using var run = new GameRun();
+        GM.relics = 10;
+        AM.GetNewArtifact();
+        AM.GetNewArtifact();
+        foreach (var key in new[] { "Lonk", "Eda", "Vivi", "PilotBot" })
+        {
+            var h = Buy(key, 50);
+            for (int i = 0; i < 3; i++) h.UnlockAbility(i);
+        }
+        HM.BuyHero("Edonk");
+        run.Wait(6);
+        HM.CurrentHeroes["Edonk"].UnlockAbility(0);
+        HM.CurrentHeroes["Vivi"].Kill();
+        GM.Prestigio();
+        run.Wait(1);
+        string after = Effects();
+        run.Restart();
+        Assert.Equal(Effects().Split(' '), after.Split(' '));
+    }
+
+    // G13: relics buy a random artifact whose effect applies at once; its detail panel shows it and levels it up
+    // for relics; the artifact and its level stay after a restart and after a prestige.
+    [Fact]
+    public void AnArtifactIsBoughtWithRelicsLevelledAndKept()
+    {
+        using var run = new GameRun();
+        GM.relics = 10;
+        double damage = Bonuses.AllDamage;
+        run.Cmd("call ArtifactManager GetNewArtifact");
+        var (key, level) = GM.state.ArtifactsLevels.Single();
+        var art = AM.artifactByKey[key];
+        Assert.Equal((1, 9d), (level, GM.relics));
+        Assert.Equal(damage + art.damageBase + art.damageBonusPerLevel, Bonuses.AllDamage, 6);
+        GM.UIcontroller.ArtifactDetailInfo.LoadAndShowInfo(key);
+        run.Wait(0);
+        var screen = string.Join("\n", run.Screen());
+        Assert.Contains(art.Name(), screen);
+        Assert.Contains(art.Description(), screen);
+        Assert.Contains("Lv.1", screen);
+        GM.UIcontroller.ArtifactDetailInfo.levelUpButton.onClick.Invoke();
+        Assert.Equal((2, 8d), (GM.state.ArtifactsLevels[key], GM.relics));
+        Assert.Contains("Lv.2", string.Join("\n", run.Screen()));
+        Assert.Equal(damage + art.damageBase + 2 * art.damageBonusPerLevel, Bonuses.AllDamage, 6);
+        GM.Prestigio();
+        run.Wait(1);
+        run.Restart();
+        Assert.Equal(2, AM.artifactByKey[key].level);
+        Assert.Equal(damage + art.damageBase + 2 * art.damageBonusPerLevel, Bonuses.AllDamage, 6);
+        NoExceptions(run);
+    }
+
+    // Rule: a new artifact costs by the table of how many are owned; a level costs floor(base*(scale)^level);
+    // with too few relics nothing is spent and nothing changes.
+    [Fact]
+    public void ArtifactCostTableLevelCostAndTooFewRelics()
+    {
+        using var run = new GameRun();
+        var table = new[] { 1, 4, 8, 12, 24, 35, 56, 89, 135, 197, 303, 552, 641, 945, 1250, 1950, 2803, 4011, 5656, 8073,
+            11515, 15983, 23014, 33333, 44897, 64312, 91347, 125047, 175682, 246851 };
+        GM.relics = 3;
+        AM.GetNewArtifact();
+        AM.GetNewArtifact();
+        Assert.Equal((1, 2d), (GM.state.ArtifactsLevels.Count, GM.relics));
+        var art = AM.artifactByKey[GM.state.ArtifactsLevels.Keys.Single()];
+        art.LevelUp();
+        art.LevelUp();
+        Assert.Equal((2, 1d), (art.level, GM.relics));
+        Assert.Equal(Math.Floor(Math.Pow(RemoteParameters.GetInstance().artifactPriceScale, 2)), Math.Floor(art.GetUpgradeCost()));
+        GM.relics = 1e9;
+        foreach (var cost in table.Skip(1))
+        {
+            Assert.Equal(cost, AM.GetNewArtifactCost());
+            double before = GM.relics;
+            AM.GetNewArtifact();
+            Assert.Equal(before - cost, GM.relics);
+        }
+        Assert.Equal(double.MaxValue, AM.GetNewArtifactCost());
+        AM.GetNewArtifact();
+        Assert.Equal(30, GM.state.ArtifactsLevels.Count);
+    }
 }
