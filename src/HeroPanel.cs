@@ -617,12 +617,12 @@ public class HeroPanel : MonoBehaviour {
 
    
     /// <summary>
-    /// Keeps calling LevelUp while gold covers the next single-level cost. This ends only if each
-    /// call spends gold or raises the cost. A pending ability unlock is paid for by the same loop.
+    /// Keeps calling LevelUp while gold covers the next single-level cost, up to FusionLevel (where
+    /// LevelUp spends nothing). A pending ability unlock is paid for by the same loop.
     /// </summary>
     public void LevelUpMax()
     {
-        while (GameManager._instance.gold >= heroReference.GetUpgradeCost())
+        while (GameManager._instance.gold >= heroReference.GetUpgradeCost() && heroReference.level < heroReference.FusionLevel)
             LevelUp();
     }
 

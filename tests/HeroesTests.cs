@@ -21,8 +21,9 @@ public class HeroesTests
 
     static void NoExceptions(GameRun run) => Assert.True(run.Exceptions().Length == 0, string.Join("\n", run.Exceptions()));
 
-    // G6: the row buys Lonk for its base cost and places it in its slot; +10 levels cost the bulk price; the hero
-    // then hits the monster on its own (no taps), and the HUD's hero damage is its DPS.
+    // G6: the row buys Lonk for its base cost and places it in its slot; +10 levels cost the bulk price; Max levels
+    // it to its fusion level, paying the abilities on the way; the hero then hits the monster on its own (no taps),
+    // and the HUD's hero damage is its DPS.
     [Fact]
     public void BuyingAHeroPlacesItAndItHitsTheMonsterWithoutTaps()
     {
@@ -36,8 +37,12 @@ public class HeroesTests
         run.Cmd("call HeroPanel#0 LevelUpNLevels 10");
         Assert.Equal((11, 950 - cost10), (lonk.level, GM.gold));
         Assert.Equal("11", Panel("Lonk").heroLevelIndicator.text);
+        GM.gold = 1e300;
+        run.Cmd("call HeroPanel#0 LevelUpMax");
+        Assert.Equal((50, true, true, false), (lonk.level, lonk.unlocked[0], lonk.unlocked[1], lonk.unlocked[2]));
+        GM.gold = 0;
         run.Wait(12);
-        Assert.Equal(lonk.GetDPS(11), GM.heroDamage);
+        Assert.Equal(lonk.GetDPS(50), GM.heroDamage);
         Assert.True(GM.TotalDPS > 0);
         NoExceptions(run);
     }
