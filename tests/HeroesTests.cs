@@ -129,28 +129,28 @@ public class HeroesTests
         Assert.Equal(new[] { "Drahka", "Edonk" }, HM.CurrentHeroes.Keys.OrderBy(k => k));
     }
 
-    // G7: the detail panel shows the bought hero's level, damage and abilities; the fusion panel shows the
-    // parents and their levels; the fusion map colours the bought hero's node and greys the next one.
+    // G7: the fusion map colours the bought hero's node, greys the ones it leads to and keeps the rest locked;
+    // clicking the coloured node shows the detail panel (level, damage, abilities), clicking the grey fusion node
+    // the fusion panel (parents, their levels).
     [Fact]
-    public void DetailPanelsShowLevelDamageAbilitiesAndParents()
+    public void FusionMapNodesShowTheHeroDetailsAndTheFusionParents()
     {
         using var run = new GameRun();
         var lonk = Buy("Lonk", 12);
-        run.Wait(0);
-        Panel("Lonk").LoadAndShowHDIP();
+        var nodes = GameRun.Find<SuscribeFusionElements>().nodes;
+        NodeFusionMap Node(string key) => nodes.First(n => n.HeroKeyToColor == key);
+        Assert.Equal((2, 1, 0), (Node("Lonk").status, Node("Edonk").status, Node("Vivi").status));
+        Node("Lonk").ClickOnHero();
         run.Wait(0);
         var screen = string.Join("\n", run.Screen());
         Assert.Contains("Level 12", screen);
         Assert.Contains("DMG " + GM.formatBigNum(lonk.DPS), screen);
         Assert.Contains(lonk.getAbilityDescription(0), screen);
-        Panel("Edonk").LevelUp();
+        Node("Edonk").ClickOnHero();
         run.Wait(0);
         screen = string.Join("\n", run.Screen());
         Assert.Contains(lonk.HeroName + " al nivel 50", screen);
         Assert.Contains(HM.HeroesByKey["Eda"].HeroName + " al nivel 50", screen);
-        var nodes = GameRun.Find<SuscribeFusionElements>().nodes;
-        Assert.Equal(2, nodes.First(n => n.HeroKeyToColor == "Lonk").status);
-        Assert.Equal(1, nodes.First(n => n.HeroKeyToColor == "Edonk").status);
         NoExceptions(run);
     }
 
