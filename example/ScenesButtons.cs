@@ -47,7 +47,7 @@ public static partial class Scenes
         yp.LevelUpButton.onClick.AddListener(() => yp.LevelUp());
         yp.LevelUpButton10.onClick.AddListener(() => yp.LevelUp(10));
         yp.LevelUpButton100.onClick.AddListener(() => yp.LevelUp(100));
-        OnClick(yp.transform.Find("LevelUpToMaxButton"), "Press", () => yp.LevelUpToTheMax());
+        yp.transform.Find("LevelUpToMaxButton").GetComponent<Button>().onClick.AddListener(() => yp.LevelUpToTheMax());
         foreach (var p in all.OfType<PW1Panel>()) OnClick(p, "LevelUpButton", p.LevelUp);
         foreach (var p in all.OfType<PW2Panel>()) OnClick(p, "LevelUpButton", p.LevelUp);
         foreach (var p in all.OfType<PW3Panel>()) OnClick(p, "LevelUpButton", p.LevelUp);
@@ -116,6 +116,18 @@ public static partial class Scenes
         OnClick(share.transform, "CloseButton", share.Hide);
         OnClick(ui.RewardedAdDialogLikeFacebook.transform, "LikeButton", gm.ShowRewardedLikeFacebook);
         OnClick(ui.RewardedAdDialogLikeFacebook.transform, "CloseButton", ui.HideRewardedAdDialogLikeFacebook);
+        // The older per-reward video dialogs: watch (the GameManager's ShowRewardedAd*) or decline.
+        foreach (var (dialog, watch, reject) in new (GameObject, UnityAction, UnityAction)[]
+        {
+            (ui.RewardedAdDialog, gm.ShowRewardedAd, ui.RejectAdDialogSoft), (ui.RewardedAdDialogHard, gm.ShowRewardedAdHard, ui.RejectAdDialogHard),
+            (ui.RewardedAdDialogMidas, gm.ShowRewardedAdMidas, ui.RejectAdDialogMidas), (ui.RewardedAdDialogCritical, gm.ShowRewardedAdCritical, ui.RejectAdDialogCritical),
+            (ui.RewardedAdDialogPlayerDamage, gm.ShowRewardedAdPlayerDamage, ui.RejectAdDialogPlayerDamage),
+            (ui.RewardedAdDialogHeroDamage, gm.ShowRewardedAdBattleCry, ui.RejectAdDialogBattleCry), (ui.RewardedAdDialogClones, gm.ShowRewardedAdClones, ui.RejectAdDialogClones),
+        })
+        {
+            OnClick(dialog.transform, "WatchButton", watch);
+            OnClick(dialog.transform, "NoButton", reject);
+        }
         foreach (var q in qaButtons) { var m = q.GetComponent<MoreGoldButton>(); q.AddComponent<Button>().onClick.AddListener(m.AddGold); }
         OnClick(qaPanel.transform, "CheckButton", gm.CheckQA_ID);
 

@@ -1,7 +1,9 @@
-// "Game" scene, part 3: the canvas. "Canvas/HUD" carries UIController (its texts are filled in as children
-// named after the fields, so `screen` reads e.g. "Canvas/HUD/GoldCountText: 0"); the bottom menu opens the
-// Yami tab (YamiPanel, the six power panels, prestige), the heroes tab (one HeroPanel per hero) and the
-// artifacts tab; the six power buttons; the popups and panels, which start hidden as in the editor.
+// "Game" scene, part 3: the canvas. "Canvas/HUD" carries UIController and its counters (`screen` reads e.g.
+// "Canvas/HUD/Gold: 0", "Canvas/HUD/MonsterName: ...", "Canvas/HUD/MonsterHP: 28"; slots left unset are filled
+// as children named after the fields); "Canvas/Heroes" the hero list (one HeroPanel row per hero, kept by
+// HeroPanelManager); the bottom menu opens the Yami tab (YamiPanel, the six power panels, prestige), the heroes
+// tab (list switcher) and the artifacts tab; the six power buttons sit in the HUD; the popups and panels start
+// hidden, as the editor leaves them.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -123,6 +125,11 @@ public static partial class Scenes
         ui.RewardedAdDialogPlayerDamage = Obj("RewardedAdDialogPlayerDamage", canvas, false);
         ui.RewardedAdDialogHeroDamage = Obj("RewardedAdDialogHeroDamage", canvas, false);
         ui.RewardedAdDialogLikeFacebook = Obj("RewardedAdDialogLikeFacebook", canvas, false);
+        // The older per-reward video dialogs: their question labels build themselves from the localised texts.
+        Label(ui.RewardedAdDialogMidas.transform, "Question").gameObject.AddComponent<WantToGetMidasAdRewardPanel>();
+        foreach (var (dialog, key) in new[] { (ui.RewardedAdDialogCritical, "PW.Critical.Name"), (ui.RewardedAdDialogPlayerDamage, "PW.DamageYami.Name"),
+                                              (ui.RewardedAdDialogHeroDamage, "PW.BattleCry.Name"), (ui.RewardedAdDialogClones, "PW.Clon.Name") })
+            Label(dialog.transform, "Question").gameObject.AddComponent<WantToGet_PW_AdRewardPanel>().LocalizationKey_PW = key;
         ui.NewLevelMsg = Obj("NewLevelMsg", canvas, false);
         ui.NewPJ = (RectTransform)Obj("NewPJ", canvas, false).transform;
         ui.NewHero = (RectTransform)Obj("NewHero", canvas, false).transform;
