@@ -20,12 +20,9 @@ public static partial class Scenes
     public static void Register()
     {
         // The daily missions ask an NTP server for the time: point them at the stand-in on this machine.
-        if (ntp == null)
-        {
-            ntp = StandIns.NtpResponder.Start();
-            TimeFromServer.server = ntp.Host;
-            TimeFromServer.port = ntp.Port;
-        }
+        if (ntp == null) ntp = StandIns.NtpResponder.Start();
+        TimeFromServer.server = ntp.Host;   // set on every start: a test's restart puts the game's statics back
+        TimeFromServer.port = ntp.Port;
         Engine.RegisterScene("Game", BuildGame);
         Engine.RegisterScene("Blanca", () => new GameObject("Blanca").AddComponent<BlancaSceneReturner>());
         Engine.RegisterScene("BorrarPartida", () => new GameObject("BorrarPartida").AddComponent<DeleteGameAndRestart>());

@@ -129,6 +129,7 @@ public class AchievementsManager : MonoBehaviour {
         GameManager._instance.CriticalPowerUsed += _CriticalPowerUsed;
         GameManager._instance.PlayerDamageUsed += _PlayerDamageUsed;
         GameManager._instance.HandOfMidasUsed += _HandOfMidasUsed;
+        GameManager._instance.ArtifactBought += _GetArtifacts;
         // Runs the prestige check once at startup against the prestige count already held in
         // state, so earned tiers show before the next PrestigioRealizado event fires.
         _Prestigio();
@@ -278,7 +279,7 @@ public class AchievementsManager : MonoBehaviour {
 
     }
 
-    void _DoFusions()
+    public void _DoFusions()
     {
 
         foreach (AchievementsInfoViewer a in AchievementsInfoViewer.infos) a.LoadItemValues();
@@ -710,6 +711,7 @@ public class AchievementsManager : MonoBehaviour {
         if (instance.GetTotalClonePWClaimed < instance.GetTotalClonePWUnlocked) return true;
         if (instance.GetTotalMidasPWClaimed < instance.GetTotalMidasPWUnlocked) return true;
         if (instance.GetTotalDañoTapPWClaimed < instance.GetTotalDañoTapPWUnlocked) return true;
+        if (instance.GetBalloonsClaimed < instance.GetBalloonsUnlocked) return true;
         return false;
     }
 }

@@ -54,10 +54,13 @@ public class DailyInfoPanel : MonoBehaviour {
 
     public void ReclaimPrice(int i)
     {
-        // Does nothing if the mission is not claimable; reward is chosen by the mission's type.
+        // Does nothing if the mission is not claimable; reward is chosen by the mission's type, and
+        // the claim empties the slot.
         if(DailyMissionManager.instance.ActiveDailyMission[i].CanClaim)
         {
             DailyMissionManager.instance.ReclaimRewardByType(DailyMissionManager.instance.ActiveDailyMission[i].RewardType);
+            DailyMissionManager.instance.ActiveDailyMission[i] = new DailyMissionInfo();
+            DailyMissionManager.instance.UpdateInfoUI_All();
         }
     }
 

@@ -9,8 +9,8 @@ public class DailyMissionInfo
     {
 
         _type = DailyMissionManager.DailyMissionType.NoMission;
-        // Default mission reports 0 progress.
-        _completition = ()=> {return 0;} ;
+        // Progress is read by type, so a mission loaded from the save keeps it (NoMission reports 0).
+        _completition = ()=> {return DailyMissionManager.instance.CompletitionOf(_type);} ;
         _active = true;
 
         _reward = DailyMissionManager.DailyMissionRewardType.NoReward;

@@ -311,6 +311,7 @@ public class DailyMissionManager : MonoBehaviour
                 }, true);
             break;
             case DailyMissionType.Defeat_15M:
+            Defeat_15M_var = 0;
             ActiveDailyMission[i] = new DailyMissionInfo(
                type,
                GetRewardRandom(type),
@@ -320,6 +321,7 @@ public class DailyMissionManager : MonoBehaviour
                }, true);
             break;
             case DailyMissionType.Defeat_30M:
+            Defeat_30M_var = 0;
             ActiveDailyMission[i] = new DailyMissionInfo(
                type,
                GetRewardRandom(type),
@@ -329,6 +331,7 @@ public class DailyMissionManager : MonoBehaviour
                }, true);
             break;
             case DailyMissionType.GetMoney_15M:
+            GetMoney_15M_var = 0;
             ActiveDailyMission[i] = new DailyMissionInfo(
                type,
                GetRewardRandom(type),
@@ -338,6 +341,7 @@ public class DailyMissionManager : MonoBehaviour
                }, true);
             break;
             case DailyMissionType.GetMoney_30M:
+            GetMoney_30M_var = 0;
             ActiveDailyMission[i] = new DailyMissionInfo(
                type,
                GetRewardRandom(type),
@@ -347,6 +351,7 @@ public class DailyMissionManager : MonoBehaviour
                }, true);
             break;
             case DailyMissionType.Spend_10M:
+            SpendMoney_10M_var = 0;
             ActiveDailyMission[i] = new DailyMissionInfo(
                type,
                GetRewardRandom(type),
@@ -460,17 +465,15 @@ public class DailyMissionManager : MonoBehaviour
                     SpendMoney_10M_var += Track_ActualGold_SpendMoney_GetMoney - GameManager._instance.gold;
                 }
             }
-            // The tracker is updated inside the loop, so only the first slot sees the change and
-            // later slots see a difference of zero.
-            Track_ActualGold_SpendMoney_GetMoney = GameManager._instance.gold;
         }
+        Track_ActualGold_SpendMoney_GetMoney = GameManager._instance.gold;
         CheckSomeMissionCompleted();
     }
     void CheckSomeMissionCompleted()
     {
         for (int i = 0; i < ActiveDailyMission.Length; i++)
         {
-            // Once claimable, a mission stays claimable; nothing here resets CanClaim.
+            // Once claimable, a mission stays claimable until its claim empties the slot.
             if (ActiveDailyMission[i].completition >= DailyMissionFinalCompletitionValue[ActiveDailyMission[i].type])
             {
                 ActiveDailyMission[i].CanClaim = true;
@@ -533,13 +536,14 @@ public class DailyMissionManager : MonoBehaviour
 
     void GetReward_Perk_Piece()
     {
-        Debug.LogError("Recompensa no implementada");
+        string[] items = { "ItemParameters.Name.StormPotion", "ItemParameters.Name.Phoenix", "ItemParameters.Name.GoldenRain", "ItemParameters.Name.ShieldOfHavel", "ItemParameters.Name.Zantetsuken" };
+        ItemBalanceRegister.AddOneOf(items[UnityEngine.Random.Range(0, items.Length)]);
     }
 
 
     void GetReward_Gold_Hard()
     {
-        Debug.LogError("Recompensa no implementada");
+        GameManager._instance.SpawnGoldCoinsMonsterDeath(3.0f);
     }
 
     void GetReward_Diamond_Hard()
@@ -549,12 +553,21 @@ public class DailyMissionManager : MonoBehaviour
 
     void GetReward_Reload_Random_Ability()
     {
-        Debug.LogError("Recompensa no implementada");
+        GameManager gm = GameManager._instance;
+        switch (UnityEngine.Random.Range(0, 6))
+        {
+            case 0: gm.PWSuperHit.nextTimeAvailable = DateTime.Now; break;
+            case 1: gm.PWBattleCry.nextTimeAvailable = DateTime.Now; break;
+            case 2: gm.PWClone.nextTimeAvailable = DateTime.Now; break;
+            case 3: gm.PWCriticalPower.nextTimeAvailable = DateTime.Now; break;
+            case 4: gm.PWPlayerDamage.nextTimeAvailable = DateTime.Now; break;
+            default: gm.PWHandOfMidas.nextTimeAvailable = DateTime.Now; break;
+        }
     }
 
     void GetReward_Gold_Easy()
     {
-        Debug.LogError("Recompensa no implementada");
+        GameManager._instance.SpawnGoldCoinsMonsterDeath(1.0f);
     }
 
     void GetReward_Diamond_Easy()
@@ -590,6 +603,22 @@ public class DailyMissionManager : MonoBehaviour
                 return Reload_Random_Ability_Reward_Sprite;
         }
         return NoReward_Reward_Sprite;
+    }
+
+    /// <summary>
+    /// Progress of the mission of that type (each type has its own counter in the state).
+    /// </summary>
+    public double CompletitionOf(DailyMissionType type)
+    {
+        switch (type)
+        {
+            case DailyMissionType.Defeat_15M: return Defeat_15M_var;
+            case DailyMissionType.Defeat_30M: return Defeat_30M_var;
+            case DailyMissionType.GetMoney_15M: return GetMoney_15M_var;
+            case DailyMissionType.GetMoney_30M: return GetMoney_30M_var;
+            case DailyMissionType.Spend_10M: return SpendMoney_10M_var;
+        }
+        return 0;
     }
 
     public double  GetReloadCost()

@@ -3277,6 +3277,7 @@ public class GameManager : MonoBehaviour
 
     public void NewArtifactBought()
     {
+        state.totalArtifacts++;
         if (ArtifactBought != null)
         {
             ArtifactBought();

@@ -206,6 +206,7 @@ public class HeroManager : MonoBehaviour{
             });
         }
         GameManager._instance.state.totalFusions++;
+        AchievementsManager.instance._DoFusions();
         #endregion
     }
 

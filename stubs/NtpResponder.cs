@@ -1,7 +1,8 @@
 // Stand-in for the NTP time server that TimeFromServer asks (by default "time.windows.com", UDP 123): a
 // small SNTP responder on 127.0.0.1, on a free port, answering each client request with this machine's
-// clock (plus Offset, zero by default) in the reply's transmit timestamp. The example and the tests start
-// one and point the game at it:
+// clock (plus Offset, zero by default) in the reply's transmit timestamp. Stop() closes its port (a request
+// is then refused at once, as by a server that is down) and Resume() opens it again. The example and the
+// tests start one and point the game at it:
 //   var ntp = NtpResponder.Start(); TimeFromServer.server = ntp.Host; TimeFromServer.port = ntp.Port;
 using System;
 using System.Net;
@@ -14,7 +15,7 @@ namespace StandIns
     {
         static readonly DateTime Epoch = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-        readonly UdpClient udp;
+        UdpClient udp;
         public string Host => "127.0.0.1";
         public int Port { get; }
         /// <summary>Added to the machine clock in the answers (to test a server time that differs).</summary>
@@ -27,12 +28,18 @@ namespace StandIns
         {
             udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
             Port = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
-            new Thread(Serve) { IsBackground = true, Name = "NtpResponder" }.Start();
+            Listen(udp);
         }
 
         public static NtpResponder Start() => new NtpResponder();
 
-        void Serve()
+        public bool Stopped { get; private set; }
+        public void Stop() { if (!Stopped) { Stopped = true; udp.Dispose(); } }
+        public void Resume() { if (Stopped) { Stopped = false; Listen(udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, Port))); } }
+
+        void Listen(UdpClient udp) => new Thread(() => Serve(udp)) { IsBackground = true, Name = "NtpResponder" }.Start();
+
+        void Serve(UdpClient udp)
         {
             while (true)
             {
