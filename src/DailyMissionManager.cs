@@ -185,8 +185,8 @@ public class DailyMissionManager : MonoBehaviour
     {
         if (timeIsValid && !timeFailure) 
         {
-            // Midnight after the first valid time becomes the countdown target.
-            if (nextMission == DateTime.MinValue)
+            // The next midnight becomes the countdown target, again each time the clock passes it.
+            if (nextMission <= now)
             {
                 nextMission = now.Date.AddDays(1);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -265,7 +266,7 @@ public class GameManager : MonoBehaviour
     public string lastGoldSavedDate
     {
         get { return goldDate.ToString(DateTimeOffsetFormatString); }
-        set { goldDate = string.IsNullOrEmpty(value) ? DateTime.Now : DateTime.Parse(value); }
+        set { goldDate = string.IsNullOrEmpty(value) ? DateTime.Now : DateTime.Parse(value, CultureInfo.InvariantCulture); }
     }
 
     private bool checkProtectHeroesUpdate;
@@ -1924,7 +1925,7 @@ public class GameManager : MonoBehaviour
         //-- Actualizar El Day Reward Manager que actualiza el Pending Gold
         DailyRewardManager.Init(this);
         //--
-        lastGoldSavedDate = PlayerPrefs.GetString("lastGoldSavedDate", DateTime.Now.ToString(DateTimeOffsetFormatString));
+        lastGoldSavedDate = PlayerPrefs.GetString("lastGoldSavedDate", DateTime.Now.ToString(DateTimeOffsetFormatString, CultureInfo.InvariantCulture));
         // pendingGold is kept in PlayerPrefs rather than in the save file, so unclaimed offline
         // gold builds up across sessions until GiveMeMyPendingGold is called.
         pendingGold = Double.Parse(PlayerPrefs.GetString("pendingGold", "0"));
@@ -1941,7 +1942,7 @@ public class GameManager : MonoBehaviour
         // The date and the running total are written together so the next check only counts time
         // after this point.
         PlayerPrefs.SetString("pendingGold", pendingGold.ToString());
-        PlayerPrefs.SetString("lastGoldSavedDate", DateTime.Now.ToString(DateTimeOffsetFormatString));
+        PlayerPrefs.SetString("lastGoldSavedDate", DateTime.Now.ToString(DateTimeOffsetFormatString, CultureInfo.InvariantCulture));
 
         if (pendingGold > 0)
         {
@@ -2085,9 +2086,8 @@ public class GameManager : MonoBehaviour
         // goldDate is reset on every save, so offline time is measured from the last save, not
         // from the last gold claim.
         goldDate = DateTime.Now;
-        // lastGoldSavedDate is passed as the format string here, not DateTimeOffsetFormatString.
-        // CheckPendingGold reads this key back with DateTime.Parse.
-        PlayerPrefs.SetString("lastGoldSavedDate", DateTime.Now.ToString(lastGoldSavedDate));
+        // Written and read in the invariant culture, so any device culture reads it back.
+        PlayerPrefs.SetString("lastGoldSavedDate", DateTime.Now.ToString(DateTimeOffsetFormatString, CultureInfo.InvariantCulture));
 
         float daysToWaitForNextNotification = 3f;
         TapDragonNotifications.SendNotification(TapDragonNotifications.TDNotifType.OFFLINE_GOLD, (int)daysToWaitForNextNotification, 0, "Tus héroes han conseguido oro. ¡Vuelve a por el tesoro!");
