@@ -14,7 +14,7 @@ public class ProgressTests
 
     static void Kill(GameRun run)
     {
-        Gm.currentLife = 1;
+        (Gm.currentLife, Gm.nextTapTime) = (1, DateTime.MinValue);
         run.Cmd("call GameManager ControlledTap");
         run.Wait(2);
     }
@@ -65,7 +65,7 @@ public class ProgressTests
         };
         Action step = counter switch
         {
-            "taps" => () => { run.Cmd("call GameManager ControlledTap"); run.Wait(0.1f); },
+            "taps" => () => { Gm.nextTapTime = DateTime.MinValue; run.Cmd("call GameManager ControlledTap"); },   // taps are paced in real time
             "kills" => () => Kill(run),
             "gold" => () => Gm.gold += 1,
             "relics" => () => Gm.relics += 1,
