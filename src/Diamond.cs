@@ -27,10 +27,9 @@ public class Diamond : MonoBehaviour {
 		
 	public void GetCoin(){
 
-		// value is added here and then replaced by a huge sentinel, while collected stays false.
-		// Collect later adds value a second time and then zeroes it.
+		// value is added here and then zeroed, so Collect later adds nothing more.
 		GameManager._instance.HardCurrency += value;
-		value = Double.MaxValue/10000d;
+		value = 0;
 		GameManager._instance.PlayTakeCoinSound();
 
 		Vector3[] path = new Vector3[2];
