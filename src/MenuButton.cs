@@ -30,6 +30,7 @@ public class MenuButton : MonoBehaviour {
 
 	public void Update() {
 		if( Input.GetKeyDown(KeyCode.Escape)) {
+			if (panel.gameObject.activeSelf) GameManager.escKeyManaged = true;
 			DeactivatePanel();
 		}
 	}
