@@ -1,7 +1,8 @@
 // Stand-ins for the web servers that the scripts reach through WWW (registered in StandIns.WebHosts by
 // default, from WebHosts' static constructor through Install()):
 //  - assets.example: the remote parameters file /downloadable/tapdragons/dat.dat (ParametersJson, which a
-//    test may change), read by ParametersManager into RemoteParameters;
+//    test may change, or the file named by the environment variable GAME_PARAMETERS_FILE when it exists),
+//    read by ParametersManager into RemoteParameters;
 //  - google.com: the connectivity probe of RewardBalloonPanel (any page means "online");
 //  - mail-register.example: GameManager.RegisterEmail's "/?mail=address" register (records the address);
 //  - highscore.example: the score page /TapsDragonsHighScore/?lang=..&data=<base64 JSON of the stats>
@@ -41,7 +42,9 @@ namespace StandIns
             WebHosts.Register(ParametersHost, (path, method, body) =>
             {
                 Count(ParametersHost);
-                return Path(path) == ParametersPath ? ParametersJson : null;
+                if (Path(path) != ParametersPath) return null;
+                string file = Environment.GetEnvironmentVariable("GAME_PARAMETERS_FILE");
+                return !string.IsNullOrEmpty(file) && System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : ParametersJson;
             });
             WebHosts.Register("google.com", (path, method, body) =>
             {
