@@ -428,6 +428,7 @@ public class HeroDetailInfoPanel : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            GameManager.escKeyManaged = true;
             HidePanel();
         }
     }

@@ -96,6 +96,7 @@ public class HeroFusionDetailInfo : MonoBehaviour {
 	public void Update() {
 
 		if(Input.GetKeyDown(KeyCode.Escape)) {
+			GameManager.escKeyManaged = true;
 			Hide();
 		}
 	}

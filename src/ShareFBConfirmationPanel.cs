@@ -25,6 +25,7 @@ public class ShareFBConfirmationPanel : MonoBehaviour {
         // Escape, which is the Android back button, closes the panel without sharing.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            GameManager.escKeyManaged = true;
             Hide();
         }
     }

@@ -148,6 +148,23 @@ public class UiTests
         Assert.True(Ui.ExitGameDialog.activeSelf);
     }
 
+    // Escape on an open dialog closes it and is not also taken as "exit the game".
+    [Theory]
+    [InlineData("ShareFBConfirmationPanel")]
+    [InlineData("HeroDetailInfoPanel")]
+    [InlineData("HeroFusionDetailPanel")]
+    [InlineData("PreguntarPrestigioPanel")]
+    public void EscapeClosesDialogWithoutExit(string name)
+    {
+        using var run = AfterFirstTap();
+        var panel = Engine.AllObjects().First(g => g.name == name);
+        panel.SetActive(true);
+        run.Wait(0.1f);
+        run.Cmd("key Escape");
+        Assert.False(panel.activeSelf);
+        Assert.False(Ui.ExitGameDialog.activeSelf);
+    }
+
     // G32: the QA panel opens on the 11th tap; its cheats do nothing until ID_QA is checked, then each works.
     [Fact]
     public void QaPanelCheatsNeedTheId()
