@@ -23,6 +23,9 @@ public static partial class Scenes
         ntp ??= StandIns.NtpResponder.Start();
         TimeFromServer.server = ntp.Host;
         TimeFromServer.port = ntp.Port;
+        // The store's product list (its console data): the packs the game sells for money, at their prices.
+        foreach (var item in ItemParameters.GetInstance().itemValues)
+            if (item.ITEM_paymentMethod == 2) UnityEngine.Purchasing.StoreStandIn.Prices[item.GoogleSku] = (decimal)item.ITEM_costPerItem;
         Engine.RegisterScene("Game", BuildGame);
         Engine.RegisterScene("Blanca", () => new GameObject("Blanca").AddComponent<BlancaSceneReturner>());
         Engine.RegisterScene("BorrarPartida", () => new GameObject("BorrarPartida").AddComponent<DeleteGameAndRestart>());

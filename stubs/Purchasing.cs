@@ -15,16 +15,8 @@ namespace UnityEngine.Purchasing
     /// <summary>The store side of the stand-in: product list, test switch and records.</summary>
     public static class StoreStandIn
     {
-        /// <summary>Product id -> price in the store's currency (the store-console product list).</summary>
-        public static readonly Dictionary<string, decimal> Prices = new Dictionary<string, decimal>
-        {
-            { "com.peltara.tapdragons.180gems", 1.90m },
-            { "com.peltara.tapdragons.500gems", 4.99m },
-            { "com.peltara.tapdragons.1200gems", 9.99m },
-            { "com.peltara.tapdragons.3100gems", 24.99m },
-            { "com.peltara.tapdragons.6500gems", 49.99m },
-            { "com.peltara.tapdragons.14000gems", 99.99m },
-        };
+        /// <summary>Product id -> price in the store's currency (the store-console product list; the example fills it).</summary>
+        public static readonly Dictionary<string, decimal> Prices = new Dictionary<string, decimal>();
         public static string IsoCurrencyCode = "EUR";
         public static string CurrencySymbol = "€";
 

@@ -1,6 +1,6 @@
 // Stand-ins for the web servers that the scripts reach through WWW (registered in StandIns.WebHosts by
 // default, from WebHosts' static constructor through Install()):
-//  - assets.example: the remote parameters file /downloadable/tapdragons/dat.dat (ParametersJson, which a
+//  - assets.example: the remote parameters file, at any path (ParametersJson, which a
 //    test may change, or the file named by the environment variable GAME_PARAMETERS_FILE when it exists),
 //    read by ParametersManager into RemoteParameters;
 //  - google.com: the connectivity probe of RewardBalloonPanel (any page means "online");
@@ -20,7 +20,6 @@ namespace StandIns
     public static class WebServices
     {
         public const string ParametersHost = "assets.example";
-        public const string ParametersPath = "/downloadable/tapdragons/dat.dat";
 
         /// <summary>The balance values the server publishes (JSON of RemoteParameters fields; absent
         /// fields keep the game's defaults). The default equals the game's built-in values.</summary>
@@ -42,7 +41,6 @@ namespace StandIns
             WebHosts.Register(ParametersHost, (path, method, body) =>
             {
                 Count(ParametersHost);
-                if (Path(path) != ParametersPath) return null;
                 string file = Environment.GetEnvironmentVariable("GAME_PARAMETERS_FILE");
                 return !string.IsNullOrEmpty(file) && System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : ParametersJson;
             });
@@ -64,7 +62,6 @@ namespace StandIns
             WebHosts.Register("highscore.example", (path, method, body) =>
             {
                 Count("highscore.example");
-                if (Path(path).TrimEnd('/') != "/TapsDragonsHighScore") return null;
                 string json;
                 try { json = Encoding.UTF8.GetString(Convert.FromBase64String(Query(path, "data") ?? string.Empty)); }
                 catch (FormatException) { throw new InvalidOperationException("400 Bad Request"); }
@@ -87,7 +84,6 @@ namespace StandIns
             lock (Hits) Hits[host] = (Hits.TryGetValue(host, out int n) ? n : 0) + 1;
         }
 
-        static string Path(string pathAndQuery) => pathAndQuery.Split('?')[0];
 
         /// <summary>A query value, unescaped ('+' stands for a space, as WWW.EscapeURL writes it).</summary>
         static string Query(string pathAndQuery, string name)
