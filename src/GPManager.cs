@@ -13,7 +13,7 @@ using GooglePlayGames.BasicApi.SavedGame;
 public class GPManager : MonoBehaviour {
 
 	public static GPManager instance;
-	const string saveName = "TapDragonsSave";
+	const string saveName = "GameSave";
 
 	void Awake () {
 		if (instance != null && instance != this) {

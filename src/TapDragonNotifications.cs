@@ -12,7 +12,6 @@ public class TapDragonNotifications
 {
 	public enum TDNotifType { OFFLINE_GOLD, HERO_REVIVE }
 
-	const string title = "Taps & Dragons";
 	// Device ids: type * 1000 for the replaceable notification, the next 999 for the added ones.
 	static readonly Dictionary<TDNotifType, List<int>> pending = new Dictionary<TDNotifType, List<int>>();
 	static int added;
@@ -32,7 +31,7 @@ public class TapDragonNotifications
 			CancelNotification(type);
 		int id = (int)type * 1000 + (replacePending ? 0 : 1 + (added++ % 999));
 		Ids(type).Add(id);
-		DeviceNotifications.Schedule(id, DateTime.Now + delay, title, message);
+		DeviceNotifications.Schedule(id, DateTime.Now + delay, message);
 	}
 
 	public static void CancelNotification(TDNotifType type)

@@ -1,7 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): a small tween engine written from the scripts' calls.
 // Tweens run on the engine's frame loop (UnityEngine.Engine.Frame) with Time.deltaTime (or
 // Time.unscaledDeltaTime after SetUpdate(true)): delay, ease, loops (Restart/Yoyo), paths as straight
-// segments, shakes; OnStart/OnUpdate/OnComplete/OnKill; Kill, Complete, Restart, IsPlaying, DOTween.Kill(target).
+// segments, shakes; OnComplete; Kill, Complete, Restart, IsPlaying, DOTween.Kill(target).
 // A tween whose target object was destroyed stops silently.
 using System;
 using System.Collections.Generic;
@@ -29,7 +29,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal bool unscaled, started, killed;
-        internal TweenCallback onStart, onUpdate, onComplete, onKill;
+        internal TweenCallback onComplete;
         Func<Action<float>> begin;   // called when the tween starts: reads the start value, returns the setter for an eased 0..1
         Action<float> apply;
 
@@ -39,8 +39,6 @@ namespace DG.Tweening
             DOTween.Add(this);
         }
 
-        public bool IsActive() { return !killed; }
-
         internal bool TargetGone { get { var o = target as UnityEngine.Object; return !ReferenceEquals(o, null) && o == null; } }
 
         void Start()
@@ -48,7 +46,6 @@ namespace DG.Tweening
             if (started) return;
             started = true;
             apply = begin();
-            if (onStart != null) onStart();
         }
 
         // Advances by dt seconds; finishes the tween at its end.
@@ -69,17 +66,14 @@ namespace DG.Tweening
             float p = (elapsed - loop * duration) / duration;
             if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1f - p;
             apply(Eval(ease, p));
-            if (onUpdate != null) onUpdate();
         }
 
         void Finish()
         {
             bool back = loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0;
             apply(back ? 0f : 1f);
-            if (onUpdate != null) onUpdate();
             killed = true;
             if (onComplete != null) onComplete();
-            if (onKill != null) onKill();
         }
 
         internal void DoComplete()
@@ -103,7 +97,6 @@ namespace DG.Tweening
             if (killed) return;
             if (complete) { DoComplete(); return; }
             killed = true;
-            if (onKill != null) onKill();
         }
 
         // Plain approximations of the named eases; p in 0..1.
@@ -170,13 +163,6 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-                if (!t.killed) { t.DoKill(complete); n++; }
-            return n;
-        }
     }
 
     public static class TweenExtensions
@@ -194,10 +180,7 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static class ShortcutExtensions

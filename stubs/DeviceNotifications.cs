@@ -11,9 +11,8 @@ namespace StandIns
     {
         public int Id;
         public DateTime FireTime;
-        public string Title;
         public string Message;
-        public override string ToString() => Id + " at " + FireTime.ToString("yyyy-MM-dd HH:mm:ss") + ": " + Title + " - " + Message;
+        public override string ToString() => Id + " at " + FireTime.ToString("yyyy-MM-dd HH:mm:ss") + ": " + Message;
     }
 
     public static class DeviceNotifications
@@ -29,11 +28,11 @@ namespace StandIns
         }
 
         /// <summary>Schedules a notification; one with the same id replaces the pending one.</summary>
-        public static void Schedule(int id, DateTime fireTime, string title, string message)
+        public static void Schedule(int id, DateTime fireTime, string message)
         {
             Deliver();
             scheduled.RemoveAll(n => n.Id == id);
-            scheduled.Add(new ScheduledNotification { Id = id, FireTime = fireTime, Title = title, Message = message });
+            scheduled.Add(new ScheduledNotification { Id = id, FireTime = fireTime, Message = message });
         }
 
         public static void Cancel(int id)

@@ -3,11 +3,10 @@
 // calls) for a stand-in user that holds the permissions it asked for; logout; ShareLink completes (the
 // share is recorded, and its photo URL is fetched through the in-process web hosts, as Facebook's
 // crawler would fetch it); Graph API calls "/me" and "/me/permissions" answer plain JSON for the
-// logged-in user. MiniJSON's Json.Deserialize/Serialize are real (on System.Text.Json).
+// logged-in user. MiniJSON's Json.Deserialize is real (on System.Text.Json).
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
 using StandIns;
 
@@ -94,7 +93,7 @@ namespace Facebook.Unity
                     granted.UnionWith(asked);
                     AccessToken.CurrentAccessToken = new AccessToken { UserId = StandInUserId, Permissions = granted.ToList() };
                     result.AccessToken = AccessToken.CurrentAccessToken;
-                    result.RawResult = MiniJSON.Json.Serialize(new Dictionary<string, object> { { "user_id", StandInUserId }, { "granted_permissions", string.Join(",", granted) } });
+                    result.RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { { "user_id", StandInUserId }, { "granted_permissions", string.Join(",", granted) } });
                 }
                 callback?.Invoke(result);
             });
@@ -115,9 +114,9 @@ namespace Facebook.Unity
                 if (!IsLoggedIn)
                     result.Error = "An active access token must be used to query information about the current user.";
                 else if (path == "/me" || path == "me")
-                    result.RawResult = MiniJSON.Json.Serialize(new Dictionary<string, object> { { "id", StandInUserId }, { "name", StandInUserName } });
+                    result.RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { { "id", StandInUserId }, { "name", StandInUserName } });
                 else if (path == "/me/permissions" || path == "me/permissions")
-                    result.RawResult = MiniJSON.Json.Serialize(new Dictionary<string, object> {
+                    result.RawResult = JsonSerializer.Serialize(new Dictionary<string, object> {
                         { "data", granted.Select(p => (object)new Dictionary<string, object> { { "permission", p }, { "status", "granted" } }).ToList() } });
                 else
                     result.Error = "Unknown path components: " + query;
@@ -145,7 +144,7 @@ namespace Facebook.Unity
 
 namespace Facebook.MiniJSON
 {
-    /// <summary>JSON text to and from Dictionary&lt;string, object&gt;, List&lt;object&gt;, string, long, double, bool and null.</summary>
+    /// <summary>JSON text to Dictionary&lt;string, object&gt;, List&lt;object&gt;, string, long, double, bool and null.</summary>
     public static class Json
     {
         public static object Deserialize(string json)
@@ -172,52 +171,6 @@ namespace Facebook.MiniJSON
                 case JsonValueKind.True: return true;
                 case JsonValueKind.False: return false;
                 default: return null;
-            }
-        }
-
-        public static string Serialize(object obj)
-        {
-            var sb = new StringBuilder();
-            Write(sb, obj);
-            return sb.ToString();
-        }
-
-        static void Write(StringBuilder sb, object o)
-        {
-            switch (o)
-            {
-                case null: sb.Append("null"); break;
-                case string s: sb.Append(JsonSerializer.Serialize(s)); break;
-                case bool b: sb.Append(b ? "true" : "false"); break;
-                case char c: sb.Append(JsonSerializer.Serialize(c.ToString())); break;
-                case System.Collections.IDictionary dict:
-                    sb.Append('{');
-                    bool first = true;
-                    foreach (System.Collections.DictionaryEntry kv in dict)
-                    {
-                        if (!first) sb.Append(',');
-                        first = false;
-                        sb.Append(JsonSerializer.Serialize(kv.Key.ToString())).Append(':');
-                        Write(sb, kv.Value);
-                    }
-                    sb.Append('}');
-                    break;
-                case System.Collections.IEnumerable list:
-                    sb.Append('[');
-                    bool firstItem = true;
-                    foreach (var item in list)
-                    {
-                        if (!firstItem) sb.Append(',');
-                        firstItem = false;
-                        Write(sb, item);
-                    }
-                    sb.Append(']');
-                    break;
-                case float f: sb.Append(f.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); break;
-                case double db: sb.Append(db.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); break;
-                case IConvertible n when n.GetTypeCode() >= TypeCode.SByte && n.GetTypeCode() <= TypeCode.Decimal:
-                    sb.Append(n.ToString(System.Globalization.CultureInfo.InvariantCulture)); break;
-                default: sb.Append(JsonSerializer.Serialize(o.ToString())); break;
             }
         }
     }

@@ -26,12 +26,10 @@ namespace Spine
     public class TrackEntry
     {
         public int TrackIndex { get; internal set; }
-        public string AnimationName { get { return clip != null ? clip.name : name; } }
         public bool Loop { get; internal set; }
         public float Delay { get; internal set; }   // for a queued entry: the previous entry's time at which it starts
         public float TrackTime { get; internal set; }
         internal SpineClip clip;
-        internal string name;
         internal float lastTime = float.NegativeInfinity;
         internal float Duration { get { return clip != null ? Math.Max(0f, clip.duration) : 0f; } }
     }
@@ -57,7 +55,7 @@ namespace Spine
                 clip = clips.Find(c => c != null && c.name == animationName);
                 if (clip == null) throw new ArgumentException("Animation not found: " + animationName, "animationName");
             }
-            return new TrackEntry { TrackIndex = track, name = animationName, clip = clip, Loop = loop };
+            return new TrackEntry { TrackIndex = track, clip = clip, Loop = loop };
         }
 
         List<TrackEntry> Queue(int track)
@@ -104,12 +102,6 @@ namespace Spine
         {
             current.Clear();
             queues.Clear();
-        }
-
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            TrackEntry e;
-            return current.TryGetValue(trackIndex, out e) ? e : null;
         }
 
         public void Update(float delta)

@@ -5,7 +5,7 @@
 //    read by ParametersManager into RemoteParameters;
 //  - google.com: the connectivity probe of RewardBalloonPanel (any page means "online");
 //  - mail-register.example: GameManager.RegisterEmail's "/?mail=address" register (records the address);
-//  - highscore.example: the score page /TapsDragonsHighScore/?lang=..&data=<base64 JSON of the stats>
+//  - highscore.example: the score page ?lang=..&data=<base64 JSON of the stats>
 //    that FBManager builds for a share (decodes and records the stats, answers them as a page);
 //  - game-page.example: the game's page linked by a share.
 using System;

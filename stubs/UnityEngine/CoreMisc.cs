@@ -17,10 +17,8 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
         internal static void Advance(float dt)
         {
             frameCount++;
@@ -44,11 +42,9 @@ namespace UnityEngine
             }
             set { dataPath = value; PlayerPrefs.Forget(); }
         }
-        public static readonly List<string> OpenedUrls = new List<string>();
-        public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL: " + url); }
+        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
         public static void Quit() => Engine.Quit();
         public static void CaptureScreenshot(string file) => File.WriteAllBytes(Path.Combine(persistentDataPath, file), new byte[0]);
-        public static bool isEditor => false;
     }
 
     public static class PlayerPrefs
@@ -91,9 +87,6 @@ namespace UnityEngine
         public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : def;
         public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : def;
         public static string GetString(string key, string def = "") => Values.TryGetValue(key, out var v) ? v : def;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public class TextAsset : Object
@@ -141,12 +134,9 @@ namespace UnityEngine
         None, Backspace, Tab, Return, Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, UpArrow, DownArrow, RightArrow, LeftArrow, Menu
     }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
         public Vector2 position, deltaPosition;
-        public TouchPhase phase;
-        public int fingerId;
     }
 
     public static class Input
@@ -154,15 +144,10 @@ namespace UnityEngine
         /// <summary>Presses a key for the next frame (the console's "key" command).</summary>
         public static void PressKey(KeyCode k) => Engine.keysDown.Add(k);
         public static bool GetKeyDown(KeyCode k) => Engine.keysDown.Contains(k);
-        public static bool GetKey(KeyCode k) => Engine.keysDown.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => false;
         /// <summary>Holds (true) or lets go (false) the player's touch, read as the left mouse button held (console: "call Input HoldTouch true").</summary>
         public static void HoldTouch(bool held) => touchHeld = held;
         static bool touchHeld;
         public static bool GetMouseButton(int b) => b == 0 && touchHeld;
-        public static bool GetMouseButtonDown(int b) => false;
-        public static bool GetMouseButtonUp(int b) => false;
-        public static Vector3 mousePosition => Vector3.zero;
         public static int touchCount => 0;
         public static Touch GetTouch(int i) => default;
     }
@@ -179,14 +164,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
 }
 
 namespace UnityEngine.Serialization
@@ -196,24 +174,17 @@ namespace UnityEngine.Serialization
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         public string name { get; internal set; }
         public bool isLoaded => name != null && name == Engine.CurrentScene;
         public bool IsValid() => name != null && Engine.HasScene(name);
-        public GameObject[] GetRootGameObjects() => Engine.AllObjects().Where(g => g.transform.parent == null).ToArray();
     }
 
     public static class SceneManager
     {
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        internal static void RaiseLoaded(string name) => sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
         /// <summary>Loads the scene at the end of the frame, as Unity does.</summary>
         public static void LoadScene(string name) => Engine.RequestScene(name);
-        public static void LoadScene(string name, LoadSceneMode mode) => Engine.RequestScene(name);
-        public static Scene GetActiveScene() => new Scene { name = Engine.CurrentScene };
         public static Scene GetSceneByName(string name) => new Scene { name = Engine.HasScene(name) ? name : null };
         public static bool SetActiveScene(Scene s) => s.isLoaded;
         public static void MoveGameObjectToScene(GameObject g, Scene s) { if (s.name != null) g.dontDestroy = false; }

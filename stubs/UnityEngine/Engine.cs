@@ -447,7 +447,6 @@ namespace UnityEngine
             var built = objects.Skip(first).Where(g => !g.destroyed).ToList();
             foreach (var g in built.Where(g => g.tr.parent == null)) FillSlots(g, false);
             foreach (var g in built.Where(g => g.tr.parent == null && g.active)) HierarchyActiveChanged(g, true);
-            SceneManagement.SceneManager.RaiseLoaded(name);
         }
 
         /// <summary>
