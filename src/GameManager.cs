@@ -1559,10 +1559,10 @@ public class GameManager : MonoBehaviour
     {
         goldToSpawn *= 0.99;
         goldToSpawn = Math.Round(goldToSpawn);
-        // Every gold drop has a floor of 200000, no matter how little was earned.
-        if (goldToSpawn < 200000)
+        // Every gold drop pays at least one coin of 1.
+        if (goldToSpawn < 1)
         {
-            goldToSpawn = 200000;
+            goldToSpawn = 1;
         }
 
         int monedas = UnityEngine.Random.Range(2, 7);
@@ -1601,8 +1601,7 @@ public class GameManager : MonoBehaviour
     public void SpawnGoldCoinsMonsterDeath(double multiplier = 1, bool midas = false)
     {
         double onlineGold = faseManager.getGoldOfLevel(level, currentMonsterIsGoblin) * Bonuses.AllGold * Bonuses.MonstersGold * multiplier;
-        // The scripted goblin on level 3 during the first playthrough pays a fixed 50. SpawnCoins
-        // then raises that to its 200000 floor.
+        // The scripted goblin on level 3 during the first playthrough pays a fixed 50.
         if (state.prestigesDone == 0 && level == 3 && monstersKilled == 8)
             onlineGold = 50;
         if (midas)

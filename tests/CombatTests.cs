@@ -36,7 +36,7 @@ public class CombatTests
         gm.pjLvl = 100;
         gm.Tap(true);
         run.Wait(8);
-        Near(200000, gm.gold, 1e-4);            // the 200000 floor, in 2 to 6 rounded coins
+        Assert.Equal(1, gm.gold);               // the rule's 27.32 HP x 0.02045 = 0.559, less 1%, rounds to one coin of 1
         Assert.Equal(1, gm.HardCurrency);
         Assert.Equal(1, gm.monstersKilled);
         Assert.NotSame(first, gm.currentMonster);
@@ -74,9 +74,9 @@ public class CombatTests
 
     // Boss HP: level HP x boss multiplier (2,4,6,7,10 by round), cut by (3 - rebirths) x 2% and x 5% below 3
     // rebirths; level HP grows by 1.571 a level up to 156, then by 1.171. Boss gold: boss HP x (0.02 + 0.00045 x
-    // min(level,150)), less 1%, at least 200000.
+    // min(level,150)), less 1%, rounded, at least 1.
     [Theory]
-    [InlineData(1, 0, 18.5 * 1.571 * 0.94 * 2 * 0.85, 200004)]
+    [InlineData(1, 0, 18.5 * 1.571 * 0.94 * 2 * 0.85, 1)]
     [InlineData(160, 3, 1.395996003342142E+33, 1.395996003342142E+33 * 0.0875 * 0.99)]
     public void BossHpAndGoldFollowTheLevel(int level, int rebirths, double hp, double gold)
     {

@@ -44,7 +44,7 @@ public class RewardsTests
         run.Wait(2);                                   // the crate falls for 1 s and lands
         Assert.Equal(1, GM.state.totalBalloons);
         run.Wait(8);
-        Assert.InRange(GM.gold, 200000, 200001);       // the first balloon's gold, floored at 200000
+        Assert.InRange(GM.gold, 59, 61);               // level gold x 10 (59.34), less 1%, in rounded coins
         Assert.Equal(0, Balloons());
         Assert.Empty(run.Exceptions());
     }
@@ -105,7 +105,7 @@ public class RewardsTests
         else if (prize == "gold")
         {
             run.Wait(8);
-            Assert.InRange(GM.gold, 200000, 200001);
+            Assert.InRange(GM.gold, 6, 8);             // level 1 gold x 10 (5.59), less 1%, in rounded coins
         }
         else
         {
@@ -161,9 +161,9 @@ public class RewardsTests
         Assert.Empty(run.Exceptions());
     }
 
-    // Currency videos: level gold x 30 (floored at 200000) or 5 diamonds.
+    // Currency videos: level gold x 30 (16.76), less 1%, or 5 diamonds.
     [Theory]
-    [InlineData(Ad.AD_SOFT, 200000, 0)]
+    [InlineData(Ad.AD_SOFT, 17, 0)]
     [InlineData(Ad.AD_HARD, 0, 5)]
     public void CurrencyVideoGivesItsAmount(Ad type, double gold, double diamonds)
     {

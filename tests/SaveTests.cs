@@ -35,10 +35,10 @@ public class SaveTests
         Assert.True(Gm.pendingGold > 0);
         Assert.True(Gm.PendingGoldButton.activeSelf);
 
-        double gold = Gm.gold;
+        double gold = Gm.gold, offered = Gm.pendingGold * Bonuses.AllGold * Bonuses.OfflineGold * Bonuses.MonstersGold;
         run.Cmd("call GameManager GiveMeMyPendingGold");
         run.Wait(4);
-        Assert.True(Gm.gold >= gold + Gm.pendingGold);
+        Assert.InRange(Gm.gold - gold, Math.Round(offered * 0.99), Math.Round(offered * 0.99) + 3);
         Assert.Equal((0.0, "0", false), (Gm.pendingGold, PlayerPrefs.GetString("pendingGold"), Gm.PendingGoldButton.activeSelf));
         Assert.Empty(run.Exceptions());
     }

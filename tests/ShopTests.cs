@@ -56,9 +56,9 @@ public class ShopTests
     {
         using var run = new GameRun();
         var gm = Open(run, 500);
-        Buy(run, 3);                                   // gold rain: level gold x 30 (16 here), floored at 200000
+        Buy(run, 3);                                   // gold rain: level gold x 30 (16.76 here), less 1%
         run.Wait(10);
-        Assert.InRange(gm.gold, 200000, 200003);      // split into 2..6 rounded coins
+        Assert.InRange(gm.gold, 17, 18);              // split into 2..6 rounded coins
 
         Assert.Equal("not interactable", Buy(run, 4).Trim());   // no dead hero: nothing to revive
         gm.gold = 1000;
