@@ -2049,6 +2049,10 @@ public class GameManager : MonoBehaviour
             HeroPanelManager.instance.InitPanels();
         }
         UpdateUI();
+        if (!state.nameIntroduced)
+            UIcontroller.showIntroduceNamePanel();
+        else
+            UIcontroller.loadNamePJInUI();
 
         ChangeMusicVolume(state.musicVolume);
         ChangeSoundVolume(state.soundVolume);
@@ -3339,6 +3343,7 @@ public class GameManager : MonoBehaviour
         GameManager._instance.monstersToKill -= 10;
         yield return new WaitForSeconds(RemoteParameters.GetInstance().perkBossRushTime);
         GameManager._instance.monstersToKill += 10;
+        UpdateUI();
         isBossRushActive = false;
         if (BossRushEnd != null)
             BossRushEnd();

@@ -86,6 +86,7 @@ public class RatePanel : MonoBehaviour {
 	
 	public void ClaimReward(){
 		AnalyticsEventLauncher.RateSelected(chosenRating);
+		GameManager._instance.HardCurrency += Diamond_Reward;
 		NoButton.SetActive(true);
 		
 		

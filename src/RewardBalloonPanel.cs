@@ -273,9 +273,6 @@ public class RewardBalloonPanel : MonoBehaviour
                 break;
 
             case RewardBalloonPanel_TypeReward.AD_REDUCECOOLDOWN:
-                // Can still be shown, but YES and GET_REWARD have no case for this type, so no
-                // video plays and no reward is granted.
-                Debug.LogError("NOT YET IMPLEMENTED");
                 LoadInfoAndShow(
                     RewardBalloonPanel_TypeReward.AD_REDUCECOOLDOWN,    //AdType our name for the ad
                     SmartLocalization.LanguageManager.Instance.GetTextValue("Ad.Reward.DoYouWantToSee"),                //DoYouWantToSee_string
@@ -400,6 +397,9 @@ public class RewardBalloonPanel : MonoBehaviour
 				case RewardBalloonPanel_TypeReward.AD_GOLDx2:
 					FyberManagement.instance.ShowRewardedVideo((RewardedAdCallbackGoldx2)rewardObject);
 					break;
+				case RewardBalloonPanel_TypeReward.AD_REDUCECOOLDOWN:
+					FyberManagement.instance.ShowRewardedVideo((RewardedAdCallbackReduceCooldown)rewardObject);
+					break;
 			}
 		}
                
@@ -480,6 +480,9 @@ public class RewardBalloonPanel : MonoBehaviour
 					break;
 				case RewardBalloonPanel_TypeReward.AD_GOLDx2:
 					((RewardedAdCallbackGoldx2)rewardObject).GetReward();
+					break;
+				case RewardBalloonPanel_TypeReward.AD_REDUCECOOLDOWN:
+					((RewardedAdCallbackReduceCooldown)rewardObject).GetReward();
 					break;
 			}
 

@@ -23,6 +23,7 @@ public class YamiLevelToMaxButton : MonoBehaviour {
 	{
 		// Subscribing here and unsubscribing in OnDisable keeps exactly one handler per enable.
 		gManager.GoldChanged += gManager_GoldChanged;
+		gManager.PJLeveled += gManager_GoldChanged;
 	}
 
 	void gManager_GoldChanged ()
@@ -33,6 +34,7 @@ public class YamiLevelToMaxButton : MonoBehaviour {
 	void OnDisable()
 	{
 		gManager.GoldChanged -= gManager_GoldChanged;
+		gManager.PJLeveled -= gManager_GoldChanged;
 	}
 
 	public void ShowButton()

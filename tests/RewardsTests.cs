@@ -175,7 +175,7 @@ public class RewardsTests
         Assert.Empty(run.Exceptions());
     }
 
-    // Power videos run the power for its longer ad duration.
+    // Power videos run the power for its longer ad duration; the shorter-cooldown video takes 10 minutes off the cooldowns.
     [Theory]
     [InlineData(Ad.AD_CRITICAL, "PWCriticalPower")]
     [InlineData(Ad.AD_PLAYERDAMAGE, "PWPlayerDamage")]
@@ -191,6 +191,9 @@ public class RewardsTests
         Assert.True(power.active);
         run.Wait(2);
         Assert.False(power.active);
+        power.nextTimeAvailable = DateTime.Now.AddMinutes(15);
+        Watch(run, Ad.AD_REDUCECOOLDOWN);
+        Assert.InRange((power.nextTimeAvailable - DateTime.Now).TotalMinutes, 4.9, 5);
         Assert.Empty(run.Exceptions());
     }
 

@@ -90,6 +90,7 @@ public class UiTests
         run.Wait(0.1f);
         run.Cmd("click RateThisPanel/RateContent/RatePanel/Rate4Button");
         run.Cmd("click RateThisPanel/RateContent/RatePanel/ClaimButton");
+        Assert.Equal(10, Gm.HardCurrency);                  // the panel's Diamond_Reward
         run.Wait(0.5f);
         Assert.Contains("Canvas/RateThisPanel/Thanks/Text: Thanks for rating!", run.Screen());
         run.Wait(2);
@@ -98,7 +99,7 @@ public class UiTests
         Assert.True(Gm.state.hasRatedGame);
     }
 
-    // G29: the name is stored; a well-formed e-mail is stored and recorded by the register; an empty or malformed one is refused and the panel stays.
+    // G29: a new save asks the name, which is stored and shown after a restart; a well-formed e-mail is stored and recorded by the register; an empty or malformed one is refused and the panel stays.
     [Theory]
     [InlineData("player@mail.example.com", true)]
     [InlineData("", false)]
@@ -107,7 +108,7 @@ public class UiTests
     public void NameAndEmailAreStored(string mail, bool accepted)
     {
         using var run = AfterFirstTap();
-        Ui.StartPutYourName.gameObject.SetActive(true);
+        Assert.True(Ui.StartPutYourName.gameObject.activeSelf);
         run.Cmd("type InputNamePJ Ayla");
         run.Cmd("click StartPutYourName/OkButton");
         Assert.False(Ui.StartPutYourName.gameObject.activeSelf);
@@ -118,7 +119,7 @@ public class UiTests
         Assert.Equal(accepted, Gm.state.mailSavedToCloud);
         Assert.Equal(!accepted, GameRun.Find<TrackEmail>() != null);
         run.Restart();
-        Assert.Equal("Ayla", Gm.state.namePJ);
+        Assert.Equal((false, "Ayla, First Dragon Hunter"), (Ui.StartPutYourName.gameObject.activeSelf, Ui.NamePJText.text));
         Assert.Equal(accepted ? mail : "", Gm.state.userEmail);
     }
 
