@@ -185,10 +185,12 @@ public class DailyMissionManager : MonoBehaviour
     {
         if (timeIsValid && !timeFailure) 
         {
-            // The next midnight becomes the countdown target, again each time the clock passes it.
+            // The next midnight becomes the countdown target, again each time the clock passes it,
+            // and then an empty slot fills if a day has passed since the last mission.
             if (nextMission <= now)
             {
                 nextMission = now.Date.AddDays(1);
+                TryGenerateMissionByTime();
             }
             deltaTimeAcumm += Time.deltaTime;
             // The clock advances in whole seconds from frame time, and any leftover fraction
@@ -554,7 +556,14 @@ public class DailyMissionManager : MonoBehaviour
     void GetReward_Reload_Random_Ability()
     {
         GameManager gm = GameManager._instance;
-        switch (UnityEngine.Random.Range(0, 6))
+        // Only a power still cooling down is picked; with none cooling, there is nothing to reload.
+        DateTime[] next = { gm.PWSuperHit.nextTimeAvailable, gm.PWBattleCry.nextTimeAvailable, gm.PWClone.nextTimeAvailable,
+            gm.PWCriticalPower.nextTimeAvailable, gm.PWPlayerDamage.nextTimeAvailable, gm.PWHandOfMidas.nextTimeAvailable };
+        List<int> cooling = new List<int>();
+        for (int i = 0; i < next.Length; i++)
+            if (next[i] > DateTime.Now) cooling.Add(i);
+        if (cooling.Count == 0) return;
+        switch (cooling[UnityEngine.Random.Range(0, cooling.Count)])
         {
             case 0: gm.PWSuperHit.nextTimeAvailable = DateTime.Now; break;
             case 1: gm.PWBattleCry.nextTimeAvailable = DateTime.Now; break;

@@ -98,7 +98,7 @@ public class ProgressTests
     }
 
     // G16: no mission on the first day; the next day (server clock) a mission comes; a kill fills a Defeat
-    // mission; the claim pays its diamond once and empties the slot.
+    // mission; the claim pays its diamond once and empties the slot, which fills when the clock passes midnight.
     [Fact]
     public void AMissionComesTheNextDayProgressesAndPaysOnce()
     {
@@ -116,12 +116,15 @@ public class ProgressTests
         Gm.state.DailyMission_Defeat_15M_var = 14;
         run.Cmd("call UIController ShowOrHide_DailyMissionPanelContainer");
         Kill(run);
-        Assert.Contains("Canvas/DailyMissionPanel/Missions/Mission0/Description_Text: Defeat monsters for 15 minutes. / 15/15", run.Screen());
+        Assert.Contains("Canvas/DailyMissionPanel/Missions/Mission0/Description_Text: Defeat 15 monsters. / 15/15", run.Screen());
         run.Cmd("click DailyMissionPanel/Missions/Mission0/GetReward_Button");
         run.Cmd("call DailyInfoPanel#0 ReclaimPrice 0");
         run.Wait(8);
         Assert.Equal(1, Gm.HardCurrency);
         Assert.Equal(Mission.NoMission, Dm.ActiveDailyMission[0].type);
+        Dm.now = Dm.nextMission.AddSeconds(-1);
+        run.Wait(2);
+        Assert.NotEqual(Mission.NoMission, Dm.ActiveDailyMission[0].type);
         Assert.Empty(run.Exceptions());
     }
 
@@ -182,6 +185,9 @@ public class ProgressTests
         run.Wait(4);
         if (reward == Reward.Gold_Easy) Assert.True(Gm.gold > 0);
         if (reward == Reward.Reload_Random_Ability) Assert.Equal(1, powers.Count(p => p() <= DateTime.Now));
+        // Each further claim reloads a power still cooling down, so five more make all six ready.
+        for (int i = 0; reward == Reward.Reload_Random_Ability && i < 5; i++) Dm.ReclaimRewardByType(reward);
+        if (reward == Reward.Reload_Random_Ability) Assert.All(powers, p => Assert.True(p() <= DateTime.Now));
         if (reward == Reward.Perk_Piece) Assert.Equal(1, Gm.state.itemBalance.Values.Sum());
         Assert.DoesNotContain("Recompensa no implementada", run.Log.ToString());
     }
