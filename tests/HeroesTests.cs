@@ -308,8 +308,10 @@ public class HeroesTests
         run.Cmd("call ArtifactManager GetNewArtifact");
         var (key, level) = GM.state.ArtifactsLevels.Single();
         var art = AM.artifactByKey[key];
+        // Its damage, and its effect too when that is all damage.
+        double Gain(int n) => art.damageBase + n * art.damageBonusPerLevel + (art.effect == Artifact.Effect.AllDamage ? art.effectAmmount + n * art.effectAmmountPerLevel : 0);
         Assert.Equal((1, 9d), (level, GM.relics));
-        Assert.Equal(damage + art.damageBase + art.damageBonusPerLevel, Bonuses.AllDamage, 6);
+        Assert.Equal(damage + Gain(1), Bonuses.AllDamage, 6);
         GM.UIcontroller.ArtifactDetailInfo.LoadAndShowInfo(key);
         run.Wait(0);
         var screen = string.Join("\n", run.Screen());
@@ -319,12 +321,12 @@ public class HeroesTests
         GM.UIcontroller.ArtifactDetailInfo.levelUpButton.onClick.Invoke();
         Assert.Equal((2, 8d), (GM.state.ArtifactsLevels[key], GM.relics));
         Assert.Contains("Lv.2", string.Join("\n", run.Screen()));
-        Assert.Equal(damage + art.damageBase + 2 * art.damageBonusPerLevel, Bonuses.AllDamage, 6);
+        Assert.Equal(damage + Gain(2), Bonuses.AllDamage, 6);
         GM.Prestigio();
         run.Wait(1);
         run.Restart();
         Assert.Equal(2, AM.artifactByKey[key].level);
-        Assert.Equal(damage + art.damageBase + 2 * art.damageBonusPerLevel, Bonuses.AllDamage, 6);
+        Assert.Equal(damage + Gain(2), Bonuses.AllDamage, 6);
         NoExceptions(run);
     }
 
