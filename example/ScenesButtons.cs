@@ -80,6 +80,10 @@ public static partial class Scenes
         OnClick(revive.transform, "PayButton", revive.PayHCToResurrect);
         OnClick(revive.transform, "CloseButton", revive.HidePanel);
 
+        // Artifacts: a button per artifact, named and labelled with its key, opens its detail panel (an owned one).
+        foreach (var key in Object.FindObjectOfType<ArtifactManager>().artifacts.Select(a => a.GetComponent<Artifact>().key))
+            OnClick(artifactsMenuButton.panel, key, () => ui.ArtifactDetailInfo.LoadAndShowInfo(key)).GetComponentInChildren<Text>().text = key;
+
         var refresh = Add<ReloadHeroPanelsWhenPress>("RefreshHeroesButton", heroesMenuButton.panel);
         refresh.gameObject.AddComponent<Button>().onClick.AddListener(refresh.UpdateHPM);
 

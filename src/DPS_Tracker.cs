@@ -46,6 +46,7 @@ public class TrackButtonGetNewArtifact : MonoBehaviour
         b = GetComponent<Button>();
 
         GameManager._instance.RelicsChanged += _instance_RelicsChanged;
+        GameManager._instance.ArtifactBought += NewArtifactAvailable;
 
         _instance_RelicsChanged();
     }

@@ -144,7 +144,7 @@ public class HeroDetailInfoPanel : MonoBehaviour
             _h = HeroManager.instance.CurrentHeroes[key];
             // The trailing empty string has no effect on the text.
             LevelHero.text = LanguageManager.Instance.GetTextValue("Level") + " " + _h.level +"";
-            DMGHero.text = "DMG " + GameManager._instance.formatBigNum(_h.DPS);
+            DMGHero.text = "DMG " + GameManager._instance.formatBigNum(_h.GetDPS(_h.level));
         }
         else if (HeroManager.instance.isHeroAnAncestor(key))
         {

@@ -61,7 +61,7 @@ public class HeroKillPanel : MonoBehaviour {
 		// the current values.
 		t += GameManager._instance.formatBigNum(PreDeathDPS) + " DPS -> <color=#D54815FF>" + GameManager._instance.formatBigNum(HeroManager.instance.GetHeroDPS()) + " DPS</color>\n";
 		// The tap damage line is added only when tap damage actually dropped.
-		t += (PreDeathDPT > GameManager._instance.DamagePerTap()) ? GameManager._instance.formatBigNum(PreDeathDPT) + " DPT -> <color=#D54815FF>" + GameManager._instance.formatBigNum(GameManager._instance.DamagePerTap()) + " DPS</color>\n" : string.Empty;
+		t += (PreDeathDPT > GameManager._instance.DamagePerTap()) ? GameManager._instance.formatBigNum(PreDeathDPT) + " DPT -> <color=#D54815FF>" + GameManager._instance.formatBigNum(GameManager._instance.DamagePerTap()) + " DPT</color>\n" : string.Empty;
 		int max = 4;
 		int i = 0;
 		// Stops after the fifth ability key; keys that add no line still count toward the limit.
@@ -109,7 +109,7 @@ public class HeroKillPanel : MonoBehaviour {
 		string t = string.Empty;
 		t += GameManager._instance.formatBigNum(PreDeathDPS) + " DPS -> <color=#D54815FF>" + GameManager._instance.formatBigNum(HeroManager.instance.GetHeroDPS()) + " DPS</color>\n";
 		// The tap damage line is added only when tap damage dropped.
-		t += (PreDeathDPT > GameManager._instance.DamagePerTap()) ? GameManager._instance.formatBigNum(PreDeathDPT) + " DPT -> <color=#D54815FF>" + GameManager._instance.formatBigNum(GameManager._instance.DamagePerTap()) + " DPS</color>\n" : string.Empty;
+		t += (PreDeathDPT > GameManager._instance.DamagePerTap()) ? GameManager._instance.formatBigNum(PreDeathDPT) + " DPT -> <color=#D54815FF>" + GameManager._instance.formatBigNum(GameManager._instance.DamagePerTap()) + " DPT</color>\n" : string.Empty;
 
 		foreach(Hero.AbilityType type in abilities.Keys) {
 			switch(type) {

@@ -606,6 +606,8 @@ public class HeroPanel : MonoBehaviour {
         if (!HeroManager.instance.CurrentHeroes.ContainsKey(heroReference.heroKey))
         {
             HeroManager.instance.BuyHero(heroReference.heroKey);
+            if (!HeroManager.instance.CurrentHeroes.ContainsKey(heroReference.heroKey))
+                return;
             heroReference = HeroManager.instance.CurrentHeroes[heroReference.heroKey];
         }
 
@@ -618,12 +620,17 @@ public class HeroPanel : MonoBehaviour {
    
     /// <summary>
     /// Keeps calling LevelUp while gold covers the next single-level cost, up to FusionLevel (where
-    /// LevelUp spends nothing). A pending ability unlock is paid for by the same loop.
+    /// LevelUp spends nothing). A pending ability unlock is paid for by the same loop. It stops when
+    /// a LevelUp changed nothing: the hero is still not bought (fusion panel opened, or buy refused).
     /// </summary>
     public void LevelUpMax()
     {
         while (GameManager._instance.gold >= heroReference.GetUpgradeCost() && heroReference.level < heroReference.FusionLevel)
+        {
             LevelUp();
+            if (!HeroManager.instance.CurrentHeroes.ContainsKey(heroReference.heroKey))
+                break;
+        }
     }
 
     /// <summary>

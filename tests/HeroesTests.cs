@@ -23,7 +23,7 @@ public class HeroesTests
 
     // G6: the row buys Lonk for its base cost and places it in its slot; +10 levels cost the bulk price; Max levels
     // it to its fusion level, paying the abilities on the way; the hero then hits the monster on its own (no taps),
-    // and the HUD's hero damage is its DPS.
+    // and the HUD's hero damage is its DPS. Drahka's Buy, with Eda in its slot, is refused and changes nothing.
     [Fact]
     public void BuyingAHeroPlacesItAndItHitsTheMonsterWithoutTaps()
     {
@@ -44,6 +44,9 @@ public class HeroesTests
         run.Wait(12);
         Assert.Equal(lonk.GetDPS(50), GM.heroDamage);
         Assert.True(GM.TotalDPS > 0);
+        Buy("Eda");
+        run.Cmd("click HeroPanel_Drahka/LevelUpButton");
+        Assert.Equal(new[] { "Eda", "Lonk" }, HM.CurrentHeroes.Keys.OrderBy(k => k));
         NoExceptions(run);
     }
 
@@ -130,13 +133,14 @@ public class HeroesTests
     }
 
     // G7: the fusion map colours the bought hero's node, greys the ones it leads to and keeps the rest locked;
-    // clicking the coloured node shows the detail panel (level, damage, abilities), clicking the grey fusion node
-    // the fusion panel (parents, their levels).
+    // clicking the coloured node shows the detail panel (level, damage with its ability, abilities), clicking the
+    // grey fusion node the fusion panel (parents, their levels).
     [Fact]
     public void FusionMapNodesShowTheHeroDetailsAndTheFusionParents()
     {
         using var run = new GameRun();
         var lonk = Buy("Lonk", 12);
+        lonk.UnlockAbility(0);
         var nodes = GameRun.Find<SuscribeFusionElements>().nodes;
         NodeFusionMap Node(string key) => nodes.First(n => n.HeroKeyToColor == key);
         Assert.Equal((2, 1, 0), (Node("Lonk").status, Node("Edonk").status, Node("Vivi").status));
@@ -144,7 +148,7 @@ public class HeroesTests
         run.Wait(0);
         var screen = string.Join("\n", run.Screen());
         Assert.Contains("Level 12", screen);
-        Assert.Contains("DMG " + GM.formatBigNum(lonk.DPS), screen);
+        Assert.Contains("DMG " + GM.formatBigNum(lonk.GetDPS(12)), screen);
         Assert.Contains(lonk.getAbilityDescription(0), screen);
         Node("Edonk").ClickOnHero();
         run.Wait(0);
@@ -298,26 +302,30 @@ public class HeroesTests
     }
 
     // G13: relics buy a random artifact whose effect applies at once; its detail panel shows it and levels it up
-    // for relics; the artifact and its level stay after a restart and after a prestige.
+    // for relics; the buy button is off when the relics left are short of the next artifact; the artifact and its level
+    // stay after a restart and after a prestige.
     [Fact]
     public void AnArtifactIsBoughtWithRelicsLevelledAndKept()
     {
         using var run = new GameRun();
-        GM.relics = 10;
+        GM.relics = 4;
         double damage = Bonuses.AllDamage;
-        run.Cmd("call ArtifactManager GetNewArtifact");
+        run.Cmd("click MenuArtifacts");
+        run.Wait(0);
+        run.Cmd("click GetNewArtifactButton");
         var (key, level) = GM.state.ArtifactsLevels.Single();
         var art = AM.artifactByKey[key];
-        Assert.Equal((1, 9d), (level, GM.relics));
+        Assert.Equal((1, 3d), (level, GM.relics));
+        Assert.Equal("not interactable", run.Cmd("click GetNewArtifactButton").Trim());
         Assert.Equal(damage + art.damageBase + art.damageBonusPerLevel, Bonuses.AllDamage, 6);
-        GM.UIcontroller.ArtifactDetailInfo.LoadAndShowInfo(key);
+        run.Cmd("click ArtifactsTab/" + key);
         run.Wait(0);
         var screen = string.Join("\n", run.Screen());
         Assert.Contains(art.Name(), screen);
         Assert.Contains(art.Description(), screen);
         Assert.Contains("Lv.1", screen);
         GM.UIcontroller.ArtifactDetailInfo.levelUpButton.onClick.Invoke();
-        Assert.Equal((2, 8d), (GM.state.ArtifactsLevels[key], GM.relics));
+        Assert.Equal((2, 2d), (GM.state.ArtifactsLevels[key], GM.relics));
         Assert.Contains("Lv.2", string.Join("\n", run.Screen()));
         Assert.Equal(damage + art.damageBase + 2 * art.damageBonusPerLevel, Bonuses.AllDamage, 6);
         GM.Prestigio();
