@@ -5,7 +5,8 @@
 // "Game" is split over several files: this one holds the order of the root objects (which is the order of
 // their Awake/OnEnable calls) and small helpers; ScenesPrefabs.cs the prefabs and Resources assets;
 // ScenesWorld.cs the managers, the world and the heroes; ScenesUI.cs the canvas (HUD and panels);
-// ScenesTutorials.cs the first-time guides; ScenesButtons.cs the buttons' persistent calls (for `click`).
+// ScenesTutorials.cs the first-time guides; ScenesButtons.cs the buttons' persistent calls (for `click`);
+// ScenesProgress.cs the console handles on the time server.
 // Slots that a saved scene holds as None (runtime state such as GameManager.currentMonster) are marked with
 // Engine.LeaveEmpty so the loader does not fill them.
 using System;
@@ -39,15 +40,15 @@ public static partial class Scenes
     /// </summary>
     static void BuildGame()
     {
-        floor = null;            // the floor the crates land on is made afresh with each load (see ScenesPrefabs.cs)
         BuildPrefabs();          // assets: out of the scene, no lifecycle
         BuildServices();         // ParametersManager, analytics, audio, SDK bridges
         BuildManagers();         // ApparitionPosition, HeroManager, AchievementsManager, ArtifactManager, ItemManager
-        BuildWorld();            // cameras, floor, Yami, sinks, pools
+        BuildWorld();            // cameras, Yami, sinks
         BuildCanvas();           // HUD (UIController), powers, panels
         BuildHeroPanelManager(); // the hero rows' keeper (LoadGame builds the rows through it)
         BuildGameManager();      // GameManager + LevelFaseManager
-        BuildAfterGameManager(); // DailyMissionManager, tutorials
+        Add<DailyMissionManager>("DailyMissionManager").panels = dailyPanels;
+        BuildTutorials();        // the first-time guides (they need GameManager._instance in Awake)
         WireButtons();           // the buttons' persistent calls
     }
 

@@ -8,23 +8,12 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>The Button in the named slot of owner (made as a child named after the slot if unset), with a persistent call.</summary>
+    /// <summary>A Button made as a child named after owner's slot and put in that slot, with a persistent call.</summary>
     static Button OnClick(Component owner, string slot, UnityAction call)
     {
         var f = owner.GetType().GetField(slot);
-        object v = f.GetValue(owner);
-        Button b = v as Button ?? (v as GameObject)?.GetComponent<Button>();
-        if (b == null)
-        {
-            var existing = v as GameObject;
-            if (existing != null) { b = existing.AddComponent<Button>(); existing.AddComponent<Image>(); }
-            else
-            {
-                b = ButtonWithText(owner.transform, slot);
-                f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)b.gameObject : b);
-            }
-        }
-        b.onClick.AddListener(call);
+        var b = OnClick(owner.transform, slot, call);
+        f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)b.gameObject : b);
         return b;
     }
 
@@ -62,9 +51,8 @@ public static partial class Scenes
         var midas = One<PowerHandOfMidas>(); OnClick(midas, "PWButton", () => midas.ActivatePower());
 
         // Heroes: buy or level up, +10, +100 (detail and revive buttons are wired by HeroPanel itself).
-        foreach (var h in heroPanels)
+        foreach (var row in heroPanels)
         {
-            var row = h;
             row.heroLevelUpButton.onClick.AddListener(() => row.LevelUp(false));
             row.HeroLevelButtonPlus10.onClick.AddListener(() => row.LevelUpNLevels(10));
             row.HeroLevelButtonPlus100.onClick.AddListener(() => row.LevelUpNLevels(100));
@@ -88,7 +76,7 @@ public static partial class Scenes
         refresh.gameObject.AddComponent<Button>().onClick.AddListener(refresh.UpdateHPM);
 
         // Menu, HUD buttons and dialogs.
-        foreach (var m in all.OfType<MenuButton>()) { var mb = m; mb.gameObject.AddComponent<Button>().onClick.AddListener(mb.Pressed); }
+        foreach (var m in all.OfType<MenuButton>()) m.gameObject.AddComponent<Button>().onClick.AddListener(m.Pressed);
         shopButton.GetComponent<Button>().onClick.AddListener(ui.ShowOrHide_ShopPanel);
         OnClick(ui.Shop_Panel.transform, "CloseButton", ui.ShowOrHide_ShopPanel);
         pendingGoldButton.GetComponent<Button>().onClick.AddListener(gm.GiveMeMyPendingGold);

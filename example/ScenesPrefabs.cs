@@ -100,7 +100,7 @@ public static partial class Scenes
         var box = Obj("BoxBalloon");
         box.AddComponent<Rigidbody>();
         box.AddComponent<BoxBalloon>().skeletonAnimation = Skeleton(box, new SpineClip("Falling", 1f), new SpineClip("Stand", 1f));
-        var landing = new Collision { gameObject = floorForLanding };
+        var landing = new Collision { gameObject = new GameObject("Floor") { tag = "CoinFloor" } };
         Anim(box, "Fall", Clip("Fall", 1f, (0f, "AnimationStartFalling", null), (1f, "OnCollisionEnter", landing)));
         boxPrefab = Engine.MakePrefab(box);
 
@@ -148,14 +148,5 @@ public static partial class Scenes
         pi.MessageText = Label(info.transform, "MessageText");
         pi.TimeText = Label(info.transform, "TimeText");
         powerUpInfoPrefab = Engine.MakePrefab(info);
-    }
-
-    // The floor the crates land on (tag "CoinFloor"); made before the prefabs so the landing can name it.
-    static GameObject floorForLanding => floor ??= MakeFloor();
-    static GameObject floor;
-    static GameObject MakeFloor()
-    {
-        var g = new GameObject("Floor") { tag = "CoinFloor" };
-        return g;
     }
 }

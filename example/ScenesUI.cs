@@ -13,10 +13,15 @@ public static partial class Scenes
 {
     static GameObject pendingGoldButton, qaPanel, bossRushAnimation;
     static Image fade;
-    static FusionController fusionController;
-    static HeroKillPanel heroKillPanel;
     static Transform canvas;
     static List<HeroPanel> heroPanels = new List<HeroPanel>();
+    static List<DailyInfoPanel> dailyPanels;
+    static List<GameObject> qaButtons;
+    static HeroPanel heroPanelPrefab;
+    static InputField qaInput;
+    static Text qaOut;
+    static MenuButton yamiMenuButton, heroesMenuButton, artifactsMenuButton;
+    static GameObject shopButton;
 
     static MenuButton Tab(Transform menu, Transform tabs, string name)
     {
@@ -30,8 +35,7 @@ public static partial class Scenes
     static T Power<T>(Transform parent, string name) where T : Component
     {
         var p = Add<T>(name, parent);
-        Obj("FX", p.transform, false);
-        var fx = p.transform.GetChild(0).gameObject;
+        var fx = Obj("FX", p.transform, false);
         var f = typeof(T).GetField("FX");
         if (f != null) f.SetValue(p, fx);
         return p;
@@ -53,7 +57,6 @@ public static partial class Scenes
         p.HeroLevelButtonPlus100 = ButtonWithText(p.transform, "Plus100Button");
         p.HeroReviveButton = ButtonWithText(p.transform, "ReviveButton");
         p.DetailInfoButton = ButtonWithText(p.transform, "DetailInfoButton");
-        heroPanels.Add(p);
         return p;
     }
 
@@ -66,7 +69,7 @@ public static partial class Scenes
         // ----- HUD -----
         var hud = Obj("HUD", canvas);
         var ui = hud.AddComponent<UIController>();
-        ui.MainCamera = GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>() ?? Object.FindObjectOfType<Camera>();
+        ui.MainCamera = Camera.main;
         ui.WorldCamera = worldCamera.GetComponent<Camera>();
         ui.GoldCountText = Label(hud.transform, "Gold");
         ui.NameMonsterText = Label(hud.transform, "MonsterName");
@@ -89,7 +92,7 @@ public static partial class Scenes
         ui.NumberLevelAfterText = Label(Obj("LevelNext", strip.transform).transform, "Number");
         ui.NumberLevelPostAfterText = Label(Obj("LevelNextButOne", strip.transform).transform, "Number");
         var container = Obj("LevelFaseContainer", strip.transform);
-        container.AddComponent<LevelFaseContainerCaller>().UIcontroller = ui;
+        container.AddComponent<LevelFaseContainerCaller>();
         ui.LevelFaseContainerAnimator = Anim(container, null, Clip("NextLevel", 0.5f, (0.5f, "Action", null)));
         ui.BossIndicatorTextName_Text = Label(hud.transform, "BossName");
         ui.BossIndicatorTextRound_Text = Label(hud.transform, "BossRound");
@@ -144,8 +147,7 @@ public static partial class Scenes
         rate.URL_RATING_GOOGLE_PLAY = "https://play.example/store/apps/details?id=game";
         rate.Diamond_Reward = 10;
         var thanks = Add<ThanksRatePanel>("Thanks", ui.RateThisPanel.transform, false);
-        thanks.ratePanel = rate;
-        rate.ThanksForRateUs_Text = Label(thanks.transform, "Text", "Thanks for rating!").gameObject;
+        Label(thanks.transform, "Text", "Thanks for rating!");
         rate.NoButton = thanks.gameObject;
         var dailyReward = Add<DailyRewardPanelView>("DailyRewardPanel", canvas, false);
         ui.DailyRewardPanel = dailyReward.gameObject;
@@ -231,9 +233,8 @@ public static partial class Scenes
         // The hero list stays on screen; the heroes tab holds the switcher between current heroes, shop and fusion.
         var heroList = Obj("Heroes", canvas);
         ui.heroPanelContainers = new List<HeroePanelAutoSize> { heroList.AddComponent<HeroePanelAutoSize>() };
-        foreach (var h in HeroTable) MakeHeroPanel(heroList.transform, h.key);
+        foreach (var h in HeroTable) heroPanels.Add(MakeHeroPanel(heroList.transform, h.key));
         var rowPrefab = MakeHeroPanel(canvas, "");
-        heroPanels.Remove(rowPrefab);
         Engine.MakePrefab(rowPrefab.gameObject);
         heroPanelPrefab = rowPrefab;
         var newArtifact = ButtonWithText(artifactsTab.panel, "GetNewArtifactButton");
@@ -242,10 +243,9 @@ public static partial class Scenes
         var switcher = Add<ButtonSelectionClassHeroManager>("HeroListSwitcher", heroesTab.panel);
         switcher.CurrentHeroesPanel = (RectTransform)heroList.transform;
 
-
         // ----- popups -----
-        heroKillPanel = Add<HeroKillPanel>("HeroKillPanel", canvas, false);
-        ui.reviveHeroConfirmPanel = Add<ReviveHeroConfirmPanel>("ReviveHeroConfirmPanel", canvas, false);
+        Add<HeroKillPanel>("HeroKillPanel", canvas, false);
+        Add<ReviveHeroConfirmPanel>("ReviveHeroConfirmPanel", canvas, false);
         var rbp = Add<RewardBalloonPanel>("RewardBalloonPanel", canvas, false);
         rbp.AD_SOFT_NameReward = "Ad.Reward.Name.Soft";
         rbp.AD_HARD_NameReward = "Ad.Reward.Name.Hard";
@@ -255,7 +255,6 @@ public static partial class Scenes
         rbp.AD_METEOR_NameReward = "Ad.Reward.Name.Meteor";
         rbp.AD_BATTLECRY_NameReward = "Ad.Reward.Name.BattleCry";
         rbp.AD_GOLDx2_NameReward = "Ad.Reward.Name.Goldx2";
-        ui.rewardBalloonPanel = rbp;
         Label(ui.RewardedAdDialog.transform, "GoldPrize").gameObject.AddComponent<TrackRewardedGoldPrize>();
         Label(ui.RewardedAdDialogHard.transform, "DiamondPrize").gameObject.AddComponent<TrackRewardedDiamondPrize>();
         Label(pendingGoldButton.transform, "OfflineGold").gameObject.AddComponent<TrackRewardedOffLineGold>();
@@ -265,8 +264,8 @@ public static partial class Scenes
 
         Add<RewardedOfflineGoldPanel>("RewardedOfflineGoldPanel", Obj("OfflineGoldPanel", canvas, false).transform);
         var artifactDetail = Obj("ArtifactDetailPanel", canvas, false);
-        ui.ArtifactDetailInfo = Add<ArtifactDetailInfo>("ArtifactDetailInfo", artifactDetail.transform);
-        ui.tapParticlesPool = Add<TapParticlesPool>("TapParticlesPool", hud.transform);
+        Add<ArtifactDetailInfo>("ArtifactDetailInfo", artifactDetail.transform);
+        Add<TapParticlesPool>("TapParticlesPool", hud.transform);
         var badge = Add<AchievementNotification>("AchievementsButton", hud.transform);
         badge.notice = Obj("Badge", badge.transform, false);
 
@@ -297,7 +296,6 @@ public static partial class Scenes
         fc.heroe1Position = Obj("Hero1Position", fc.transform).transform;
         fc.heroe2Position = Obj("Hero2Position", fc.transform).transform;
         Engine.LeaveEmpty(fc, "heroe1", "heroe2");
-        fusionController = fc;
 
         // Fusion map: one node per hero, shown by the fusion-map camera.
         var map = Add<PinchZoomGesture>("FusionMap", ui.FusionMapCamera.transform);
@@ -358,14 +356,6 @@ public static partial class Scenes
         Add<ShareFBConfirmationPanel>("ShareFBConfirmationPanel", canvas, false);
     }
 
-    static List<DailyInfoPanel> dailyPanels;
-    static List<GameObject> qaButtons;
-    static HeroPanel heroPanelPrefab;
-    static InputField qaInput;
-    static Text qaOut;
-    static MenuButton yamiMenuButton, heroesMenuButton, artifactsMenuButton;
-    static GameObject shopButton;
-
     static string[] HeroParents(string key) => key switch
     {
         "Edonk" => new[] { "Lonk", "Eda" },
@@ -386,11 +376,5 @@ public static partial class Scenes
         d.anim = d.gameObject.AddComponent<Animator>();
         d.rectTransform = (RectTransform)d.transform;
         return d;
-    }
-
-    static void BuildDailyMissions()
-    {
-        var dm = Add<DailyMissionManager>("DailyMissionManager");
-        dm.panels = dailyPanels;
     }
 }

@@ -1,5 +1,5 @@
 // "Game" scene, part 2: the services and managers, the 24 heroes (prefabs HeroManager instantiates), the
-// world (cameras, floor, Yami, sinks) and the GameManager object, plus what must wake after GameManager.
+// world (cameras, Yami, sinks) and the GameManager object, plus what must wake after GameManager.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,7 +38,7 @@ public static partial class Scenes
 
     // ----- heroes -----
 
-    /// <summary>The 24 heroes: key (HeroManager.BaseCosts), spawn slot, whether it is a fusion parent.</summary>
+    /// <summary>The 24 heroes: key (HeroManager.BaseCosts) and spawn slot.</summary>
     static readonly (string key, ApparitionPosition.PositionInOutScene slot)[] HeroTable =
     {
         // Slots B..J; a fused hero takes the slot of its first parent, and a later hero reuses a slot that a
@@ -69,12 +69,8 @@ public static partial class Scenes
         ("Munroe", ApparitionPosition.PositionInOutScene.C),
     };
 
-    /// <summary>Heroes that are a parent in one of HeroManager's fusion recipes.</summary>
-    static readonly HashSet<string> FusionParents = new HashSet<string>
-    {
-        "Lonk", "Eda", "Vivi", "PilotBot", "Tindra", "Edelsa", "Larry", "Hestra",
-        "MagoBot4K", "Edonk", "Barbabronce", "Freya", "Drahka", "Randalf", "Alucard", "Wolf",
-    };
+    /// <summary>Heroes that are a parent in one of HeroManager's fusion recipes (HeroParents).</summary>
+    static IEnumerable<string> FusionParents => HeroTable.SelectMany(h => HeroParents(h.key) ?? new string[0]).Distinct();
 
     static readonly Hero.AbilityType[] AbilityCycle =
     {
@@ -93,7 +89,7 @@ public static partial class Scenes
     static Hero HeroPrefab(string key, ApparitionPosition.PositionInOutScene slot, int position)
     {
         var g = Obj(key);
-        var sk = Skeleton(g, new SpineClip("Idle", 1f), new SpineClip("Jump", 0.5f), new SpineClip("damaged", 0.5f, new SpineClipEvent(0.25f, "Attack")));
+        Skeleton(g, new SpineClip("Idle", 1f), new SpineClip("Jump", 0.5f), new SpineClip("damaged", 0.5f, new SpineClipEvent(0.25f, "Attack")));
         g.GetComponent<MeshRenderer>().sharedMaterials = new[] { FadeMaterial() };
         var grave = Obj("Grave", g.transform, false);
         Skeleton(grave);
@@ -116,7 +112,7 @@ public static partial class Scenes
         h.unlocked = Enumerable.Repeat(false, 7).ToList();
         h.AbilitiesImages = Arts(key + ".ability", 7);
         h.AbilitiesImagesGrey = Arts(key + ".abilityGrey", 7);
-        h.AbilitiesNames = Enumerable.Range(0, 7).Select(i => "").ToList();
+        h.AbilitiesNames = Enumerable.Repeat("", 7).ToList();
         h.HeroNormalFaceImage = Art(key + ".face");
         h.HeroHiddenFaceImage = Art(key + ".hidden");
         h.FusionLevel = FusionParents.Contains(key) ? 50 : 1000;
@@ -135,7 +131,6 @@ public static partial class Scenes
         fade.skeletonAnimation = sk;
         var f = g.AddComponent<HeroFusionBehaviour>();
         f.heroKey = key;
-        f.fade = fade;
         f.skeletonAnimation = sk;
         f.FusionGlow1 = Effect("FusionGlow1");
         f.FusionGlow2 = Effect("FusionGlow2");
@@ -229,7 +224,6 @@ public static partial class Scenes
         gm.BalloonContainer = balloonContainer;
         gm.BallonInitialPosition = new Vector3(-6, 4, 0);
         gm.deathParticles = smokePrefab;
-        gm.PJ = yami;
         gm.slashSounds = new List<AudioSource> { Add<AudioSource>("SlashSound", g.transform) };
         gm.PendingGoldButton = pendingGoldButton;
         gm.QA_PANEL = qaPanel;
@@ -238,11 +232,8 @@ public static partial class Scenes
         gm.QA_PANEL_OUT = qaOut;
         gm.BossRushAnimation = bossRushAnimation;
         gm.Fade = fade;
-        gm.FusionHeroes = fusionController;
-        gm.heroKillPanel = heroKillPanel;
         Engine.LeaveEmpty(gm, "currentMonster", "currentProps", "previousProps", "nextProps", "levelCilinder");
 
-        lfm.gManager = gm;
         lfm.worldPosition = worldPosition;
         lfm.monsterGoblin = goblinPrefab;
         lfm.poolProps_Destroyed = Obj("PoolPropsDestroyed", g.transform, false).transform;
@@ -261,11 +252,5 @@ public static partial class Scenes
 
         var whiteFade = Obj("WhiteFade", g.transform, false);
         lfm.whiteFade = Anim(whiteFade, null, Clip("FadeIn", 0.7f), Clip("FadeOut", 0.3f));
-    }
-
-    static void BuildAfterGameManager()
-    {
-        BuildDailyMissions();
-        BuildTutorials();
     }
 }
