@@ -13,9 +13,9 @@ public sealed class GameRun : IDisposable
     public readonly string DataPath;
     public readonly StringWriter Log = new StringWriter();
 
-    public GameRun(string dataPath = null)
+    public GameRun()
     {
-        DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Start();
     }
 
@@ -27,7 +27,9 @@ public sealed class GameRun : IDisposable
         Engine.RealTime = false;
         Engine.Log = Log;
         Application.persistentDataPath = DataPath;
+        // An English phone; numbers in the invariant culture, as on this machine, whatever the test machine's own.
         System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         Scenes.Register();
         Engine.LoadSceneNow("Game");
         Engine.Run(1f);

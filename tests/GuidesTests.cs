@@ -136,7 +136,7 @@ public class GuidesTests
         Assert.True(TutorialManager.GetTutorialCompleted(T.FirstAchievement));
     }
 
-    // FirstSkill is done by the first use of any power, also those whose call passes only two arguments.
+    // FirstSkill is done by the first use of a power, and stays done after a restart.
     [Fact]
     public void FirstPowerUseCompletesFirstSkill()
     {
@@ -145,17 +145,5 @@ public class GuidesTests
         Assert.True(TutorialManager.GetTutorialCompleted(T.FirstSkill));
         run.Restart();
         Assert.True(TutorialManager.GetTutorialCompleted(T.FirstSkill));
-    }
-
-    // Deleting the save forgets the done guides: the first-tap guide shows again.
-    [Fact]
-    public void DeleteSaveShowsTheFirstGuideAgain()
-    {
-        using var run = new GameRun();
-        run.Cmd("click Tutorials/TutorialFirstTap/UX_FirstTap/ContinueButton");
-        Gm.DeleteGameAndRestart();
-        run.Wait(1);
-        Assert.True(Shown(T.TapMonster));
-        Assert.False(TutorialManager.GetTutorialCompleted(T.TapMonster));
     }
 }

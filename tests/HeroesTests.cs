@@ -19,7 +19,6 @@ public class HeroesTests
         return h;
     }
 
-    static void NoExceptions(GameRun run) => Assert.True(run.Exceptions().Length == 0, string.Join("\n", run.Exceptions()));
 
     // G6: the row buys Lonk for its base cost and places it in its slot; +10 levels cost the bulk price; Max levels
     // it to its fusion level, paying the abilities on the way; the hero then hits the monster on its own (no taps),
@@ -47,7 +46,7 @@ public class HeroesTests
         Buy("Eda");
         run.Cmd("click HeroPanel_Drahka/LevelUpButton");
         Assert.Equal(new[] { "Eda", "Lonk" }, HM.CurrentHeroes.Keys.OrderBy(k => k));
-        NoExceptions(run);
+        Assert.Empty(run.Exceptions());
     }
 
     // Rule: cost of a level is the base cost grown by HeroCostMultiplier per level (30x from LevelToEvolve-1);
@@ -110,7 +109,7 @@ public class HeroesTests
         }
         Assert.Equal(8, GM.state.totalFusions);
         Assert.Equal(24, HM.PurchasedHeroes.Count);
-        NoExceptions(run);
+        Assert.Empty(run.Exceptions());
     }
 
     // Rule: a hero whose slot is taken is refused (Drahka shares Eda's slot); a fusion is refused while a parent is
@@ -155,7 +154,7 @@ public class HeroesTests
         screen = string.Join("\n", run.Screen());
         Assert.Contains(lonk.HeroName + " al nivel 50", screen);
         Assert.Contains(HM.HeroesByKey["Eda"].HeroName + " al nivel 50", screen);
-        NoExceptions(run);
+        Assert.Empty(run.Exceptions());
     }
 
     // G8: with both parents at their fusion level, DoFusion removes them and brings the fused hero, which carries
@@ -180,7 +179,7 @@ public class HeroesTests
         Assert.Equal(tap + Sum(Hero.AbilityType.increaseTapDamage), Bonuses.TapDamage, 5);
         Assert.Equal(crit + Sum(Hero.AbilityType.increaseCriticalChance), Bonuses.CriticalChance, 5);
         Assert.False(Panel("Lonk").gameObject.activeSelf);
-        NoExceptions(run);
+        Assert.Empty(run.Exceptions());
     }
 
     // G9: a killed hero deals no damage and its revive is scheduled; the offer panel revives it for half the cost,
@@ -224,7 +223,7 @@ public class HeroesTests
         run.Wait(0.1f);
         Assert.True(lonk.alive);
         Assert.True(HM.GetHeroDPS() > 0);
-        NoExceptions(run);
+        Assert.Empty(run.Exceptions());
     }
 
     static ArtifactManager AM => ArtifactManager._instance;
@@ -252,7 +251,7 @@ public class HeroesTests
         Assert.Equal("0", Panel("Lonk").heroLevelIndicator.text);
         run.Restart();
         Assert.Equal((1, 12d), (GM.level, GM.relics));
-        NoExceptions(run);
+        Assert.Empty(run.Exceptions());
     }
 
     // Rule: relics = hero levels/1000 (a fused hero counts its ancestors' fusion levels) + stage bonus, both again
@@ -335,7 +334,7 @@ public class HeroesTests
         run.Restart();
         Assert.Equal(2, AM.artifactByKey[key].level);
         Assert.Equal(damage + Gain(2), Bonuses.AllDamage, 6);
-        NoExceptions(run);
+        Assert.Empty(run.Exceptions());
     }
 
     // Rule: a new artifact costs by the table of how many are owned; a level costs floor(base*(scale)^level);

@@ -128,13 +128,13 @@ public class ProgressTests
         Assert.Empty(run.Exceptions());
     }
 
-    // Gold earned counts for a GetMoney mission in any slot, and the progress is kept over a restart.
-    [Theory]
-    [InlineData(0)]
-    [InlineData(2)]
-    public void GoldProgressCountsInEverySlotAndSurvivesARestart(int slot)
+    // Gold earned counts for a GetMoney mission in the last slot too (the gold tracker moves on after all slots),
+    // and the progress is kept over a restart.
+    [Fact]
+    public void GoldProgressCountsInEverySlotAndSurvivesARestart()
     {
         using var run = new GameRun();
+        const int slot = 2;
         Dm.ActiveDailyMission[slot] = new DailyMissionInfo { type = Mission.GetMoney_15M };
         Gm.gold += 300;
         Assert.Equal(300, Dm.ActiveDailyMission[slot].completition);
@@ -183,7 +183,7 @@ public class ProgressTests
         Dm.ActiveDailyMission[1] = new DailyMissionInfo { type = Mission.Defeat_15M, RewardType = reward, CanClaim = true };
         run.Cmd("call DailyInfoPanel#1 ReclaimPrice 1");
         run.Wait(4);
-        if (reward == Reward.Gold_Easy) Assert.True(Gm.gold > 0);
+        if (reward == Reward.Gold_Easy) Assert.Equal(1, Gm.gold);   // a level-1 monster's gold, 0.559, less 1%, rounded
         if (reward == Reward.Reload_Random_Ability) Assert.Equal(1, powers.Count(p => p() <= DateTime.Now));
         // Each further claim reloads a power still cooling down, so five more make all six ready.
         for (int i = 0; reward == Reward.Reload_Random_Ability && i < 5; i++) Dm.ReclaimRewardByType(reward);
@@ -249,9 +249,8 @@ public class ProgressTests
         Assert.Equal(!claimed, Gm.UIcontroller.DailyRewardButton.activeSelf);
     }
 
-    // Each day's prize: gold, diamonds, a random item, relics.
+    // Each day's prize (day 1's gold is the G17 test): diamonds, a random item, relics.
     [Theory]
-    [InlineData(1)]
     [InlineData(2)]
     [InlineData(5)]
     [InlineData(7)]
@@ -262,7 +261,7 @@ public class ProgressTests
         Gm.UIcontroller.DailyRewardPanel.GetComponent<DailyRewardPanelView>().CollectReward();
         var got = new[] { Gm.gold, Gm.HardCurrency, Gm.state.itemBalance.Values.Sum(), Gm.relics };
         var p = RemoteParameters.GetInstance();
-        int which = day switch { 1 => 0, 2 => 1, 5 => 2, _ => 3 };
+        int which = day switch { 2 => 1, 5 => 2, _ => 3 };
         Assert.True(got[which] > 0);
         Assert.Equal(3, got.Count(v => v == 0));
         if (day == 2) Assert.Equal(p.DailyRewardDiamondLittle, Gm.HardCurrency);

@@ -175,7 +175,7 @@ public class RewardsTests
         Assert.Empty(run.Exceptions());
     }
 
-    // Power videos run the power for its longer ad duration; the shorter-cooldown video takes 10 minutes off the cooldowns.
+    // Power videos run the power for its longer ad duration.
     [Theory]
     [InlineData(Ad.AD_CRITICAL, "PWCriticalPower")]
     [InlineData(Ad.AD_PLAYERDAMAGE, "PWPlayerDamage")]
@@ -191,9 +191,17 @@ public class RewardsTests
         Assert.True(power.active);
         run.Wait(2);
         Assert.False(power.active);
-        power.nextTimeAvailable = DateTime.Now.AddMinutes(15);
+        Assert.Empty(run.Exceptions());
+    }
+
+    // The shorter-cooldown video (balloon prize 14) takes 10 minutes off the powers' cooldowns.
+    [Fact]
+    public void ShorterCooldownVideoTakesTenMinutesOff()
+    {
+        using var run = new GameRun();
+        GM.PWClone.nextTimeAvailable = DateTime.Now.AddMinutes(15);
         Watch(run, Ad.AD_REDUCECOOLDOWN);
-        Assert.InRange((power.nextTimeAvailable - DateTime.Now).TotalMinutes, 4.9, 5);
+        Assert.InRange((GM.PWClone.nextTimeAvailable - DateTime.Now).TotalMinutes, 4.9, 5);
         Assert.Empty(run.Exceptions());
     }
 
@@ -229,7 +237,7 @@ public class RewardsTests
             Assert.False(Panel.IsPanelActive);
             Assert.Empty(run.Exceptions());
         }
-        finally { StandIns.WebServices.Install(); }
+        finally { Fyber.AbortNextVideo = Fyber.FailNextRequest = false; StandIns.WebServices.Install(); }
     }
 
     // G21 job and rule: an interstitial 10 s after a start at level 30+ with a prestige done; none without.

@@ -114,12 +114,14 @@ public class SaveTests
         Assert.Equal("SavedGames", PlayGamesPlatform.Instance.OpenedUIs.Last());
     }
 
-    // Deleting the save starts a new game (locally and in the cloud) that keeps only the play time.
+    // Deleting the save starts a new game (locally and in the cloud) that keeps only the play time; the done guides
+    // are forgotten, so the first-tap guide shows again.
     [Fact]
     public void DeleteStartsANewGameKeepingThePlayTime()
     {
         using var run = new GameRun();
         BuyAHero(run);
+        run.Cmd("click Tutorials/TutorialFirstTap/UX_FirstTap/ContinueButton");
         AchievementsManager.instance.DoTapsUnlocked = 1;
         PlayerPrefs.SetString("pendingGold", "500");
         double played = Gm.state.totalTimePlayed;
@@ -131,6 +133,7 @@ public class SaveTests
         Assert.Equal("0", PlayerPrefs.GetString("pendingGold"));
         Assert.Equal(TimeSpan.FromSeconds((int)played), PlayGamesPlatform.Instance.LastSaved.TotalTimePlayed);
         Assert.Contains("\"gold\":\"0\"", PlayGamesPlatform.Instance.LastSavedData);
+        Assert.Contains("Tutorials/TutorialFirstTap/UX_FirstTap: Tap the monster to attack it!", run.Screen());
         Assert.Empty(run.Exceptions());
     }
 }

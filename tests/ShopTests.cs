@@ -78,7 +78,7 @@ public class ShopTests
     }
 
     // Timed perks: the shield keeps heroes alive for 24 h; the storm potion taps while the player holds
-    // the screen; the boss-rush ticket starts a boss fight with the quota 10 lower for its time.
+    // the screen; the boss-rush ticket starts the boss rush (its course is the G33 test).
     [Fact]
     public void TimedPerksLastTheirTime()
     {
@@ -106,9 +106,6 @@ public class ShopTests
         run.Wait(4);                                   // the "3, 2, 1, Go!" animation
         Assert.True(gm.isBossRushActive && gm.fightingAgainstBoss);
         Assert.Equal(0, gm.monstersToKill);
-        run.Wait(120);
-        Assert.False(gm.isBossRushActive);
-        Assert.Equal(10, gm.monstersToKill);
         Assert.Equal(0, gm.HardCurrency);
         Assert.Empty(run.Exceptions());
     }

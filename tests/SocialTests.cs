@@ -111,7 +111,7 @@ public class SocialTests
             run.Wait(1);
             Assert.Equal(40, RemoteParameters.GetInstance().monsterHPMultiplier);
             Assert.Equal(0.5, RemoteParameters.GetInstance().monsterGoldMultiplier);
-            Assert.Contains("40", File.ReadAllText(cache));
+            Assert.Contains("\"monsterHPMultiplier\":40", File.ReadAllText(cache));
 
             WebHosts.Unregister(WebServices.ParametersHost);
             run.Restart();

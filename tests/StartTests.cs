@@ -1,9 +1,9 @@
-using System.Linq;
 using Xunit;
 
 public class StartTests
 {
-    // G1: a new game starts at level 1 with no gold and a monster at full HP; after quit, a new start loads the save.
+    // G1: a new game starts at level 1 with no gold and a monster at full HP, shown on the HUD; after quit, a new start
+    // loads the save.
     [Fact]
     public void NewGameStartsAtLevelOneAndQuitKeepsTheSave()
     {
@@ -13,11 +13,13 @@ public class StartTests
         Assert.Equal(0, gm.gold);
         Assert.NotNull(gm.currentMonster);
         Assert.Equal(gm.currentMaxLife, gm.currentLife);
-        Assert.True(run.Exceptions().Length == 0, run.Log.ToString());
+        Assert.Contains("Canvas/HUD/Gold: 0", run.Screen());
+        Assert.Contains("Canvas/HUD/LevelStrip/LevelCurrent/Number: 1", run.Screen());
+        Assert.Empty(run.Exceptions());
 
         gm.gold = 1234;
         run.Restart();
         Assert.Equal(1234, GameRun.Find<GameManager>().gold);
-        Assert.True(run.Exceptions().Length == 0, run.Log.ToString());
+        Assert.Empty(run.Exceptions());
     }
 }

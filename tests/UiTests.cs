@@ -68,13 +68,13 @@ public class UiTests
         Assert.DoesNotContain("missing key", run.Log.ToString());
         Assert.DoesNotContain(run.Screen(), l => Regex.IsMatch(l, @": [A-Za-z]+\.[A-Za-z.]+$|\{\d\}"));
 
-        var src = Path.Combine(AppContext(), "src");
+        var src = Path.Combine(RepoRoot(), "src");
         var keys = File.ReadAllLines(Path.Combine(src, "Resources", "Language.en.txt")).Where(l => l.Contains('=') && !l.StartsWith("#")).Select(l => l.Split('=')[0]).ToHashSet();
         var named = Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories).SelectMany(f => Regex.Matches(File.ReadAllText(f), @"GetTextValue\s*\(\s*""([^""]+)""\s*\)").Select(m => m.Groups[1].Value));
         Assert.Empty(named.Where(k => !keys.Contains(k)).Distinct());
     }
 
-    static string AppContext()
+    static string RepoRoot()
     {
         var d = new DirectoryInfo(System.AppContext.BaseDirectory);
         while (!Directory.Exists(Path.Combine(d.FullName, "src"))) d = d.Parent;
