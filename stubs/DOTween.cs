@@ -1,22 +1,17 @@
 // Stand-in for DOTween (DG.Tweening): a small tween engine written from the scripts' calls.
-// Tweens run on the engine's frame loop (UnityEngine.Engine.Frame) with Time.deltaTime (or
-// Time.unscaledDeltaTime after SetUpdate(true)): delay, ease, loops (Restart/Yoyo), paths as straight
-// segments, shakes; OnComplete; Kill, Complete, Restart, IsPlaying, DOTween.Kill(target).
+// Tweens run on the engine's frame loop (UnityEngine.Engine.Frame) with Time.deltaTime: ease, paths as
+// straight segments, shakes; OnComplete; Kill, Complete, Restart, IsPlaying, DOTween.Kill(target).
 // A tween whose target object was destroyed stops silently.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
-using DG.Tweening.Plugins.Core.PathCore;
 
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InExpo, OutExpo, InOutExpo, InElastic, OutElastic, InOutElastic }
-    public enum LoopType { Restart, Yoyo }
+    public enum Ease { Linear, OutQuad, OutExpo, InOutExpo, OutElastic, InOutElastic }
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
     public enum RotateMode { Fast, FastBeyond360 }
@@ -24,11 +19,9 @@ namespace DG.Tweening
     public abstract class Tween
     {
         public object target;
-        internal float duration, delay, delayElapsed, elapsed;
-        internal int loops = 1;
-        internal LoopType loopType;
+        internal float duration, elapsed;
         internal Ease ease = Ease.OutQuad;
-        internal bool unscaled, started, killed;
+        internal bool started, killed;
         internal TweenCallback onComplete;
         Func<Action<float>> begin;   // called when the tween starts: reads the start value, returns the setter for an eased 0..1
         Action<float> apply;
@@ -53,25 +46,15 @@ namespace DG.Tweening
         {
             if (killed) return;
             if (TargetGone) { killed = true; return; }
-            if (delayElapsed < delay)
-            {
-                delayElapsed += dt;
-                if (delayElapsed < delay) return;
-                dt = delayElapsed - delay;
-            }
             Start();
             elapsed += dt;
-            if (duration <= 0f || (loops >= 0 && elapsed >= duration * loops)) { Finish(); return; }
-            int loop = (int)(elapsed / duration);
-            float p = (elapsed - loop * duration) / duration;
-            if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1f - p;
-            apply(Eval(ease, p));
+            if (duration <= 0f || elapsed >= duration) { Finish(); return; }
+            apply(Eval(ease, elapsed / duration));
         }
 
         void Finish()
         {
-            bool back = loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0;
-            apply(back ? 0f : 1f);
+            apply(1f);
             killed = true;
             if (onComplete != null) onComplete();
         }
@@ -84,19 +67,11 @@ namespace DG.Tweening
             Finish();
         }
 
-        internal void DoRestart(bool includeDelay)
+        internal void DoRestart()
         {
             if (killed) return;
             elapsed = 0f;
-            if (includeDelay) delayElapsed = 0f;
             if (started) apply(Eval(ease, 0f));
-        }
-
-        internal void DoKill(bool complete)
-        {
-            if (killed) return;
-            if (complete) { DoComplete(); return; }
-            killed = true;
         }
 
         // Plain approximations of the named eases; p in 0..1.
@@ -106,16 +81,11 @@ namespace DG.Tweening
             switch (e)
             {
                 case Ease.Linear: return p;
-                case Ease.InQuad: return p * p;
-                case Ease.Unset:
                 case Ease.OutQuad: return p * (2f - p);
-                case Ease.InOutQuad: return p < 0.5f ? 2f * p * p : 1f - 2f * (1f - p) * (1f - p);
-                case Ease.InExpo: return p <= 0f ? 0f : (float)Math.Pow(2, 10 * (p - 1));
                 case Ease.OutExpo: return p >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * p);
                 case Ease.InOutExpo:
                     if (p <= 0f || p >= 1f) return p <= 0f ? 0f : 1f;
                     return p < 0.5f ? (float)Math.Pow(2, 20 * p - 10) / 2f : (2f - (float)Math.Pow(2, -20 * p + 10)) / 2f;
-                case Ease.InElastic: return 1f - Eval(Ease.OutElastic, 1f - p);
                 case Ease.OutElastic:
                     if (p <= 0f || p >= 1f) return p <= 0f ? 0f : 1f;
                     return (float)(Math.Pow(2, -10 * p) * Math.Sin((p * 10 - 0.75) * TwoPi / 3) + 1);
@@ -148,79 +118,75 @@ namespace DG.Tweening
             var now = tweens.ToArray();
             foreach (var t in now)
             {
-                try { t.Step(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime); }
-                catch (Exception e) { Debug.LogError("DOTween callback: " + e); t.killed = true; }
+                try { t.Step(Time.deltaTime); }
+                catch (Exception e) { Debug.LogException(e); t.killed = true; }
             }
             tweens.RemoveAll(t => t.killed);
         }
 
         // Kills every tween whose target is targetOrId; returns how many.
-        public static int Kill(object targetOrId, bool complete = false)
+        public static int Kill(object targetOrId)
         {
             int n = 0;
-            foreach (var t in tweens.ToArray())
-                if (!t.killed && Equals(t.target, targetOrId)) { t.DoKill(complete); n++; }
+            foreach (var t in tweens)
+                if (!t.killed && Equals(t.target, targetOrId)) { t.killed = true; n++; }
             return n;
         }
-
     }
 
     public static class TweenExtensions
     {
-        public static void Kill(this Tween t, bool complete = false) { if (t != null) t.DoKill(complete); }
+        public static void Kill(this Tween t) { if (t != null) t.killed = true; }
         public static void Complete(this Tween t) { if (t != null) t.DoComplete(); }
         public static bool IsPlaying(this Tween t) { return t != null && !t.killed; }
         // Back to the start values, then plays again from there.
-        public static void Restart(this Tween t, bool includeDelay = true) { if (t != null) t.DoRestart(includeDelay); }
+        public static void Restart(this Tween t) { if (t != null) t.DoRestart(); }
     }
 
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 
     public static class ShortcutExtensions
     {
-        static TweenerCore<Vector3, Vector3, VectorOptions> V3(UnityEngine.Object target, float d, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> end)
+        static Tweener V3(UnityEngine.Object target, float d, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> end)
         {
-            return new TweenerCore<Vector3, Vector3, VectorOptions>(target, d, () => { Vector3 s = get(), e = end(s); return p => set(Vector3.LerpUnclamped(s, e, p)); });
+            return new Tweener(target, d, () => { Vector3 s = get(), e = end(s); return p => set(Vector3.LerpUnclamped(s, e, p)); });
         }
 
         static float Lerp(float a, float b, float p) { return a + (b - a) * p; }
 
-        static TweenerCore<Color, Color, ColorOptions> Col(UnityEngine.Object target, float d, Func<Color> get, Action<Color> set, Color end)
+        static Tweener Col(UnityEngine.Object target, float d, Func<Color> get, Action<Color> set, Color end)
         {
-            return new TweenerCore<Color, Color, ColorOptions>(target, d, () =>
+            return new Tweener(target, d, () =>
             {
                 Color s = get();
                 return p => set(new Color(Lerp(s.r, end.r, p), Lerp(s.g, end.g, p), Lerp(s.b, end.b, p), Lerp(s.a, end.a, p)));
             });
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         { return V3(t, duration, () => t.position, v => t.position = v, s => endValue); }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         { return V3(t, duration, () => t.position, v => { var c = t.position; c.y = v.y; t.position = c; }, s => new Vector3(s.x, endValue, s.z)); }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         { return V3(t, duration, () => t.localPosition, v => t.localPosition = v, s => endValue); }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false)
         { return V3(t, duration, () => t.localPosition, v => { var c = t.localPosition; c.x = v.x; t.localPosition = c; }, s => new Vector3(endValue, s.y, s.z)); }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform t, Vector3 endValue, float duration)
+        public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
         { return V3(t, duration, () => t.localScale, v => t.localScale = v, s => endValue); }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform t, float endValue, float duration)
+        public static Tweener DOScale(this Transform t, float endValue, float duration)
         { return DOScale(t, Vector3.one * endValue, duration); }
 
         // Fast: each Euler angle takes the short way round; FastBeyond360: the full difference.
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             Func<float, float, float> wrap = (s, e) => { float d = (e - s) % 360f; if (d > 180f) d -= 360f; if (d < -180f) d += 360f; return s + d; };
             return V3(t, duration, () => t.eulerAngles, v => t.eulerAngles = v,
@@ -228,10 +194,10 @@ namespace DG.Tweening
         }
 
         // Moves through the waypoints from the current position along straight segments at even speed.
-        public static TweenerCore<Vector3, Path, PathOptions> DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
         {
             Vector3[] wps = (Vector3[])path.Clone();
-            return new TweenerCore<Vector3, Path, PathOptions>(t, duration, () =>
+            return new Tweener(t, duration, () =>
             {
                 var pts = new List<Vector3> { t.position };
                 pts.AddRange(wps);
@@ -255,7 +221,7 @@ namespace DG.Tweening
         public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
         {
             var rng = new System.Random();
-            var tw = new TweenerCore<Vector3, Vector3[], Vector3ArrayOptions>(t, duration, () =>
+            var tw = new Tweener(t, duration, () =>
             {
                 Vector3 s = t.localPosition, off = Vector3.zero;
                 int last = -1;
@@ -275,49 +241,24 @@ namespace DG.Tweening
             return tw;
         }
 
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
-        {
-            return new TweenerCore<Vector2, Vector2, VectorOptions>(t, duration, () => { Vector2 s = t.anchoredPosition; return p => t.anchoredPosition = Vector3.LerpUnclamped(s, endValue, p); });
-        }
+        public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
+        { return V3(t, duration, () => t.anchoredPosition, v => t.anchoredPosition = v, s => endValue); }
 
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOSizeDelta(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
-        {
-            return new TweenerCore<Vector2, Vector2, VectorOptions>(t, duration, () => { Vector2 s = t.sizeDelta; return p => t.sizeDelta = Vector3.LerpUnclamped(s, endValue, p); });
-        }
+        public static Tweener DOSizeDelta(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
+        { return V3(t, duration, () => t.sizeDelta, v => t.sizeDelta = v, s => endValue); }
 
-        public static TweenerCore<Color, Color, ColorOptions> DOColor(this SpriteRenderer target, Color endValue, float duration)
+        public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
         { return Col(target, duration, () => target.color, c => target.color = c, endValue); }
 
-        public static TweenerCore<Color, Color, ColorOptions> DOColor(this Image target, Color endValue, float duration)
+        public static Tweener DOColor(this Image target, Color endValue, float duration)
         { return Col(target, duration, () => target.color, c => target.color = c, endValue); }
 
-        public static TweenerCore<Color, Color, ColorOptions> DOColor(this Text target, Color endValue, float duration)
+        public static Tweener DOColor(this Text target, Color endValue, float duration)
         { return Col(target, duration, () => target.color, c => target.color = c, endValue); }
     }
-
 }
 
-namespace DG.Tweening.Plugins.Core.PathCore
-{
-    // The path data type of DOPath's tweener (the waypoints).
-    public class Path
-    {
-        public Vector3[] wps;
-    }
-}
-
-namespace DG.Tweening.Core
-{
-    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
-    {
-        internal TweenerCore(object target, float duration, Func<Action<float>> begin) : base(target, duration, begin) { }
-    }
-}
-
-namespace DG.Tweening.Plugins.Options
-{
-    public struct VectorOptions { }
-    public struct ColorOptions { }
-    public struct PathOptions { }
-    public struct Vector3ArrayOptions { }
-}
+// Some scripts import these two DOTween namespaces without naming a type from them; a namespace exists
+// only while a type is declared in it.
+namespace DG.Tweening.Core { static class Imported { } }
+namespace DG.Tweening.Plugins.Options { static class Imported { } }

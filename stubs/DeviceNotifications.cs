@@ -1,6 +1,6 @@
 // Stand-in for the device's local-notification service (the plugin that schedules a notification on the
 // phone): nothing is shown; what is scheduled is kept in DeviceNotifications.Scheduled until cancelled
-// (or until its time passes, when it moves to Delivered on the next Schedule/Cancel/read).
+// (or until its time passes: it is then dropped on the next Schedule/Cancel/read).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,8 +18,6 @@ namespace StandIns
     public static class DeviceNotifications
     {
         static readonly List<ScheduledNotification> scheduled = new List<ScheduledNotification>();
-        /// <summary>Notifications whose time came while they were scheduled.</summary>
-        public static readonly List<ScheduledNotification> Delivered = new List<ScheduledNotification>();
 
         /// <summary>The notifications pending on the device, soonest first.</summary>
         public static List<ScheduledNotification> Scheduled
@@ -41,13 +39,6 @@ namespace StandIns
             scheduled.RemoveAll(n => n.Id == id);
         }
 
-        static void Deliver()
-        {
-            foreach (var n in scheduled.Where(n => n.FireTime <= DateTime.Now).ToList())
-            {
-                scheduled.Remove(n);
-                Delivered.Add(n);
-            }
-        }
+        static void Deliver() => scheduled.RemoveAll(n => n.FireTime <= DateTime.Now);
     }
 }

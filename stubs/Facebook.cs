@@ -2,8 +2,8 @@
 // the members the scripts call. Init and login succeed (a frame later, like the SDK's asynchronous
 // calls) for a stand-in user that holds the permissions it asked for; logout; ShareLink completes (the
 // share is recorded, and its photo URL is fetched through the in-process web hosts, as Facebook's
-// crawler would fetch it); Graph API calls "/me" and "/me/permissions" answer plain JSON for the
-// logged-in user. MiniJSON's Json.Deserialize is real (on System.Text.Json).
+// crawler would fetch it); the Graph API call "/me/permissions" answers plain JSON for the logged-in
+// user. MiniJSON's Json.Deserialize is real (on System.Text.Json).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +25,7 @@ namespace Facebook.Unity
     }
     public interface IGraphResult : IResult { }
     public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
-    public interface IShareResult : IResult { string PostId { get; } }
+    public interface IShareResult : IResult { }
 
     class Result : IGraphResult, ILoginResult, IShareResult
     {
@@ -33,13 +33,11 @@ namespace Facebook.Unity
         public string RawResult { get; set; }
         public bool Cancelled { get; set; }
         public AccessToken AccessToken { get; set; }
-        public string PostId { get; set; }
     }
 
     public class AccessToken
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
-        public string UserId { get; internal set; }
         public IEnumerable<string> Permissions { get; internal set; }
     }
 
@@ -53,7 +51,6 @@ namespace Facebook.Unity
     public static class FB
     {
         public const string StandInUserId = "100000000000001";
-        public const string StandInUserName = "Stand-in Player";
 
         /// <summary>Every link shared, in order.</summary>
         public static readonly List<SharedLink> Shared = new List<SharedLink>();
@@ -91,7 +88,7 @@ namespace Facebook.Unity
                 else
                 {
                     granted.UnionWith(asked);
-                    AccessToken.CurrentAccessToken = new AccessToken { UserId = StandInUserId, Permissions = granted.ToList() };
+                    AccessToken.CurrentAccessToken = new AccessToken { Permissions = granted.ToList() };
                     result.AccessToken = AccessToken.CurrentAccessToken;
                     result.RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { { "user_id", StandInUserId }, { "granted_permissions", string.Join(",", granted) } });
                 }
@@ -113,8 +110,6 @@ namespace Facebook.Unity
                 string path = query.Split('?')[0].TrimEnd('/');
                 if (!IsLoggedIn)
                     result.Error = "An active access token must be used to query information about the current user.";
-                else if (path == "/me" || path == "me")
-                    result.RawResult = JsonSerializer.Serialize(new Dictionary<string, object> { { "id", StandInUserId }, { "name", StandInUserName } });
                 else if (path == "/me/permissions" || path == "me/permissions")
                     result.RawResult = JsonSerializer.Serialize(new Dictionary<string, object> {
                         { "data", granted.Select(p => (object)new Dictionary<string, object> { { "permission", p }, { "status", "granted" } }).ToList() } });
@@ -130,13 +125,13 @@ namespace Facebook.Unity
             if (photoURL != null)
             {
                 string error;
-                share.PhotoResponse = WebHosts.Fetch(photoURL.OriginalString, "GET", null, out error);
+                share.PhotoResponse = WebHosts.Fetch(photoURL.OriginalString, out error);
                 share.PhotoError = error;
             }
             NextFrame.Run(() =>
             {
                 Shared.Add(share);
-                callback?.Invoke(new Result { PostId = StandInUserId + "_" + (++posts), RawResult = "{\"postId\":\"" + StandInUserId + "_" + posts + "\"}" });
+                callback?.Invoke(new Result { RawResult = "{\"postId\":\"" + StandInUserId + "_" + (++posts) + "\"}" });
             });
         }
     }

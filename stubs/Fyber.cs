@@ -5,7 +5,6 @@
 // "CLOSE_ABORTED" when a test set Fyber.AbortNextVideo). Requests before Fyber.With(..).Start() fail, and
 // so does the next one after a test set Fyber.FailNextRequest (FyberCallback.RequestFail).
 using System;
-using System.Collections.Generic;
 using StandIns;
 
 namespace FyberPlugin
@@ -57,8 +56,6 @@ namespace FyberPlugin
         public static bool AbortNextVideo;
         /// <summary>Test switch: the next video request fails (no network reached the SDK's server).</summary>
         public static bool FailNextRequest;
-        /// <summary>Every video that finished playing, in order (what the SDK reported).</summary>
-        public static readonly List<AdResult> Played = new List<AdResult>();
         internal static bool started;
 
         public static Fyber With(string appId) => new Fyber();
@@ -123,7 +120,6 @@ namespace FyberPlugin
                     bool aborted = Fyber.AbortNextVideo;
                     Fyber.AbortNextVideo = false;
                     var result = new AdResult { AdFormat = AdFormat, Status = AdStatus.Ok, Message = aborted ? "CLOSE_ABORTED" : "CLOSE_FINISHED" };
-                    Fyber.Played.Add(result);
                     cb?.OnAdFinished(result);
                     FyberCallback.RaiseAdFinished(result);
                 });

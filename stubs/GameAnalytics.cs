@@ -21,10 +21,7 @@ namespace GameAnalyticsSDK
     {
         public static readonly List<GAEvent> Events = new List<GAEvent>();
 
-        static void Record(string kind, double? value, params string[] fields)
-        {
-            lock (Events) Events.Add(new GAEvent { Kind = kind, Fields = fields, Value = value });
-        }
+        static void Record(string kind, double? value, params string[] fields) => Events.Add(new GAEvent { Kind = kind, Fields = fields, Value = value });
 
         public static void NewDesignEvent(string eventName) => Record("Design", null, eventName);
         public static void NewDesignEvent(string eventName, float eventValue) => Record("Design", eventValue, eventName);

@@ -13,7 +13,7 @@ namespace StandIns
 
         public static void Run(Action action)
         {
-            lock (queue) queue.Add(action);
+            queue.Add(action);
             UnityEngine.Engine.Frame -= Drain;
             UnityEngine.Engine.Frame += Drain;
         }
@@ -21,18 +21,14 @@ namespace StandIns
         /// <summary>Drops the callbacks still waiting (for tests starting afresh).</summary>
         public static void Clear()
         {
-            lock (queue) queue.Clear();
+            queue.Clear();
         }
 
         static void Drain()
         {
-            List<Action> now;
-            lock (queue)
-            {
-                if (queue.Count == 0) return;
-                now = queue;
-                queue = new List<Action>();
-            }
+            if (queue.Count == 0) return;
+            var now = queue;
+            queue = new List<Action>();
             foreach (var action in now)
             {
                 try { action(); }

@@ -11,7 +11,7 @@ using System.Threading;
 
 namespace StandIns
 {
-    public sealed class NtpResponder : IDisposable
+    public sealed class NtpResponder
     {
         static readonly DateTime Epoch = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
@@ -20,9 +20,6 @@ namespace StandIns
         public int Port { get; }
         /// <summary>Added to the machine clock in the answers (to test a server time that differs).</summary>
         public TimeSpan Offset { get; set; }
-        /// <summary>Requests answered so far.</summary>
-        public int Requests => requests;
-        int requests;
 
         NtpResponder()
         {
@@ -64,7 +61,6 @@ namespace StandIns
                 try { udp.Send(reply, reply.Length, client); }
                 catch (ObjectDisposedException) { return; }
                 catch (SocketException) { continue; }
-                Interlocked.Increment(ref requests);
             }
         }
 
@@ -80,7 +76,5 @@ namespace StandIns
                 buffer[offset + 4 + i] = (byte)(fraction >> (24 - 8 * i));
             }
         }
-
-        public void Dispose() => udp.Dispose();
     }
 }

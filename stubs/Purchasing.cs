@@ -2,8 +2,8 @@
 // stand-in that answers unpaid: UnityPurchasing.Initialize answers a frame later with the products
 // that the store's product list (StoreStandIn.Prices, the store-console data) knows, each with a
 // localized price string built from its price; a purchase fails a frame later (OnPurchaseFailed,
-// PaymentDeclined) unless a test's own call set StoreStandIn.PayNextPurchase, in which case it is
-// paid (ProcessPurchase with a receipt) and recorded in StoreStandIn.Paid.
+// PaymentDeclined, recorded in StoreStandIn.Failed) unless a test's own call set
+// StoreStandIn.PayNextPurchase, in which case it is paid (ProcessPurchase with a receipt).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,13 +17,10 @@ namespace UnityEngine.Purchasing
     {
         /// <summary>Product id -> price in the store's currency (the store-console product list; the example fills it).</summary>
         public static readonly Dictionary<string, decimal> Prices = new Dictionary<string, decimal>();
-        public static string IsoCurrencyCode = "EUR";
         public static string CurrencySymbol = "€";
 
         /// <summary>Test switch: the next purchase is paid (consumed by it). Otherwise every purchase is declined.</summary>
         public static bool PayNextPurchase;
-        /// <summary>Product ids of the paid purchases, in order.</summary>
-        public static readonly List<string> Paid = new List<string>();
         /// <summary>Product ids of the failed purchases, in order.</summary>
         public static readonly List<string> Failed = new List<string>();
         static int transactions;
@@ -49,7 +46,6 @@ namespace UnityEngine.Purchasing
                 PayNextPurchase = false;
                 product.transactionID = "STANDIN." + (++transactions);
                 product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"ProductId\":\"" + product.definition.id + "\"}";
-                Paid.Add(product.definition.id);
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             });
         }
@@ -103,8 +99,6 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public string localizedPriceString { get; internal set; } = string.Empty;
-        public decimal localizedPrice { get; internal set; }
-        public string isoCurrencyCode { get; internal set; }
     }
 
     public class Product
@@ -152,7 +146,7 @@ namespace UnityEngine.Purchasing
                         definition = d,
                         availableToPurchase = known,
                         metadata = known
-                            ? new ProductMetadata { localizedPrice = price, localizedPriceString = StoreStandIn.LocalizedPrice(price), isoCurrencyCode = StoreStandIn.IsoCurrencyCode }
+                            ? new ProductMetadata { localizedPriceString = StoreStandIn.LocalizedPrice(price) }
                             : new ProductMetadata(),
                     };
                 }).ToList();

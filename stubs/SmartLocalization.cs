@@ -2,7 +2,6 @@
 // `Resources/Language.<code>.txt` beside the running assembly (copied there from src/Resources), one
 // `key=value` a line (`#` starts a comment line; `\n` in a value is a line break), and answers
 // GetTextValue; ChangeLanguage loads another file and raises OnChangeLanguage.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -13,11 +12,7 @@ namespace SmartLocalization
     public class SmartCultureInfo
     {
         public string languageCode;
-        public string englishName;
-        public string nativeName;
-        public SmartCultureInfo() { }
-        public SmartCultureInfo(string languageCode, string englishName, string nativeName)
-        { this.languageCode = languageCode; this.englishName = englishName; this.nativeName = nativeName; }
+        public SmartCultureInfo(string languageCode) { this.languageCode = languageCode; }
     }
 
     public delegate void ChangeLanguageEventHandler(LanguageManager thisLanguageManager);
@@ -33,9 +28,6 @@ namespace SmartLocalization
 
         Dictionary<string, string> texts = new Dictionary<string, string>();
         readonly HashSet<string> reportedMissing = new HashSet<string>();
-
-        // The folder holding the language files; a setting so tests may point elsewhere.
-        public static string LanguageFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static bool HasInstance { get { return instance != null; } }
 
@@ -62,7 +54,7 @@ namespace SmartLocalization
 
         static string FileOf(string languageCode)
         {
-            return Path.Combine(LanguageFolder, "Language." + languageCode + ".txt");
+            return Path.Combine(Resources.Folder, "Language." + languageCode + ".txt");
         }
 
         public bool IsLanguageSupported(string languageCode)
@@ -73,9 +65,8 @@ namespace SmartLocalization
         // The system's language if a file exists for it, otherwise null.
         public SmartCultureInfo GetSupportedSystemLanguage()
         {
-            var c = CultureInfo.CurrentUICulture;
-            string code = c.TwoLetterISOLanguageName;
-            return IsLanguageSupported(code) ? new SmartCultureInfo(code, c.EnglishName, c.NativeName) : null;
+            string code = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+            return IsLanguageSupported(code) ? new SmartCultureInfo(code) : null;
         }
 
         public void ChangeLanguage(string languageCode)
@@ -86,11 +77,6 @@ namespace SmartLocalization
                 return;
             }
             if (OnChangeLanguage != null) OnChangeLanguage(this);
-        }
-
-        public void ChangeLanguage(SmartCultureInfo cultureInfo)
-        {
-            ChangeLanguage(cultureInfo.languageCode);
         }
 
         bool Load(string languageCode)
@@ -105,9 +91,7 @@ namespace SmartLocalization
                 d[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Replace("\\n", "\n");
             }
             texts = d;
-            CultureInfo c = null;
-            try { c = CultureInfo.GetCultureInfo(languageCode); } catch (CultureNotFoundException) { }
-            CurrentlyLoadedCulture = new SmartCultureInfo(languageCode, c != null ? c.EnglishName : languageCode, c != null ? c.NativeName : languageCode);
+            CurrentlyLoadedCulture = new SmartCultureInfo(languageCode);
             return true;
         }
 

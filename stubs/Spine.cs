@@ -12,15 +12,13 @@ namespace Spine
     public class EventData
     {
         public string name;
-        public string Name { get { return name; } }
         public EventData(string name) { this.name = name; }
     }
 
     public class Event
     {
         public EventData Data { get; private set; }
-        public float Time { get; private set; }
-        public Event(float time, EventData data) { Time = time; Data = data; }
+        public Event(EventData data) { Data = data; }
     }
 
     public class TrackEntry
@@ -153,7 +151,7 @@ namespace Spine
             }
             for (int i = 0; i < due.Count; i++)
             {
-                if (Event != null) Event(e, new Event(due[i].time, new EventData(due[i].name)));
+                if (Event != null) Event(e, new Event(new EventData(due[i].name)));
                 TrackEntry now;
                 if (!current.TryGetValue(track, out now) || now != e) return false;
             }
@@ -201,7 +199,6 @@ namespace Spine.Unity
                 return _state;
             }
         }
-        public Spine.AnimationState AnimationState { get { return state; } }
 
         public virtual void Update()
         {

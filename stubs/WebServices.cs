@@ -10,7 +10,6 @@
 //  - game-page.example: the game's page linked by a share.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
@@ -29,8 +28,6 @@ namespace StandIns
             "\"softCurrencyRewardedAdMultiplier\":30.0,\"ShowInterstitialAfterLevel\":45,\"ShowInterstitialFrequency\":10," +
             "\"offlineGoldMultiplier\":1.0,\"BossMultiplierSequence\":[2.0,4.0,6.0,7.0,10.0]}";
 
-        /// <summary>How many times each server answered, by host.</summary>
-        public static readonly Dictionary<string, int> Hits = new Dictionary<string, int>();
         /// <summary>E-mail addresses registered, in order, each once.</summary>
         public static readonly List<string> RegisteredEmails = new List<string>();
         /// <summary>Score pages asked for: the language and the decoded stats JSON.</summary>
@@ -38,30 +35,22 @@ namespace StandIns
 
         public static void Install()
         {
-            WebHosts.Register(ParametersHost, (path, method, body) =>
+            WebHosts.Register(ParametersHost, path =>
             {
-                Count(ParametersHost);
                 string file = Environment.GetEnvironmentVariable("GAME_PARAMETERS_FILE");
                 return !string.IsNullOrEmpty(file) && System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : ParametersJson;
             });
-            WebHosts.Register("google.com", (path, method, body) =>
+            WebHosts.Register("google.com", path => "<html><head><title>Search</title></head><body>Search</body></html>");
+            WebHosts.Register("mail-register.example", path =>
             {
-                Count("google.com");
-                return "<html><head><title>Search</title></head><body>Search</body></html>";
-            });
-            WebHosts.Register("mail-register.example", (path, method, body) =>
-            {
-                Count("mail-register.example");
                 string mail = Query(path, "mail");
                 if (string.IsNullOrWhiteSpace(mail) || !mail.Contains("@"))
                     throw new InvalidOperationException("400 Bad Request");
-                lock (RegisteredEmails)
-                    if (!RegisteredEmails.Contains(mail)) RegisteredEmails.Add(mail);
+                if (!RegisteredEmails.Contains(mail)) RegisteredEmails.Add(mail);
                 return "OK";
             });
-            WebHosts.Register("highscore.example", (path, method, body) =>
+            WebHosts.Register("highscore.example", path =>
             {
-                Count("highscore.example");
                 string json;
                 try { json = Encoding.UTF8.GetString(Convert.FromBase64String(Query(path, "data") ?? string.Empty)); }
                 catch (FormatException) { throw new InvalidOperationException("400 Bad Request"); }
@@ -69,21 +58,11 @@ namespace StandIns
                 using (var doc = JsonDocument.Parse(json))
                     foreach (var p in doc.RootElement.EnumerateObject())
                         page.Append("<li>").Append(WebUtility.HtmlEncode(p.Name)).Append(": ").Append(WebUtility.HtmlEncode(p.Value.ToString())).Append("</li>");
-                lock (ScorePages) ScorePages.Add(new KeyValuePair<string, string>(Query(path, "lang"), json));
+                ScorePages.Add(new KeyValuePair<string, string>(Query(path, "lang"), json));
                 return page.Append("</ul></body></html>").ToString();
             });
-            WebHosts.Register("game-page.example", (path, method, body) =>
-            {
-                Count("game-page.example");
-                return "<html><body>Taps &amp; Dragons</body></html>";
-            });
+            WebHosts.Register("game-page.example", path => "<html><body>Taps &amp; Dragons</body></html>");
         }
-
-        static void Count(string host)
-        {
-            lock (Hits) Hits[host] = (Hits.TryGetValue(host, out int n) ? n : 0) + 1;
-        }
-
 
         /// <summary>A query value, unescaped ('+' stands for a space, as WWW.EscapeURL writes it).</summary>
         static string Query(string pathAndQuery, string name)

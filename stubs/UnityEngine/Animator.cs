@@ -1,11 +1,11 @@
 // Stand-in for Unity's Animator: an inert part that keeps its parameters (SetTrigger, SetBool, GetBool) and
 // plays the placeholder animation data the example gives it. `clips` maps a state or trigger name to an
-// AnimClip (length and events at times). A clip starts when its name is played (Play), triggered (SetTrigger),
-// or set by a bool (SetBool(name, true) starts `name`, SetBool(name, false) starts "!" + name, on a change);
-// the clip named by `defaultState` starts whenever the animator becomes active and enabled, as Unity's entry
-// state. While the animator is active, each frame (Engine.Frame) advances the clip by Time.deltaTime * speed
-// and raises every event whose time has come through gameObject.SendMessage(function, arg), as Unity's
-// animation events do. Deactivating the animator stops its clip. No data, no events.
+// AnimClip (length and events at times). A clip starts when its name is triggered (SetTrigger), or set by a
+// bool (SetBool(name, true) starts `name`, SetBool(name, false) starts "!" + name, on a change); the clip
+// named by `defaultState` starts whenever the animator becomes active and enabled, as Unity's entry state.
+// While the animator is active, each frame (Engine.Frame) advances the clip by Time.deltaTime and raises
+// every event whose time has come through gameObject.SendMessage(function, arg), as Unity's animation events
+// do. Deactivating the animator stops its clip. No data, no events.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,7 +24,6 @@ namespace UnityEngine
     {
         public Dictionary<string, AnimClip> clips = new Dictionary<string, AnimClip>();
         public string defaultState;
-        public float speed = 1f;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         [NonSerialized] string playingName;
@@ -41,11 +40,6 @@ namespace UnityEngine
             Engine.Frame -= Tick;
             Engine.Frame += Tick;
         }
-
-        /// <summary>The key of the clip playing now, or null.</summary>
-        public string playing => playingName;
-
-        public void Play(string stateName) => StartClip(stateName);
 
         public void SetTrigger(string name)
         {
@@ -86,7 +80,7 @@ namespace UnityEngine
                     a.wasActive = true;
                     if (a.playingName == null) a.StartClip(a.defaultState);
                 }
-                if (a.playingName != null) a.Advance(Time.deltaTime * a.speed);
+                if (a.playingName != null) a.Advance(Time.deltaTime);
             }
         }
 

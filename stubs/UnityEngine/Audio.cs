@@ -1,7 +1,7 @@
 // Stand-in for Unity's audio (AudioSource, AudioClip, UnityEngine.Audio.AudioMixer): no sound is made. An
 // AudioSource keeps its clip, volume and loop settings and its play state: after Play it counts as
-// playing for the clip's length (for ever when looping), until Stop or while disabled; PlayOneShot records the
-// clips it was given and counts as playing for their length. An AudioMixer keeps the values set on its exposed parameters.
+// playing for the clip's length (for ever when looping), until Stop or while disabled; after PlayOneShot it
+// counts as playing for the clip's length. An AudioMixer keeps the values set on its exposed parameters.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,9 +17,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        /// <summary>How many times Play has started this source, and the clips given to PlayOneShot, in order.</summary>
-        public int timesPlayed;
-        public readonly List<AudioClip> oneShots = new List<AudioClip>();
         [System.NonSerialized] bool playing;
         [System.NonSerialized] float startedAt, oneShotsUntil;
 
@@ -31,7 +28,6 @@ namespace UnityEngine
             if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
             playing = true;
             startedAt = Time.unscaledTime;
-            timesPlayed++;
         }
 
         public void Stop() { playing = false; oneShotsUntil = 0; }
@@ -39,7 +35,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip)
         {
             if (!isActiveAndEnabled) return;
-            oneShots.Add(clip);
             if (clip != null) oneShotsUntil = Mathf.Max(oneShotsUntil, Time.unscaledTime + clip.length);
         }
     }

@@ -29,8 +29,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class ParticleSystemRenderer : Renderer { }
-
     /// <summary>Sorting layer names by id: the project's layers (Default is 0); the example may add more.</summary>
     public struct SortingLayer
     {

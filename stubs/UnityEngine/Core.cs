@@ -1,17 +1,14 @@
 // Stand-in for Unity's object model: Object, GameObject, Component, Transform/RectTransform, Behaviour and
 // MonoBehaviour, with the lifecycle run in Unity's order (Awake and OnEnable on activation, Start before the
-// first Update, OnDisable, OnDestroy), coroutines, Invoke, Instantiate (deep clone) and Destroy. The frame loop
+// first Update, OnDisable, OnDestroy), coroutines, Instantiate (deep clone) and Destroy. The frame loop
 // that drives them is UnityEngine.Engine (Engine.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public class Object
     {
         static int nextId = 1;
@@ -35,9 +32,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, position, rotation);
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
         public static void DontDestroyOnLoad(Object obj)
@@ -59,14 +54,13 @@ namespace UnityEngine
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             tr = new RectTransform();
             tr.go = this;
-            this.components.Add(tr);
+            components.Add(tr);
             Engine.Register(this);
-            foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
         public Transform transform => tr;
@@ -82,8 +76,6 @@ namespace UnityEngine
             if (!isPrefab && before != activeInHierarchy) Engine.HierarchyActiveChanged(this, !before);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public Component AddComponent(Type t)
         {
             var c = (Component)Activator.CreateInstance(t);
@@ -94,9 +86,7 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
-        public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
+        public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => !c.destroyed && c is T);
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -111,15 +101,8 @@ namespace UnityEngine
             list.AddRange(g.GetComponents<T>());
             foreach (var c in g.tr.children.ToArray()) Collect(c.gameObject, inactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = tr; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default;
-        }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => Engine.SendMessage(this, methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => Engine.SendMessage(this, methodName, null, options);
+        public void SendMessage(string methodName, object value) => Engine.SendMessage(this, methodName, value);
 
         public static GameObject Find(string name) => Engine.FindByPath(name);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
@@ -134,14 +117,9 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type t) => go.GetComponent(t);
-        public Component GetComponent(string t) => go.GetComponent(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
     }
 
     public class Transform : Component, IEnumerable
@@ -212,9 +190,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
 
     static class QuaternionOps
@@ -248,23 +224,15 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
             var it = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return Engine.StartCoroutine(this, it, methodName);
+            return Engine.StartCoroutine(this, it);
         }
-        public void StopCoroutine(Coroutine c) => Engine.StopCoroutines(this, r => r == c);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, r => r.Root == routine);
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, r => r.MethodName == methodName);
-
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
+        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine);
     }
 
     public class YieldInstruction { }
@@ -281,25 +249,12 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
 
     /// <summary>A running coroutine: a stack of iterators, the top one waiting on its current yield.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour Owner;
         internal IEnumerator Root;
-        internal string MethodName;
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal object Waiting;
         internal float WaitUntilTime;

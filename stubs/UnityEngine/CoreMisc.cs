@@ -1,7 +1,6 @@
 // Stand-in for Unity's static services: Time, Application, PlayerPrefs (kept in a file under
-// Application.persistentDataPath), Resources (assets the example registers, files under the game's Resources
-// folder, a blank placeholder for missing art), Debug, Input (keys the console presses), Screen, TextAsset,
-// the serialization attributes, and SceneManagement.
+// Application.persistentDataPath), Resources (the prefabs the example registers; the folder of the game's data
+// files), Debug, Input (keys the console presses), Screen, the serialization attributes, and SceneManagement.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,16 +15,15 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt; unscaledTime += dt; realtimeSinceStartup += dt;
+            unscaledDeltaTime = dt; unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
         }
-        internal static void ResetClock() { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
+        internal static void ResetClock() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1f; }
     }
 
     public static class Application
@@ -82,19 +80,9 @@ namespace UnityEngine
         static void Set(string key, string v) { Values[key] = v; Save(); }
         public static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => Escape(kv.Key) + "\t" + Escape(kv.Value)));
         public static void SetInt(string key, int v) => Set(key, v.ToString());
-        public static void SetFloat(string key, float v) => Set(key, v.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string v) => Set(key, v ?? "");
         public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : def;
-        public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : def;
         public static string GetString(string key, string def = "") => Values.TryGetValue(key, out var v) ? v : def;
-    }
-
-    public class TextAsset : Object
-    {
-        public string text { get; }
-        public byte[] bytes => Encoding.UTF8.GetBytes(text ?? "");
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { this.text = text; }
     }
 
     public static class Resources
@@ -105,19 +93,8 @@ namespace UnityEngine
         /// <summary>The folder of data files shipped with the game (src/Resources, copied beside the program).</summary>
         public static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static Object Load(string path, Type t)
-        {
-            if (assets.TryGetValue(path, out var a) && t.IsInstanceOfType(a)) return a;
-            var dir = Path.GetDirectoryName(Path.Combine(Folder, path));
-            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
-            if (file != null && t.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-            if (t == typeof(GameObject) || t.IsAbstract || t.GetConstructor(Type.EmptyTypes) == null || typeof(Component).IsAssignableFrom(t)) return null;
-            var placeholder = (Object)Activator.CreateInstance(t);
-            placeholder.name = Path.GetFileName(path);
-            return assets[path] = placeholder;
-        }
+        /// <summary>The asset registered under the path, or null (the scripts load only registered prefabs).</summary>
+        public static T Load<T>(string path) where T : Object => assets.TryGetValue(path, out var a) ? a as T : null;
     }
 
     public static class Debug
@@ -126,7 +103,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => Engine.Log.WriteLine("Warning: " + message);
         public static void LogError(object message) => Engine.Log.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Engine.LogException(e);
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     public enum KeyCode
@@ -157,7 +133,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static int width = 720, height = 1280;
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
@@ -178,7 +153,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public bool isLoaded => name != null && name == Engine.CurrentScene;
-        public bool IsValid() => name != null && Engine.HasScene(name);
     }
 
     public static class SceneManager

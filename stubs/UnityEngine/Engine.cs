@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: the registry of live GameObjects, the lifecycle calls, the frame
-// loop (Start, Update, Invoke, coroutines, tweens through Engine.Frame, LateUpdate, end of frame, Destroy),
+// loop (Start, Update, coroutines, tweens through Engine.Frame, LateUpdate, end of frame, Destroy),
 // Instantiate as a deep clone, scene loading with the filling of unset reference slots, and SendMessage.
 using System;
 using System.Collections;
@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour mb, string name, float due, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<(Object obj, float due)> toDestroy = new List<(Object, float)>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -44,7 +43,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in objects.Where(g => g.tr.parent == null).ToList()) DestroyNow(g);
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); keysDown.Clear(); Input.HoldTouch(false);
+            objects.Clear(); coroutines.Clear(); toDestroy.Clear(); keysDown.Clear(); Input.HoldTouch(false);
             Frame = null; StandIns.NextFrame.Clear(); pendingScene = null; QuitRequested = false; CurrentScene = null;
             Time.ResetClock();
         }
@@ -101,7 +100,7 @@ namespace UnityEngine
             var m = FindMethod(mb.GetType(), name, 0);
             if (m == null) return;
             object r = Invoke(mb, m, null);
-            if (r is IEnumerator it) StartCoroutine(mb, it, name);
+            if (r is IEnumerator it) StartCoroutine(mb, it);
         }
 
         static object Invoke(object target, MethodInfo m, object[] args)
@@ -153,7 +152,6 @@ namespace UnityEngine
                 if (!mb.started && mb.awoken && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
             foreach (var mb in Behaviours())
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "Update");
-            RunInvokes();
             RunCoroutines(false);
             try { Frame?.Invoke(); } catch (Exception e) { LogException(e); }
             foreach (var mb in Behaviours())
@@ -191,25 +189,8 @@ namespace UnityEngine
             QuitRequested = true;
         }
 
-        // ----- invoke -----
-        internal static void AddInvoke(MonoBehaviour mb, string name, float t, float repeat) => invokes.Add((mb, name, Time.time + t, repeat));
-        internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Any(i => i.mb == (object)mb && (name == null || i.name == name));
-        static void RunInvokes()
-        {
-            foreach (var i in invokes.ToList())
-            {
-                if (i.mb.destroyed) { invokes.Remove(i); continue; }
-                if (i.due > Time.time || !invokes.Contains(i)) continue;
-                invokes.Remove(i);
-                if (i.repeat > 0) invokes.Add((i.mb, i.name, i.due + i.repeat, i.repeat));
-                var m = FindMethod(i.mb.GetType(), i.name, 0);
-                if (m != null) Invoke(i.mb, m, null); else Log.WriteLine($"Trying to Invoke method: {i.mb.GetType().Name}.{i.name} couldn't be called.");
-            }
-        }
-
         // ----- coroutines -----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.go.activeInHierarchy)
@@ -217,19 +198,19 @@ namespace UnityEngine
                 Log.WriteLine($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine { Owner = owner, Root = routine, MethodName = methodName };
+            var co = new Coroutine { Owner = owner, Root = routine };
             co.Stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator root)
         {
-            foreach (var c in coroutines.Where(c => c.Owner == (object)owner && which(c)).ToList()) { c.Done = true; coroutines.Remove(c); }
+            foreach (var c in coroutines.Where(c => c.Owner == (object)owner && c.Root == root).ToList()) Finish(c);
         }
 
-        static int advancedFrame(Coroutine c) => c.WaitUntilTime < 0 ? (int)-c.WaitUntilTime : -1;
+        static int AdvancedFrame(Coroutine c) => c.WaitUntilTime < 0 ? (int)-c.WaitUntilTime : -1;
 
         static void Advance(Coroutine co)
         {
@@ -266,7 +247,7 @@ namespace UnityEngine
                     Coroutine other => other.Done,
                     CustomYieldInstruction c => !c.keepWaiting,
                     WaitForEndOfFrame _ => true,
-                    _ => advancedFrame(co) < Time.frameCount,
+                    _ => AdvancedFrame(co) < Time.frameCount,
                 };
                 if (ready) Advance(co);
             }
@@ -304,13 +285,12 @@ namespace UnityEngine
                 if (wasActive && mb.awoken && mb.en) Call(mb, "OnDisable");
                 if (mb.awoken) Call(mb, "OnDestroy");
                 coroutines.RemoveAll(r => r.Owner == mb);
-                invokes.RemoveAll(i => i.mb == mb);
             }
             c.destroyed = true;
         }
 
         // ----- messages -----
-        internal static void SendMessage(GameObject g, string name, object value, SendMessageOptions options)
+        internal static void SendMessage(GameObject g, string name, object value)
         {
             bool found = false;
             foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
@@ -320,9 +300,9 @@ namespace UnityEngine
                 if (m == null) continue;
                 found = true;
                 object r = Invoke(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
-                if (r is IEnumerator it) StartCoroutine(mb, it, name);
+                if (r is IEnumerator it) StartCoroutine(mb, it);
             }
-            if (!found && options == SendMessageOptions.RequireReceiver) Log.WriteLine($"SendMessage {name} has no receiver!");
+            if (!found) Log.WriteLine($"SendMessage {name} has no receiver!");
         }
 
         // ----- instantiate -----
@@ -394,38 +374,38 @@ namespace UnityEngine
             {
                 var tt = (Transform)to;
                 tt.localPosition = ft.localPosition; tt.localRotation = ft.localRotation; tt.localScale = ft.localScale;
-                if (ft is RectTransform fr && tt is RectTransform rr) { rr.sizeDelta = fr.sizeDelta; rr.anchorMin = fr.anchorMin; rr.anchorMax = fr.anchorMax; rr.pivot = fr.pivot; }
+                if (ft is RectTransform fr && tt is RectTransform rr) { rr.sizeDelta = fr.sizeDelta; }
                 return;
             }
             if (from is Behaviour fb) ((Behaviour)to).en = fb.en;
             bool engineType = from.GetType().Assembly == EngineAssembly;
             foreach (var f in Fields(from.GetType(), !engineType))
-                f.SetValue(to, Remap(f.GetValue(from), map, f.FieldType));
+                f.SetValue(to, Remap(f.GetValue(from), map));
         }
 
-        static object Remap(object v, Dictionary<object, object> map, Type declared)
+        static object Remap(object v, Dictionary<object, object> map)
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
-            if (v is IRemappable r) return r.CloneWith(x => Remap(x, map, typeof(object)));
+            if (v is IRemappable r) return r.CloneWith(x => Remap(x, map));
             if (v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
             if (v is Array a)
             {
                 var n = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) n.SetValue(Remap(a.GetValue(i), map, typeof(object)), i);
+                for (int i = 0; i < a.Length; i++) n.SetValue(Remap(a.GetValue(i), map), i);
                 return n;
             }
             var t = v.GetType();
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            if (IsList(t))
             {
                 var n = (IList)Activator.CreateInstance(t);
-                foreach (var x in (IList)v) n.Add(Remap(x, map, typeof(object)));
+                foreach (var x in (IList)v) n.Add(Remap(x, map));
                 return n;
             }
-            if (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsValueType && t.Assembly != typeof(object).Assembly && t.GetConstructor(Type.EmptyTypes) != null)
+            if (IsPlainClass(t) && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var n = Activator.CreateInstance(t);
-                foreach (var f in Fields(t, t.Assembly != EngineAssembly)) f.SetValue(n, Remap(f.GetValue(v), map, f.FieldType));
+                foreach (var f in Fields(t, t.Assembly != EngineAssembly)) f.SetValue(n, Remap(f.GetValue(v), map));
                 return n;
             }
             return v;
@@ -470,7 +450,7 @@ namespace UnityEngine
                     {
                         if (f.GetCustomAttribute<HideInInspector>() != null || emptySlots.Contains((c, f.Name))) continue;
                         var cur = f.GetValue(c);
-                        if (cur != null && !(cur is Object uo && uo.destroyed)) { FillPlain(cur, 1); continue; }
+                        if (cur != null && !(cur is Object uo && uo.destroyed)) { FillPlain(cur); continue; }
                         var v = Placeholder(f.FieldType, f.Name, c, scope, prefab);
                         if (v != null) f.SetValue(c, v);
                     }
@@ -485,9 +465,8 @@ namespace UnityEngine
 
         static object Placeholder(Type t, string name, Component owner, List<Component> scope, bool prefab)
         {
-            if (t == typeof(string)) return "";
-            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            var empty = Empty(t);
+            if (empty != null) return empty;
             if (t == typeof(GameObject)) return Child(owner, name, prefab);
             if (typeof(Component).IsAssignableFrom(t))
             {
@@ -506,26 +485,34 @@ namespace UnityEngine
                 a.name = name;
                 return a;
             }
-            if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly && t.GetConstructor(Type.EmptyTypes) != null)
+            if (IsPlainClass(t) && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var n = Activator.CreateInstance(t);
-                FillPlain(n, 1);
+                FillPlain(n);
                 return n;
             }
             return null;
         }
 
-        static void FillPlain(object o, int depth)
+        /// <summary>The empty value a saved scene holds for a string, array or List slot; null for other types.</summary>
+        static object Empty(Type t)
         {
-            var t = o.GetType();
-            if (depth <= 0 || o is Object || !t.IsClass || !t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == typeof(object).Assembly) return;
-            foreach (var f in Fields(t, true))
-            {
-                if (f.GetValue(o) != null) continue;
-                if (f.FieldType == typeof(string)) f.SetValue(o, "");
-                else if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
-            }
+            if (t == typeof(string)) return "";
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            return IsList(t) ? Activator.CreateInstance(t) : null;
+        }
+
+        static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+
+        /// <summary>A [Serializable] class outside the .NET library: Unity serializes it inline, field by field.</summary>
+        static bool IsPlainClass(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
+
+        /// <summary>Null string, array and List fields of a plain [Serializable] object become empty (one level deep).</summary>
+        static void FillPlain(object o)
+        {
+            if (o is Object || !IsPlainClass(o.GetType())) return;
+            foreach (var f in Fields(o.GetType(), true))
+                if (f.GetValue(o) == null && Empty(f.FieldType) is object e) f.SetValue(o, e);
         }
 
         static GameObject Child(Component owner, string name, bool prefab)

@@ -11,8 +11,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        string id { get; }
-        string userName { get; }
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
@@ -31,8 +29,6 @@ namespace UnityEngine.SocialPlatforms
     {
         class User : ILocalUser
         {
-            public string id => "standin-player-1";
-            public string userName => "Stand-in Player";
             public bool authenticated { get; set; }
             public void Authenticate(Action<bool> callback)
             {
