@@ -166,6 +166,10 @@ public static partial class Scenes
             a.effect = effects[1 + (i - 1) % (effects.Length - 1)];
             a.effectAmmount = 0.05f;
             a.effectAmmountPerLevel = 0.05f;
+            a.secondEffect = effects[1 + i % (effects.Length - 1)];
+            a.masterEffect = effects[1 + (i + 1) % (effects.Length - 1)];
+            a.secondEffectAmmount = a.masterEffectAmmount = 0.05f;
+            a.secondEffectAmmountPerLevel = a.masterEffectAmmountPerLevel = 0.05f;
             a.damageBase = 0.1f;
             a.damageBonusPerLevel = 0.1f;
             return a.gameObject;

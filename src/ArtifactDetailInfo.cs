@@ -3,15 +3,16 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Detail popup of one owned artifact: icon, name, description, level and the relic cost of the
-/// next level, with a level-up button. Its visible root is the parent object, which Show and Hide
-/// switch on and off.
+/// Detail popup of one owned artifact: icon, name, description, the effects that apply at its
+/// level, level and the relic cost of the next level, with a level-up button. Its visible root is
+/// the parent object, which Show and Hide switch on and off.
 /// </summary>
 public class ArtifactDetailInfo : MonoBehaviour
 {
     public Image icon;
     public Text nameText;
     public Text descriptionText;
+    public Text effectsText;
     public Text levelText;
     public Text costText;
     public Button levelUpButton;
@@ -63,6 +64,13 @@ public class ArtifactDetailInfo : MonoBehaviour
         icon.sprite = artifact.icon;
         nameText.text = artifact.Name();
         descriptionText.text = artifact.Description();
+        // On the same conditions as Artifact.ApplyEffect.
+        string effects = artifact.GetEffectDescription();
+        if (artifact.secondEffectLevel != -1 && artifact.secondEffectLevel <= artifact.level)
+            effects += "\n" + artifact.GetSecondaryEffectDescription();
+        if (artifact.masterLevel != -1 && artifact.masterLevel <= artifact.level)
+            effects += "\n" + artifact.GetMasterEffectDescription();
+        effectsText.text = effects;
         levelText.text = "Lv." + artifact.level;
         bool maxed = artifact.maxLevel != -1 && artifact.level >= artifact.maxLevel;
         double cost = Math.Floor(artifact.GetUpgradeCost());

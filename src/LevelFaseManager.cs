@@ -107,9 +107,10 @@ public class LevelFaseManager : MonoBehaviour {
 			hpBaseForFormula*=Bonuses.MinionGold;
 		}
 
+		// Bonuses.AllGold is left to the callers, which each multiply by it.
 		// The slope term stops growing at noMoreMonsterGoldSlope. Past that stage, only the health
 		// factor keeps increasing the gold.
-		double amount= Bonuses.AllGold*hpBaseForFormula * (RemoteParameters.GetInstance().monsterGoldMultiplier + RemoteParameters.GetInstance().monsterGoldSlope  * Math.Min(stage,RemoteParameters.GetInstance().noMoreMonsterGoldSlope));
+		double amount= hpBaseForFormula * (RemoteParameters.GetInstance().monsterGoldMultiplier + RemoteParameters.GetInstance().monsterGoldSlope  * Math.Min(stage,RemoteParameters.GetInstance().noMoreMonsterGoldSlope));
 		if(goblinMonster){
 			// The goblin bonus multiplies the result after all other gold factors.
 			amount*=Bonuses.GoblinMonsterGoldBonus*RemoteParameters.GetInstance().monsterGoblinGoldMultiply;

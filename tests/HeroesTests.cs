@@ -325,6 +325,7 @@ public class HeroesTests
         Assert.Contains(art.Name(), screen);
         Assert.Contains(art.Description(), screen);
         Assert.Contains("Lv.1", screen);
+        Assert.Equal(art.GetEffectDescription(), GM.UIcontroller.ArtifactDetailInfo.effectsText.text);
         GM.UIcontroller.ArtifactDetailInfo.levelUpButton.onClick.Invoke();
         Assert.Equal((2, 2d), (GM.state.ArtifactsLevels[key], GM.relics));
         Assert.Contains("Lv.2", string.Join("\n", run.Screen()));
@@ -334,6 +335,15 @@ public class HeroesTests
         run.Restart();
         Assert.Equal(2, AM.artifactByKey[key].level);
         Assert.Equal(damage + Gain(2), Bonuses.AllDamage, 6);
+        // The secondary effect's text comes with the secondary effect, at secondEffectLevel.
+        art = AM.artifactByKey[key];
+        GM.relics = 1e6;
+        run.Cmd("click MenuArtifacts");
+        run.Cmd("click ArtifactsTab/" + key);
+        var panel = GM.UIcontroller.ArtifactDetailInfo;
+        for (; art.level < art.secondEffectLevel; panel.levelUpButton.onClick.Invoke())
+            Assert.DoesNotContain(art.GetSecondaryEffectDescription(), panel.effectsText.text);
+        Assert.Equal(art.GetEffectDescription() + "\n" + art.GetSecondaryEffectDescription(), panel.effectsText.text);
         Assert.Empty(run.Exceptions());
     }
 

@@ -143,11 +143,21 @@ public class RewardsTests
     public void ChestVideoDoublesGoldForItsTime()
     {
         using var run = new GameRun();
+        GM.level = 20;
+        double KillGold()
+        {
+            double before = GM.gold;
+            GM.PerkZantetsuken();
+            run.Wait(8);
+            return GM.gold - before;
+        }
+        double gold = KillGold();
         run.Cmd("click Goldx2Chest/Button");
         Accept(run);
         run.Cmd("click ConfirmReward_Button");
         run.Wait(1);
         Assert.Equal(2, Bonuses.AllGold);
+        Assert.InRange(KillGold() / gold, 1.99, 2.01);   // twice, not four times
         Assert.False(Panel.IsPanelActive);
         Assert.Equal("not interactable", run.Cmd("click Goldx2Chest/Button").Trim());   // 2 h cooldown
 
