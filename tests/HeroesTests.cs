@@ -19,7 +19,6 @@ public class HeroesTests
         return h;
     }
 
-
     // G6: the row buys Lonk for its base cost and places it in its slot; +10 levels cost the bulk price; Max levels
     // it to its fusion level, paying the abilities on the way; the hero then hits the monster on its own (no taps),
     // and the HUD's hero damage is its DPS. Drahka's Buy, with Eda in its slot, is refused and changes nothing.
@@ -341,8 +340,11 @@ public class HeroesTests
         run.Cmd("click MenuArtifacts");
         run.Cmd("click ArtifactsTab/" + key);
         var panel = GM.UIcontroller.ArtifactDetailInfo;
-        for (; art.level < art.secondEffectLevel; panel.levelUpButton.onClick.Invoke())
+        while (art.level < art.secondEffectLevel)
+        {
             Assert.DoesNotContain(art.GetSecondaryEffectDescription(), panel.effectsText.text);
+            panel.levelUpButton.onClick.Invoke();
+        }
         Assert.Equal(art.GetEffectDescription() + "\n" + art.GetSecondaryEffectDescription(), panel.effectsText.text);
         Assert.Empty(run.Exceptions());
     }
