@@ -69,7 +69,7 @@ namespace StandIns
                 error = "Malformed URL: " + url;
                 return string.Empty;
             }
-            if (!hosts.TryGetValue(uri.Host, out var handler) || handler == null)
+            if (!hosts.TryGetValue(uri.Host, out var handler))
             {
                 error = "Cannot resolve destination host: " + uri.Host;
                 return string.Empty;
