@@ -61,7 +61,7 @@ namespace StandIns
                 ScorePages.Add(new KeyValuePair<string, string>(Query(path, "lang"), json));
                 return page.Append("</ul></body></html>").ToString();
             });
-            WebHosts.Register("game-page.example", path => "<html><body>Taps &amp; Dragons</body></html>");
+            WebHosts.Register("game-page.example", path => "<html><body>The game's page</body></html>");
         }
 
         /// <summary>A query value, unescaped ('+' stands for a space, as WWW.EscapeURL writes it).</summary>
