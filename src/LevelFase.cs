@@ -31,8 +31,8 @@ public class LevelFase : MonoBehaviour {
 		{
             var points = new System.Collections.Generic.List<GameObject>();
 			// Spawn points are taken from the first child of child 1, from its first child
-			// up to numberOfPhases.
-			for(int i=0;i<LFManager.numberOfPhases;i++)
+			// up to numberOfPhases or its last child.
+			for(int i=0;i<LFManager.numberOfPhases && i<transform.GetChild(1).GetChild(0).childCount;i++)
 			{
                 points.Add(transform.GetChild(1).GetChild(0).GetChild(i).gameObject);
 			}
@@ -42,7 +42,7 @@ public class LevelFase : MonoBehaviour {
 			 if(monsterSpawnPoints.Length < LFManager.numberOfPhases)
 		{
             var points = new System.Collections.Generic.List<GameObject>();
-            for (int i = 0; i < LFManager.numberOfPhases; i++)
+            for (int i = 0; i < LFManager.numberOfPhases && i < transform.GetChild(1).GetChild(0).childCount; i++)
 			{
                 points.Add(transform.GetChild(1).GetChild(0).GetChild(i).gameObject);
 			}
@@ -78,6 +78,7 @@ public class LevelFase : MonoBehaviour {
 	/// </summary>
 	void OnDrawGizmos()
 	{
+		if(monsterSpawnPoints.Length==0) return;
 		for (int i=0;i<monsterSpawnPoints.Length-1;i++)
 		{
 			Gizmos.color = Color.yellow;

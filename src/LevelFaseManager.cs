@@ -248,10 +248,9 @@ public class LevelFaseManager : MonoBehaviour {
 
         // Set prop to return
         int r = UnityEngine.Random.Range(0, selectedProp.Count);
-        // Enumerable.Range(0, Count - 1) produces 0 to Count-2, so the last prop index is never
-        // among the candidates. The prop used just before is then removed so it does not repeat
-        // back to back.
-        var diff = Enumerable.Range(0, selectedProp.Count - 1).ToList();
+        // Every prop index is a candidate. The prop used just before is then removed so it does
+        // not repeat back to back.
+        var diff = Enumerable.Range(0, selectedProp.Count).ToList();
         diff.Remove(this.lastPropUsed);
 
         // Props that are still on screen are excluded as well, so one pooled instance is not
@@ -265,14 +264,14 @@ public class LevelFaseManager : MonoBehaviour {
         {
             // When every candidate is excluded, the most recently taken index is reused. If that
             // would repeat one of the last two props, it is shifted by 3 and wrapped on the number
-            // of props in use.
+            // of props.
             r = this.usingProps.Last();
             if (r == this.lastPropUsed || r == this.secondLastPropUsed)
             {
                 if (r == this.lastPropUsed || r == this.secondLastPropUsed)
                 {
                     r += 3;
-                    r = r % this.usingProps.Count;
+                    r = r % selectedProp.Count;
                 }
             }
         }

@@ -96,6 +96,7 @@ public class CombatTests
     // monsters and level-strip indicators come from that world's assets.
     [Theory]
     [InlineData(6, 2)]
+    [InlineData(36, 8)]
     [InlineData(51, 1)]
     public void BeatingTheBossMovesToTheNextLevelAndEveryFiveToANewWorld(int level, int world)
     {
@@ -115,6 +116,10 @@ public class CombatTests
         Assert.StartsWith("Monster" + world + "_", gm.currentMonster.name);
         Assert.StartsWith("IndicatorWorld" + world + "_", GameRun.Find<LevelFaseManager>().getIndicatorActualTextureOfLevel(level - 1).name);
         Assert.Contains("Canvas/HUD/LevelStrip/LevelCurrent/Number: " + level, run.Screen());
+        // Props: each of the world's 6 (the last one too) before one repeats; then repeats within the 6.
+        var props = new UnityEngine.GameObject("Props").AddComponent<LevelFaseManager>();
+        var names = Enumerable.Range(0, 20).Select(i => props.getProp(world - 1).name).ToList();
+        Assert.Equal(6, names.Take(6).Distinct().Count());
         Assert.Empty(run.Exceptions());
     }
 
@@ -156,11 +161,13 @@ public class CombatTests
         Assert.Empty(run.Exceptions());
     }
 
-    // The spawn points a world scene does not list are taken from the first child of its child 1, from its first child.
+    // The spawn points a world scene does not list are taken from the first child of its child 1, from its first child
+    // (all of them when it holds fewer than numberOfPhases).
     [Theory]
-    [InlineData(0)]
-    [InlineData(2)]
-    public void AWorldSceneListingTooFewSpawnPointsTakesThemFromItsRing(int listed)
+    [InlineData(0, 5)]
+    [InlineData(2, 5)]
+    [InlineData(0, 3)]
+    public void AWorldSceneListingTooFewSpawnPointsTakesThemFromItsRing(int listed, int children)
     {
         using var run = new GameRun();
         var g = new UnityEngine.GameObject("Fase");
@@ -169,7 +176,7 @@ public class CombatTests
         cil.transform.SetParent(g.transform);
         var ring = new UnityEngine.GameObject("Ring");
         ring.transform.SetParent(cil.transform);
-        var points = Enumerable.Range(0, 5).Select(i => new UnityEngine.GameObject("P" + i)).ToArray();
+        var points = Enumerable.Range(0, children).Select(i => new UnityEngine.GameObject("P" + i)).ToArray();
         foreach (var p in points) p.transform.SetParent(ring.transform);
         g.SetActive(false);
         var lf = g.AddComponent<LevelFase>();
