@@ -2806,14 +2806,12 @@ public class GameManager : MonoBehaviour
         DEBUGMODE = !DEBUGMODE;
     }
 
-    public void RegisterEmail(string mail)
+    public IEnumerator RegisterEmail(string mail)
     {
         state.userEmail = mail;
 
         WWW www = new WWW("http://mail-register.example/?mail=" + WWW.EscapeURL(mail ?? string.Empty));
-        while (!www.isDone)
-        {
-        }
+        yield return www;
 
         if (www.error == null || www.error == string.Empty)
         {

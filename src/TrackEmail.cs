@@ -17,7 +17,7 @@ public class TrackEmail : MonoBehaviour {
             c.highlightedColor = new Color(0.5f, 1f, 0.25f);
             input.colors = c;
 
-            GameManager._instance.RegisterEmail(input.text);
+            GameManager._instance.StartCoroutine(GameManager._instance.RegisterEmail(input.text));
 
             HidePanel();
         }

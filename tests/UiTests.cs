@@ -115,6 +115,8 @@ public class UiTests
         run.Cmd("call UIController ShowOptionPanel");
         run.Cmd("type EmailInput " + mail);
         run.Cmd("click OptionPanel/EmailPanel/SendButton");
+        Assert.False(Gm.state.mailSavedToCloud);    // the game runs on while the register answers
+        run.Wait(0.1f);
         Assert.Equal(accepted, WebServices.RegisteredEmails.Contains(mail));
         Assert.Equal(accepted, Gm.state.mailSavedToCloud);
         Assert.Equal(!accepted, GameRun.Find<TrackEmail>() != null);
