@@ -177,20 +177,12 @@ public class FBManager : MonoBehaviour {
 			if (!(AccessToken.CurrentAccessToken.Permissions.Contains ("publish_actions"))) {
 			}
 
-			// CaptureScreenshot writes asynchronously, so reading the file in the same frame may
-			// get an older shot or throw if none exists.
+			// CaptureScreenshot writes asynchronously, at the end of the frame, so the file is
+			// read in ConfirmShared, frames later.
 			Application.CaptureScreenshot ("statsShot.png");
-			byte[] ssBytes =  File.ReadAllBytes (Application.persistentDataPath + "/statsShot.png");
-
-			WWWForm wwwForm = new WWWForm ();
-			wwwForm.AddField ("message","My AWESOME stats =D");
-			wwwForm.AddBinaryData ("source", File.ReadAllBytes(Application.persistentDataPath + "/statsShot.png"), "statsshot.png", "multipart/form-data");
 
 			FB.ShareLink (new System.Uri ("https://game-page.example/"), LanguageManager.Instance.GetTextValue("ShareString1") + " " + GameManager._instance.level + " " + LanguageManager.Instance.GetTextValue("ShareString2"), "Taps & Dragons", 
 				new System.Uri (GetShareImageUrl()), callback: ShareCallBack);
-
-			// The confirmation appears two frames later whether or not the share dialog succeeds.
-			StartCoroutine (ConfirmShared ());
 		} else {
 			sharingNeededFromLogin = true;
 			Login ();
@@ -199,17 +191,24 @@ public class FBManager : MonoBehaviour {
 	}
 
 	private void ShareCallBack(IShareResult result){
-		// Any share that isn't cancelled marks the player as having shared.
-		if (!result.Cancelled) {
+		// A share that is neither cancelled nor failed marks the player as having shared, and
+		// the confirmation appears two frames later.
+		if (!result.Cancelled && string.IsNullOrEmpty (result.Error)) {
 			GameManager._instance.state.sharedToFB = true;
 			AnalyticsEventLauncher.SetCustomDimensionFacebook (AnalyticsEventLauncher.CustomFacebook.Shared);
 			AnalyticsEventLauncher.FBShare ();
+			StartCoroutine (ConfirmShared ());
 		}
 	}
 
 	IEnumerator ConfirmShared(){
 		yield return new WaitForEndOfFrame ();
 		yield return new WaitForEndOfFrame ();
+		byte[] ssBytes =  File.ReadAllBytes (Application.persistentDataPath + "/statsShot.png");
+
+		WWWForm wwwForm = new WWWForm ();
+		wwwForm.AddField ("message","My AWESOME stats =D");
+		wwwForm.AddBinaryData ("source", File.ReadAllBytes(Application.persistentDataPath + "/statsShot.png"), "statsshot.png", "multipart/form-data");
 		ShareStatsConfirmed.SetActive (true);
 	}
 
