@@ -31,9 +31,9 @@ public class AnalyticsEventLauncher : MonoBehaviour {
 
 	public static void GemsPurchased(int amountOfGems, string currency, float price, string id, string cart, string receipt, string signature) {
 		GameAnalyticsSDK.GameAnalytics.NewResourceEvent (GameAnalyticsSDK.GAResourceFlowType.Source, "premiumCurrency", amountOfGems, "Purchase", id);
-		// Converts the price to minor units, dropping any fraction: 4.99 becomes 499. Always sent
+		// Converts the price to minor units, rounded to the nearest: 4.99 becomes 499. Always sent
 		// as an Android event.
-		BusinessEvent (true, currency, (int)(price*100), "premiumCurrency",id, cart, receipt, signature);
+		BusinessEvent (true, currency, Mathf.RoundToInt(price*100), "premiumCurrency",id, cart, receipt, signature);
 	}
 
 	public static void GemsReward(int amountOfGems, string sourceId, string type) {

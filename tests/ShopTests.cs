@@ -134,21 +134,24 @@ public class ShopTests
         Assert.Equal("not interactable", Buy(run, 11).Trim());
     }
 
-    // A diamond pack: the billing stand-in declines unless the test pays; paid, the pack's diamonds land.
+    // A diamond pack: the billing stand-in declines unless the test pays; paid, the pack's diamonds land and its price
+    // is reported in cents.
     [Theory]
-    [InlineData(false, 0)]
-    [InlineData(true, 180)]
-    public void DiamondPackGrantsOnlyWhenPaid(bool pay, double diamonds)
+    [InlineData(5, false, 0, 0f, null)]
+    [InlineData(5, true, 180, 2f, 190.0)]
+    [InlineData(6, true, 500, 5f, 499.0)]
+    public void DiamondPackGrantsOnlyWhenPaid(int item, bool pay, double diamonds, float spent, double? cents)
     {
         using var run = new GameRun();
         var gm = Open(run, 0);
-        int failed = StoreStandIn.Failed.Count;
+        int failed = StoreStandIn.Failed.Count, events = GameAnalyticsSDK.GameAnalytics.Events.Count;
         StoreStandIn.PayNextPurchase = pay;
-        Buy(run, 5);
+        Buy(run, item);
         run.Wait(10);
         Assert.Equal(diamonds, gm.HardCurrency);
-        Assert.Equal(pay ? 2f : 0f, gm.state.moneySpent);
+        Assert.Equal(spent, gm.state.moneySpent);
         Assert.Equal(pay ? failed : failed + 1, StoreStandIn.Failed.Count);
+        Assert.Equal(cents, GameAnalyticsSDK.GameAnalytics.Events.Skip(events).SingleOrDefault(e => e.Kind == "BusinessGooglePlay")?.Value);
         Assert.Empty(run.Exceptions());
     }
 }
