@@ -568,7 +568,7 @@ public class AchievementsManager : MonoBehaviour {
 
     /// <summary>
     /// Returns the raw counter for the type, formatted for display. It does not return a fraction
-    /// of the threshold. Types with no case here show 0.
+    /// of the threshold.
     /// </summary>
     public string GetProgress(AchievementType type)
     {
@@ -622,6 +622,18 @@ public class AchievementsManager : MonoBehaviour {
                 break;
             case AchievementType.GetBalloons:
                 v= (GameManager._instance.state.totalBalloons);
+                break;
+            case AchievementType.GetRelics:
+                v= (GameManager._instance.state.totalRelics);
+                break;
+            case AchievementType.GetArtifacts:
+                v= (GameManager._instance.state.totalArtifacts);
+                break;
+            case AchievementType.KillGoblin:
+                v= (GameManager._instance.state.totalGoblinsKilled);
+                break;
+            case AchievementType.DoFusions:
+                v= (GameManager._instance.state.totalFusions);
                 break;
             default:
                 v=0;

@@ -214,9 +214,9 @@ public class DailyMissionManager : MonoBehaviour
         DailyMissionFinalCompletitionValue.Add(DailyMissionType.NoMission, 0.0);
         DailyMissionFinalCompletitionValue.Add(DailyMissionType.Defeat_15M, 15.0);
         DailyMissionFinalCompletitionValue.Add(DailyMissionType.Defeat_30M, 30.0);
-        DailyMissionFinalCompletitionValue.Add(DailyMissionType.GetMoney_15M, 99999999999.0);
-        DailyMissionFinalCompletitionValue.Add(DailyMissionType.GetMoney_30M, 99999999999.0);
-        DailyMissionFinalCompletitionValue.Add(DailyMissionType.Spend_10M, 99999999999.0);
+        DailyMissionFinalCompletitionValue.Add(DailyMissionType.GetMoney_15M, 15000000.0);
+        DailyMissionFinalCompletitionValue.Add(DailyMissionType.GetMoney_30M, 30000000.0);
+        DailyMissionFinalCompletitionValue.Add(DailyMissionType.Spend_10M, 10000000.0);
     }
     void Initialize_DailyMissionTypes()
     {

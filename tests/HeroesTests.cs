@@ -171,7 +171,7 @@ public class HeroesTests
         Assert.Equal(new[] { "Edonk" }, HM.CurrentHeroes.Keys);
         Assert.True(HM.CurrentHeroes["Edonk"].gameObject.activeSelf);
         Assert.Equal(1, HM.CurrentHeroes["Edonk"].level);
-        Assert.Equal(1, GM.state.totalFusions);
+        Assert.Equal((1d, 1), (GM.state.totalFusions, AchievementsManager.instance.DoFusionsUnlocked));
         var inherited = new[] { "Lonk", "Eda" }.SelectMany(k => HM.HeroesByKey[k].abilities.Zip(HM.HeroesByKey[k].abilitiesAmmount)).ToList();
         double Sum(Hero.AbilityType t) => inherited.Where(a => a.First == t).Sum(a => (double)a.Second);
         Assert.Equal(allDamage + Sum(Hero.AbilityType.increaseAllDamage), Bonuses.AllDamage, 5);

@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 using Mission = DailyMissionManager.DailyMissionType;
 using Reward = DailyMissionManager.DailyMissionRewardType;
+using T = AchievementsManager.AchievementType;
 
 // G15 achievements, G16 daily missions, G17 daily login reward.
 public class ProgressTests
@@ -78,6 +79,8 @@ public class ProgressTests
         step();
         Assert.Equal(1, unlocked());
         Assert.Equal(threshold, counter switch { "taps" => s.totalTaps, "kills" => s.totalMonstersKilled, "gold" => s.totalGold, "relics" => s.totalRelics, _ => s.totalArtifacts });
+        var type = counter switch { "taps" => T.DoTaps, "kills" => T.KilledEnemies, "gold" => T.GetGold, "relics" => T.GetRelics, _ => T.GetArtifacts };
+        Assert.Equal(Gm.formatBigNum(threshold), Am.GetProgress(type));
     }
 
     // Each claim pays the next tier's prize (10, 20, 50, ...) until the unlocked tiers run out; a balloons tier
@@ -129,7 +132,7 @@ public class ProgressTests
     }
 
     // Gold earned counts for a GetMoney mission in the last slot too (the gold tracker moves on after all slots),
-    // and the progress is kept over a restart.
+    // and the progress is kept over a restart; 15 million gold completes it.
     [Fact]
     public void GoldProgressCountsInEverySlotAndSurvivesARestart()
     {
@@ -140,6 +143,8 @@ public class ProgressTests
         Assert.Equal(300, Dm.ActiveDailyMission[slot].completition);
         run.Restart();
         Assert.Equal(300, Dm.ActiveDailyMission[slot].completition);
+        Gm.gold += 15e6 - 300;
+        Assert.True(Dm.ActiveDailyMission[slot].CanClaim);
     }
 
     // The first reload is free; then the n-th costs F^(n+1) diamonds (F = FirstReloadDailyMission), refused
