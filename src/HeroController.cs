@@ -48,12 +48,12 @@ public class HeroController : MonoBehaviour {
     }
 
     /// <summary>
-    /// lvl / 15 is integer division, so levels 75 to 89 give base 0 and 0 relics, and 90 gives 1.
-    /// Below 75 the base is negative, and Pow with a fractional exponent returns NaN.
+    /// lvl / 15 is integer division, as in GameManager's stage relics, and the base stops at 0, so
+    /// levels below 90 give 0 relics, and 90 gives 1.
     /// </summary>
     public int NumberOfRelicsFromPrestige(int lvl){
 
-		return Mathf.RoundToInt (Mathf.Pow ((float)(lvl / 15 - 5), 1.7f));
+		return Mathf.RoundToInt (Mathf.Pow ((float)Mathf.Max(0, lvl / 15 - 5), 1.7f));
     }
 
 	/// <summary>
