@@ -276,12 +276,6 @@ public class HeroManager : MonoBehaviour{
     /// </summary>
     public void BuyHero(string HeroKey){
         if (checkHeroCanBeBought(HeroKey)){
-            if (HeroKey == "Hestra")
-                Social.ReportProgress("ACHIEVEMENT_ID_DIVERSE_MAGE", 100, (bool success) =>
-            {
-                return;
-            });
-            
             if (FusionGuide.ContainsKey(HeroKey)){
                 //The new hero needs a free spot, the heroes that will be fused don't count
                 foreach (string HeroKeyInScene in CurrentHeroes.Keys){
@@ -316,6 +310,11 @@ public class HeroManager : MonoBehaviour{
                 CurrentHeroes[HeroKey].gameObject.SetActive(true);
             }
 
+            if (HeroKey == "Hestra")
+                Social.ReportProgress("ACHIEVEMENT_ID_DIVERSE_MAGE", 100, (bool success) =>
+            {
+                return;
+            });
             HeroPanelManager.instance.NewHeroBought(HeroesByKey[HeroKey].heroPosition);
         }
     }
