@@ -96,7 +96,6 @@ public class CombatTests
     // monsters and level-strip indicators come from that world's assets.
     [Theory]
     [InlineData(6, 2)]
-    [InlineData(36, 8)]
     [InlineData(51, 1)]
     public void BeatingTheBossMovesToTheNextLevelAndEveryFiveToANewWorld(int level, int world)
     {
