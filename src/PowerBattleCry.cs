@@ -100,6 +100,8 @@ public class PowerBattleCry : MonoBehaviour {
 		ActivatePower (false, false);
 	}
 	public void ActivatePower(bool calledByFairy = false,bool calledByAd = false) {
+		// Heroes already enlarged by a running battle cry are not enlarged again: the finish shrinks them once.
+		bool wasActive = active;
 		
 		if(!calledByFairy) {
 			if(nextTimeAvailable.CompareTo(DateTime.Now) < 0) {
@@ -112,7 +114,7 @@ public class PowerBattleCry : MonoBehaviour {
                 
                 foreach (Hero h in HeroManager.instance.CurrentHeroes.Values)
                 {
-                    if (h.alive)
+                    if (h.alive && !wasActive)
                     {
                         h.battleCryParticles.SetActive(true);
                         h.battleCryParticles.transform.localScale *= factorScale;
@@ -136,7 +138,7 @@ public class PowerBattleCry : MonoBehaviour {
 
 			foreach (Hero h in HeroManager.instance.CurrentHeroes.Values)
 			{
-				if (h.alive)
+				if (h.alive && !wasActive)
 				{
 					h.battleCryParticles.SetActive(true);
 					h.battleCryParticles.transform.localScale *= factorScale;

@@ -102,7 +102,7 @@ public class PowerPlayerDamage : MonoBehaviour
         if (!FX.activeSelf)
             FX.SetActive(true);
         // Written every active frame, so the bonus holds for as long as the power runs.
-        Bonuses.BattleCryBonus = damageMultiplier;
+        Bonuses.PlayerPowerBonus = damageMultiplier;
         activeFor += Time.deltaTime;
 
         // Can dip below zero on the final frame before the end check below.
@@ -171,8 +171,8 @@ public class PowerPlayerDamage : MonoBehaviour
 
     public void FinishPowerAnimation()
     {
-        // On finish the multiplier is copied into the player power bonus.
-        Bonuses.PlayerPowerBonus = damageMultiplier;
+        // On finish the player power bonus goes back to no bonus.
+        Bonuses.PlayerPowerBonus = 1;
     }
 
     void Power()

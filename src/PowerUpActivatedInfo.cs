@@ -36,8 +36,8 @@ public class PowerUpActivatedInfo : MonoBehaviour {
     void Update()
     {
         UpdateStatusInfo();
-        // Once TimeActive goes negative, DeactivateAnimation is called again on every frame until
-        // the fade ends, each call starting new tweens.
+        // Once TimeActive goes negative, DeactivateAnimation is called once and this component stops
+        // updating, so one fade and one removal run.
         if (TimeActive >= 0)
         {
             TimeActive -= Time.deltaTime;
@@ -49,6 +49,7 @@ public class PowerUpActivatedInfo : MonoBehaviour {
         {
             TimeText.text = "0:00";
             DeactivateAnimation();
+            enabled = false;
         }
     }
 

@@ -69,10 +69,15 @@ public class RewardBalloonPanel : MonoBehaviour
 	public string AD_GOLDx2_NameReward;
 	
 	public void Start() {
-		// Subscribed in Start and never removed, so a destroyed panel stays referenced by the
+		// Subscribed in Start and removed in OnDestroy, so a destroyed panel (a scene load) leaves the
 		// static Fyber events.
 		FyberCallback.AdNotAvailable += FyberCallback_AdNotAvailable;
 		FyberCallback.RequestFail += FyberCallback_RequestFail;
+	}
+
+	void OnDestroy() {
+		FyberCallback.AdNotAvailable -= FyberCallback_AdNotAvailable;
+		FyberCallback.RequestFail -= FyberCallback_RequestFail;
 	}
 
     int _StatusConnection;
@@ -182,7 +187,7 @@ public class RewardBalloonPanel : MonoBehaviour
                     SmartLocalization.LanguageManager.Instance.GetTextValue("Ad.Reward.DoYouWantToSee"),               //DoYouWantToSee_string
                     SmartLocalization.LanguageManager.Instance.GetTextValue(AD_GODFAVOR_NameReward),      //DoYouWantToSee_NameReward_string
                     AD_GODFAVOR_Sprite,                 //RewardIcon
-                    SmartLocalization.LanguageManager.Instance.GetTextValue("Ad.Reward.Duration") + "<color=#" + TDColors.COLOR_VerdeOliva + ">" + GameManager._instance.PWHandOfMidas.GetDuration().ToString("F0") + SmartLocalization.LanguageManager.Instance.GetTextValue("seconds") + "</color>", //First_Property_string
+                    SmartLocalization.LanguageManager.Instance.GetTextValue("Ad.Reward.Duration") + "<color=#" + TDColors.COLOR_VerdeOliva + ">" + GameManager._instance.PWHandOfMidas.GetDuration().ToString("F0") + " " + SmartLocalization.LanguageManager.Instance.GetTextValue("seconds") + "</color>", //First_Property_string
                     SmartLocalization.LanguageManager.Instance.GetTextValue("Ad.Reward.Bonus") + "<color=#" + TDColors.COLOR_VerdeOliva + ">" + GameManager._instance.PWHandOfMidas.goldBonus.ToString("P0") + " " + SmartLocalization.LanguageManager.Instance.GetTextValue("PW.GodFavor.Message") + "</color>", //Second_Property_string
                     new ActionWhenPressYes(() =>
                         {
@@ -410,7 +415,7 @@ public class RewardBalloonPanel : MonoBehaviour
         GameManager._instance.state.videosRechazadosConsecutivos = 0;
 
         // Fallback: if Fyber has not answered after the remote wait time, show the reward screen
-        // anyway, unless it already is shown or taken.
+        // anyway, only while the panel still waits for the ad (not back at the choice, shown or taken).
         StartCoroutine(waitingFyber());
         
 	}
@@ -418,7 +423,7 @@ public class RewardBalloonPanel : MonoBehaviour
     IEnumerator waitingFyber()
     {
         yield return new WaitForSeconds(RemoteParameters.GetInstance().WaitingTimeToFyberResponse);
-        if ((status != 3) && (status != 4))
+        if (status == 2)
         {
             LoadConfirmReward();
         }
@@ -514,9 +519,8 @@ public class RewardBalloonPanel : MonoBehaviour
 
 	// Update is called once per frame
 	void Update () {
-		// Hidden every frame, so the waiting text set by LoadWaitingAd does not stay visible past
-		// that frame.
-		WaitingRequestedAdText.gameObject.SetActive(false);
+		// Shown only while waiting for the ad (status 2), as LoadWaitingAd sets it.
+		WaitingRequestedAdText.gameObject.SetActive(status == 2);
 
 		switch (status)
 		{

@@ -55,9 +55,7 @@ public class RewardedAdCallbackClones : T_D_RewardedAdCallback
         if (resultBeforeSeeAd == null)
         {
             GameManager._instance.PWClone.ActivatePower(true, true);
-            // ToString("P0") shows hitsPerSecond as a whole percentage, so 0.5 becomes "50 %" (the
-            // exact spacing depends on the culture).
-            PowerUpActivatedMessageManager.instance.AddMessage(SmartLocalization.LanguageManager.Instance.GetTextValue("PW.Clon.Message") + " " + GameManager._instance.PWClone.hitsPerSecond.ToString("P0") + " " + SmartLocalization.LanguageManager.Instance.GetTextValue("TimesPerSec"),
+            PowerUpActivatedMessageManager.instance.AddMessage(SmartLocalization.LanguageManager.Instance.GetTextValue("PW.Clon.Message") + " " + GameManager._instance.PWClone.hitsPerSecond + " " + SmartLocalization.LanguageManager.Instance.GetTextValue("TimesPerSec"),
         GameManager._instance.PWClone.GetDurationOnAd(),
         GameManager._instance.PWClone.image.sprite, GameManager._instance.UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
 
@@ -69,7 +67,7 @@ public class RewardedAdCallbackClones : T_D_RewardedAdCallback
         {
             //report reward
             GameManager._instance.PWClone.ActivatePower(true, true);
-            PowerUpActivatedMessageManager.instance.AddMessage(SmartLocalization.LanguageManager.Instance.GetTextValue("PW.Clon.Message") + " " + GameManager._instance.PWClone.hitsPerSecond.ToString("P0") + " " + SmartLocalization.LanguageManager.Instance.GetTextValue("TimesPerSec"),
+            PowerUpActivatedMessageManager.instance.AddMessage(SmartLocalization.LanguageManager.Instance.GetTextValue("PW.Clon.Message") + " " + GameManager._instance.PWClone.hitsPerSecond + " " + SmartLocalization.LanguageManager.Instance.GetTextValue("TimesPerSec"),
         GameManager._instance.PWClone.GetDurationOnAd(),
         GameManager._instance.PWClone.image.sprite, GameManager._instance.UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
 
@@ -88,7 +86,7 @@ public class RewardedAdCallbackClones : T_D_RewardedAdCallback
             //we give the award anyway
             GameManager._instance.PWClone.ActivatePower(true, true);
             // This branch logs no NavigationVideoView, unlike the success and abort branches.
-            PowerUpActivatedMessageManager.instance.AddMessage(SmartLocalization.LanguageManager.Instance.GetTextValue("PW.Clon.Message") + " " + GameManager._instance.PWClone.hitsPerSecond.ToString("P0") + " " + SmartLocalization.LanguageManager.Instance.GetTextValue("TimesPerSec"),
+            PowerUpActivatedMessageManager.instance.AddMessage(SmartLocalization.LanguageManager.Instance.GetTextValue("PW.Clon.Message") + " " + GameManager._instance.PWClone.hitsPerSecond + " " + SmartLocalization.LanguageManager.Instance.GetTextValue("TimesPerSec"),
             GameManager._instance.PWClone.GetDurationOnAd(),
             GameManager._instance.PWClone.image.sprite, GameManager._instance.UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
 

@@ -279,7 +279,7 @@ public class CombatTests
     // G11, timed powers: active for their duration (30 s), then the cooldown runs on (given); a press during it
     // is refused. While active each gives its effect: Clone hits by itself (7 hits a second of tap damage),
     // Critical adds its chance (made 1 here), BattleCry multiplies hero DPS by 1 + 1.5, PlayerDamage multiplies
-    // tap damage by 1 + 0.7, Midas drops 15% of the monster's gold on each tap.
+    // tap damage by 1 + 0.7, Midas drops 15% of the monster's gold on each tap. At the end no power bonus stays.
     [Theory]
     [InlineData("PowerClone", 30)]
     [InlineData("PowerCriticalPower", 30)]
@@ -320,6 +320,7 @@ public class CombatTests
         run.Wait(26);
         Assert.False((bool)Field(pw, "active"));
         Assert.Equal(tap, gm.DamagePerTap(), 9);
+        Assert.Equal((1d, 1d), (Bonuses.BattleCryBonus, Bonuses.PlayerPowerBonus));
         Assert.Empty(run.Exceptions());
     }
 }

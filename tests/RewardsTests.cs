@@ -185,7 +185,7 @@ public class RewardsTests
         Assert.Empty(run.Exceptions());
     }
 
-    // Power videos run the power for its longer ad duration.
+    // Power videos run the power for its longer ad duration; a battle cry video while it runs enlarges the hero only once.
     [Theory]
     [InlineData(Ad.AD_CRITICAL, "PWCriticalPower")]
     [InlineData(Ad.AD_PLAYERDAMAGE, "PWPlayerDamage")]
@@ -196,11 +196,20 @@ public class RewardsTests
     {
         using var run = new GameRun();
         dynamic power = typeof(GameManager).GetField(field).GetValue(GM);
+        Hero hero = null;
+        if (type == Ad.AD_BATTLECRY)
+        {
+            GM.gold = 1e6;
+            run.Cmd("call HeroPanel#0 LevelUp");
+            hero = HeroManager.instance.CurrentHeroes["Lonk"];
+            power.ActivatePower();
+        }
         Watch(run, type);
         run.Wait(power.GetDurationOnAd() - 1);
         Assert.True(power.active);
         run.Wait(2);
         Assert.False(power.active);
+        if (hero != null) Assert.Equal(1, hero.transform.localScale.x, 4);
         Assert.Empty(run.Exceptions());
     }
 
@@ -216,14 +225,23 @@ public class RewardsTests
     }
 
     // An aborted video grants nothing; a failed request grants the reward if the connectivity probe
-    // answers, and without internet tells the player and goes back to the choice.
+    // answers, and without internet tells the player and goes back to the choice. After a prestige the
+    // panel of the scene before answers no more.
     [Theory]
     [InlineData(true, false, true, 2, 0)]
     [InlineData(false, true, true, 3, 5)]
     [InlineData(false, true, false, 1, 0)]
-    public void AbortedOrFailedVideo(bool abort, bool fail, bool online, int status, double diamonds)
+    [InlineData(false, true, true, 3, 5, true)]
+    public void AbortedOrFailedVideo(bool abort, bool fail, bool online, int status, double diamonds, bool prestige = false)
     {
         using var run = new GameRun();
+        if (prestige)
+        {
+            Panel.LoadInfoAndShow(Ad.AD_HARD);
+            run.Wait(0);
+            GM.Prestigio();
+            run.Wait(3);
+        }
         Fyber.AbortNextVideo = abort;
         Fyber.FailNextRequest = fail;
         if (!online) StandIns.WebHosts.Unregister("google.com");
@@ -246,6 +264,7 @@ public class RewardsTests
             Assert.Equal(diamonds, GM.HardCurrency);
             Assert.False(Panel.IsPanelActive);
             Assert.Empty(run.Exceptions());
+            Assert.DoesNotContain("couldn't be started", run.Log.ToString());
         }
         finally { Fyber.AbortNextVideo = Fyber.FailNextRequest = false; StandIns.WebServices.Install(); }
     }
