@@ -31,9 +31,11 @@ public class HeroKillPanel : MonoBehaviour {
 	void Update () {
 		// Recomputed every frame so the countdown ticks.
 		span = revivalDate - DateTime.Now;
+		// Once the revival time has passed the countdown stays at zero.
+		if (span < TimeSpan.Zero) span = TimeSpan.Zero;
 
-		// Two digits per field, e.g. 1h 5m 9s shows as "01:05:09".
-		revivalTime.text = span.Hours.ToString("00") +":"+ span.Minutes.ToString("00") +":"+span.Seconds.ToString("00");
+		// Two digits per field, hours counting whole days, e.g. 1h 5m 9s shows as "01:05:09" and 1d 2h as "26:00:00".
+		revivalTime.text = ((int)span.TotalHours).ToString("00") +":"+ span.Minutes.ToString("00") +":"+span.Seconds.ToString("00");
 		// Half of ResurrectCost, the same amount GotoConfirm charges.
 		revivalPrice.text = (heroDead.ResurrectCost() / 2).ToString();
 	}

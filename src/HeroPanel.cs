@@ -102,15 +102,15 @@ public class HeroPanel : MonoBehaviour {
 
     /// <summary>
     /// Each frame, a fallen hero's countdown and revive cost are recomputed from resurrectionTime
-    /// and the local clock. Only the Hours, Minutes and Seconds parts of the span are printed, each
-    /// as two digits.
+    /// and the local clock. The whole hours (days included), Minutes and Seconds of the span are
+    /// printed, each as at least two digits.
     /// </summary>
     public void Update()
     {
         if (!heroReference.alive)
         {
             span = heroReference.resurrectionTime - DateTime.Now;
-            HeroRevive_Time.text = span.Hours.ToString("00") + ":" + span.Minutes.ToString("00") + ":" + span.Seconds.ToString("00");
+            HeroRevive_Time.text = ((int)span.TotalHours).ToString("00") + ":" + span.Minutes.ToString("00") + ":" + span.Seconds.ToString("00");
             HeroRevive_Cost.text = heroReference.ResurrectCost() + "";
         }
     }
@@ -225,13 +225,14 @@ public class HeroPanel : MonoBehaviour {
 
             HeroLevelButtonPlus10_GoldCost.text = GameManager._instance.formatBigNum(heroReference.GetUpgradeCost(heroReference.level, 10));
             // The button is enabled only when gold covers the whole 10-level cost, and the label
-            // shows that same total.
-            HeroLevelButtonPlus10.interactable = GameManager._instance.gold >= heroReference.GetUpgradeCost(heroReference.level, 10);
+            // shows that same total; at FusionLevel, the cap, it is off like the main button.
+            HeroLevelButtonPlus10.interactable = GameManager._instance.gold >= heroReference.GetUpgradeCost(heroReference.level, 10) && heroReference.level < heroReference.FusionLevel;
 
             HeroLevelButtonPlus100_GoldCost.text = GameManager._instance.formatBigNum(heroReference.GetUpgradeCost(heroReference.level, 100));
-            HeroLevelButtonPlus100.interactable = GameManager._instance.gold >= heroReference.GetUpgradeCost(heroReference.level, 100);
+            HeroLevelButtonPlus100.interactable = GameManager._instance.gold >= heroReference.GetUpgradeCost(heroReference.level, 100) && heroReference.level < heroReference.FusionLevel;
 
             heroLevelUpButtonInfoText.text = LanguageManager.Instance.GetTextValue("LevelUp");
+            heroGoldToLevelUp.gameObject.SetActive(true);
             heroGoldToLevelUp.text = GameManager._instance.formatBigNum(heroReference.GetUpgradeCost(heroReference.level));
             heroDPSLevelUp.gameObject.SetActive(true);
             heroDPSLevelUp.text = "+" + GameManager._instance.formatBigNum(heroReference.GetDPSincrement()) + " DPS";
@@ -299,6 +300,7 @@ public class HeroPanel : MonoBehaviour {
             // shown word comes from the localization data.
             heroLevelUpButtonInfoText.text = LanguageManager.Instance.GetTextValue("Comprar");
             heroLevelUpButtonInfoText.color = new Color(1f, 1f, 1f, 1f);
+            heroGoldToLevelUp.gameObject.SetActive(true);
             heroGoldToLevelUp.text = GameManager._instance.formatBigNum(heroReference.GetUpgradeCost(heroReference.level));
             heroDPSLevelUp.gameObject.SetActive(true);
             // Buying takes the hero from level 0 to 1, so the preview is the DPS at level 1.
@@ -387,8 +389,9 @@ public class HeroPanel : MonoBehaviour {
 
     /// <summary>
     /// Slot i shows ability i's own image once it is unlocked. Slot i+1 shows the shared by-level
-    /// sprite with the level that unlocks the next ability. Slot 1 is switched on here only in case
-    /// 0, while slots 2 to 7 are switched on by the previous case, so ability i+1's slot is visible
+    /// sprite with the level that unlocks the next ability. Slot 1 always shows for a living hero,
+    /// with the by-level sprite and the first unlock level until case 0 sets the ability's image,
+    /// while slots 2 to 7 are switched on by the previous case, so ability i+1's slot is visible
     /// only after ability i is unlocked.
     /// </summary>
     public void RefreshAbilitiesImages()
@@ -403,6 +406,9 @@ public class HeroPanel : MonoBehaviour {
         // A fallen hero shows no ability slots at all.
         if (!heroReference.alive)
             return;
+        Hability1.gameObject.SetActive(true);
+        Hability1.sprite = HeroAbilitiesByLevelImage;
+        Hability1.transform.GetChild(0).GetComponent<Text>().text = heroReference.levelUnlockAbilities[0] + "";
 
         for (int i = 0; i < heroReference.levelUnlockAbilities.Count; i++)
         {

@@ -20,7 +20,7 @@ public class HeroesTests
     }
 
     // G6: the row buys Lonk for its base cost and places it in its slot; +10 levels cost the bulk price; Max levels
-    // it to its fusion level, paying the abilities on the way; the hero then hits the monster on its own (no taps),
+    // it to its fusion level, paying the abilities on the way, where +10 is off; the hero then hits the monster on its own (no taps),
     // and the HUD's hero damage is its DPS. Drahka's Buy, with Eda in its slot, is refused and changes nothing.
     [Fact]
     public void BuyingAHeroPlacesItAndItHitsTheMonsterWithoutTaps()
@@ -38,6 +38,7 @@ public class HeroesTests
         GM.gold = 1e300;
         run.Cmd("call HeroPanel#0 LevelUpMax");
         Assert.Equal((50, true, true, false), (lonk.level, lonk.unlocked[0], lonk.unlocked[1], lonk.unlocked[2]));
+        Assert.Equal("not interactable", run.Cmd("click HeroPanel_Lonk/Plus10Button").Trim());
         GM.gold = 0;
         run.Wait(12);
         Assert.Equal(lonk.GetDPS(50), GM.heroDamage);
