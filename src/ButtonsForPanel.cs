@@ -119,7 +119,7 @@ public class ButtonsForPanel : MonoBehaviour {
             {
                 lastButtonPressed.HighlightedThing.gameObject.SetActive(false);
                 lastButtonPressed.NormalThing.gameObject.SetActive(true);
-                lastButtonPressed.thisImage.sprite = NormalSpriteButton;
+                lastButtonPressed.thisImage.sprite = lastButtonPressed.NormalSpriteButton;
             }
 
         

@@ -33,6 +33,11 @@ public class ItemInfoViewer : MonoBehaviour {
         instances.Add(this);
     }
 
+    void OnDestroy()
+    {
+        instances.Remove(this);
+    }
+
 	// Use this for initialization
 	void Start () {
 

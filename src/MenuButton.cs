@@ -29,8 +29,8 @@ public class MenuButton : MonoBehaviour {
 	}
 
 	public void Update() {
-		if( Input.GetKeyDown(KeyCode.Escape)) {
-			if (panel.gameObject.activeSelf) GameManager.escKeyManaged = true;
+		if( Input.GetKeyDown(KeyCode.Escape) && panel.gameObject.activeSelf) {
+			GameManager.escKeyManaged = true;
 			DeactivatePanel();
 		}
 	}

@@ -12,8 +12,7 @@ public class NextRewardCountDownText : MonoBehaviour {
 
     void Start() {
         text = GetComponent<Text>();
-        // Counts down to the next local midnight; next is set once in Start and is not moved
-        // forward after midnight passes.
+        // Counts down to the next local midnight; Update moves next on once midnight passes.
         next = DateTime.Now.Date.AddDays(1);
         text.text = LanguageManager.Instance.GetTextValue("nextReward") + ": " + (next - DateTime.Now).Hours + ":" + (next - DateTime.Now).Minutes + ":" + (next - DateTime.Now).Seconds;
     }
@@ -21,6 +20,8 @@ public class NextRewardCountDownText : MonoBehaviour {
 
     void Update() {
         
+        if (DateTime.Now >= next)
+            next = DateTime.Now.Date.AddDays(1);
         // Fields are not zero padded, so 5 hours 3 minutes 9 seconds shows as 5:3:9.
         text.text = LanguageManager.Instance.GetTextValue("nextReward") + ": " + (next - DateTime.Now).Hours + ":" + (next - DateTime.Now).Minutes + ":" + (next - DateTime.Now).Seconds;
     }

@@ -39,6 +39,7 @@ public class TutorialLevelUpFirstHero : BaseTutorial
         if (GameManager._instance.state.prestigesDone > 0)
         {
             Hide(true);
+            return;
         }
         // Window: at least 54 gold, level exactly 8, 2 to 8 monsters killed, and Lonk owned at
         // level 1 or lower; IsAlreadyShowed stops repeats while showing.
@@ -47,6 +48,7 @@ public class TutorialLevelUpFirstHero : BaseTutorial
         {
             if (GameManager._instance.fightingAgainstBoss)
             {
+                GameManager._instance.BossDeath -= _instance_BossDeath;
                 GameManager._instance.BossDeath += _instance_BossDeath;
                 return;
             }
