@@ -20,8 +20,9 @@ public class HeroesTests
     }
 
     // G6: the row buys Lonk for its base cost and places it in its slot; +10 levels cost the bulk price; Max levels
-    // it to its fusion level, paying the abilities on the way, where +10 is off; the hero then hits the monster on its own (no taps),
-    // and the HUD's hero damage is its DPS. Drahka's Buy, with Eda in its slot, is refused and changes nothing.
+    // it to its fusion level, paying the abilities on the way, where +10 is off; the hero then hits the monster on
+    // its own (no taps), and the HUD's hero damage is its DPS. Drahka's Buy, with Eda in its slot, is refused and
+    // changes nothing.
     [Fact]
     public void BuyingAHeroPlacesItAndItHitsTheMonsterWithoutTaps()
     {
