@@ -11,12 +11,12 @@ public class AnimationCallerComponent : MonoBehaviour
 	Component[] components;
 	
 	/// <summary>
-	/// Looks up the method named NameMethodInScript on this component's type by reflection and
-	/// invokes it with no arguments.
+	/// Looks up the method named NameMethodInScript on the type of ScriptInTarget by reflection and
+	/// invokes it on that script with no arguments.
 	/// </summary>
 	public void Action()
 	{
-		MethodInfo method = GetType().GetMethod(NameMethodInScript);
-		method.Invoke(this, null);
+		MethodInfo method = ScriptInTarget.GetType().GetMethod(NameMethodInScript);
+		method.Invoke(ScriptInTarget, null);
 	}
 }

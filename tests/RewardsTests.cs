@@ -49,6 +49,20 @@ public class RewardsTests
         Assert.Empty(run.Exceptions());
     }
 
+    // An animation event passed on by AnimationCallerComponent calls the named method of its target script.
+    [Fact]
+    public void AnimationCallerCallsTheMethodOfItsTargetScript()
+    {
+        using var run = new GameRun();
+        var balloon = UnityEngine.Object.Instantiate(GM.BallonPrefab).GetComponent<Balloon>();
+        var caller = balloon.gameObject.AddComponent<AnimationCallerComponent>();
+        caller.ScriptInTarget = balloon;
+        caller.NameMethodInScript = "DestroyThis";
+        caller.Action();
+        run.Wait(0);
+        Assert.Equal(0, Balloons());
+    }
+
     // Below minLevelForFairy the timer launches none; level 4 launches one scripted balloon at its first kill.
     [Fact]
     public void NoTimedBalloonBelowMinLevelButTheScriptedOneOnLevel4()
