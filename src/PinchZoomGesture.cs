@@ -81,7 +81,7 @@ public class PinchZoomGesture : MonoBehaviour
 		    scroll.verticalNormalizedPosition = Mathf.Clamp(Mathf.Lerp(scroll.verticalNormalizedPosition, vert, 0.5f), 0f, 1f);
 		    yield return new WaitForEndOfFrame();
 	    }
-	    while (Mathf.Abs(scroll.horizontalNormalizedPosition - horiz) > 0.01f && Mathf.Abs(scroll.verticalNormalizedPosition - vert) > 0.01f);
+	    while (Mathf.Abs(scroll.horizontalNormalizedPosition - horiz) > 0.01f || Mathf.Abs(scroll.verticalNormalizedPosition - vert) > 0.01f);
 	}
 
 	public void AnimationZoomTo(float zoomValue, float posx, float posy, float duration, bool clamped = true)

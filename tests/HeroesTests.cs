@@ -156,6 +156,19 @@ public class HeroesTests
         Assert.Empty(run.Exceptions());
     }
 
+    // The fusion map's zoom-to brings both scroll positions to the target, also when one is there already.
+    [Fact]
+    public void FusionMapZoomToReachesBothPositions()
+    {
+        using var run = new GameRun();
+        run.Cmd("click FusionMapButton");
+        var map = GameRun.Find<PinchZoomGesture>();
+        map.scroll.horizontalNormalizedPosition = 0.5f;
+        map.AnimationZoomTo(2, 0.5f, 0.7f, 0.5f);
+        run.Wait(1);
+        Assert.InRange(map.scroll.verticalNormalizedPosition, 0.69f, 0.71f);
+    }
+
     // G8: with both parents at their fusion level, DoFusion removes them and brings the fused hero, which carries
     // every ability of its ancestors; the fusion counter rises.
     [Fact]
