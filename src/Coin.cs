@@ -46,8 +46,8 @@ public class Coin : MonoBehaviour
             points[0] = (points[1] + this.transform.position) / 2; //Puntos intermedios/transicion
         else
         {
-            // Half the offset plus a 0.5 sideways shift makes the tapped path bow outward.
-            points[0] = (points[1] - this.transform.position) / 2; //Puntos intermedios/transicion
+            // The midpoint plus a 0.5 sideways shift makes the tapped path bow outward.
+            points[0] = (points[1] + this.transform.position) / 2; //Puntos intermedios/transicion
             points[0].x += this.transform.position.x < points[1].x ? -0.5f : 0.5f;
         }
             
@@ -87,7 +87,7 @@ public class Coin : MonoBehaviour
     public IEnumerator AutoGetCoin(float seconds)
     {
         yield return new WaitForSeconds(seconds);
-        GetCoin();
+        GetCoin(true);
     }
 
    
@@ -99,6 +99,7 @@ public class Coin : MonoBehaviour
             ShadowSpriteRenderer.DOColor(new Color(1, 1, 1, 0.5f), 0.5f);
             Vector3 targetPosition2 = this.transform.position;
             targetPosition2.Set(this.transform.position.x, this.transform.position.y, -2.2f);
+            this.transform.position = targetPosition2;
         }
     }
 

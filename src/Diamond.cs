@@ -10,6 +10,7 @@ public class Diamond : MonoBehaviour {
 	public GameObject shadow;
 	public GameObject GoldParticle;
 	public bool collected;
+	bool alreadyGetted = false;
 
 	// Use this for initialization
 	void Start () {
@@ -27,6 +28,10 @@ public class Diamond : MonoBehaviour {
 		
 	public void GetCoin(){
 
+		// A tap and the 6 second timer may both call this; only the first one counts.
+		if (alreadyGetted) return;
+		alreadyGetted = true;
+
 		// value is added here and then zeroed, so Collect later adds nothing more.
 		GameManager._instance.HardCurrency += value;
 		value = 0;
@@ -35,9 +40,8 @@ public class Diamond : MonoBehaviour {
 		Vector3[] path = new Vector3[2];
 
 		path [1] = GameManager._instance.DragonEyeSink.transform.position;
-		// The midpoint term is relative to the diamond, not an absolute position, and it serves as
-		// the CatmullRom waypoint.
-		path [0] = (path [1] - transform.position) / 2f;
+		// The midpoint between the diamond and the sink serves as the CatmullRom waypoint.
+		path [0] = (path [1] + transform.position) / 2f;
 
 		transform.DOPath (path, 1f, PathType.CatmullRom, PathMode.TopDown2D, 5).OnComplete (DestroyThis);
 
@@ -56,8 +60,8 @@ public class Diamond : MonoBehaviour {
             shadow.SetActive(true);
             shadow.GetComponent<SpriteRenderer>().DOColor(new Color(1f, 1f, 1f, 0.5f), 0.5f);
             Vector3 position = transform.position;
-            // position is a local copy and is never assigned back, so the transform does not move.
             position.Set (transform.position.x, transform.position.y, -2.2f);
+            transform.position = position;
         }
 	}
 

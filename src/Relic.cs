@@ -10,6 +10,8 @@ public class Relic : MonoBehaviour
     public GameObject shadow;
     public GameObject GoldParticle;
 
+    bool alreadyGetted = false;
+
     /// <summary>
     /// The first child must be the shadow sprite.
     /// </summary>
@@ -22,14 +24,17 @@ public class Relic : MonoBehaviour
 
     public void GetCoin()
     {
-        // Value is zeroed after adding, so a second GetCoin or DestroyThis adds nothing.
+        // A tap and the six-second timer may both call this; only the first one counts.
+        if (alreadyGetted) return;
+        alreadyGetted = true;
+        // Value is zeroed after adding, so DestroyThis adds nothing.
         GameManager._instance.relics += value;
         value = 0;
         GameManager._instance.PlayTakeCoinSound();
         Vector3[] path = new Vector3[2];
         path[1] = GameManager._instance.DragonEyeSink.transform.position;
-        // Midpoint offset gives the flight path a curve toward the sink.
-        path[0] = (path[1] - transform.position) / 2;
+        // The midpoint between the relic and the sink is the flight path's waypoint.
+        path[0] = (path[1] + transform.position) / 2;
         transform.DOPath(path, 1.0f, PathType.CatmullRom, PathMode.Sidescroller2D, 5, null).OnComplete(DestroyThis);
         shadow.SetActive(false);
     }
@@ -47,8 +52,8 @@ public class Relic : MonoBehaviour
             shadow.SetActive(true);
             shadow.GetComponent<SpriteRenderer>().DOColor(new Color(1, 1, 1, .5f), .5f);
             var pos = transform.position;
-            // Only a local copy changes; the transform is not moved.
             pos.Set(transform.position.x, transform.position.y, -2.2f);
+            transform.position = pos;
         }
     }
 
