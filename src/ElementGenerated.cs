@@ -64,12 +64,12 @@ public class ElementGenerated : MonoBehaviour {
 					}else if(i==NumberOfWayPoints-1){
 						pathArray [i] = EndPoint.position;
 					}else{
-						// Interior points sit at i/N of the way. With 3 points the middle one is
-						// at one third.
-						auxPosPath = Vector3.Lerp(StartPoint.position, EndPoint.position, i*1f/NumberOfWayPoints);
+						// Interior points sit at i/(N-1) of the way. With 3 points the middle one is
+						// halfway.
+						auxPosPath = Vector3.Lerp(StartPoint.position, EndPoint.position, i*1f/(NumberOfWayPoints-1));
 						if(dispersion > 0){
-							auxPosPath.x += Random.Range(-dispersion/2, dispersion);
-							auxPosPath.y += Random.Range(-dispersion/2, dispersion);
+							auxPosPath.x += Random.Range(-dispersion/2, dispersion/2);
+							auxPosPath.y += Random.Range(-dispersion/2, dispersion/2);
 						}
 						pathArray [i] = auxPosPath;
 					}

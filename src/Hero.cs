@@ -134,7 +134,7 @@ public class Hero : MonoBehaviour {
                 lastTimeParticleLevelUp = Time.time;
                 Vector3 pos = transform.position;
                 pos.y -= 0.2f;
-                GameObject part= Instantiate(levelUpParticle, transform.position, levelUpParticle.transform.rotation);
+                GameObject part= Instantiate(levelUpParticle, pos, levelUpParticle.transform.rotation);
                 part.transform.localScale = transform.localScale;
                 part.transform.parent = transform.parent;
 

@@ -36,6 +36,7 @@ public class HeroFusionFade : MonoBehaviour {
 		foreach (var material in materials) {
 			material.SetColor("_Color",State0_ColorValue);
 		}
+		currentColorValue = State0_ColorValue;
 	}
 	
 

@@ -32,7 +32,7 @@ public class PW1Rayos1y2 : MonoBehaviour {
 		if (actual != null) {
 			actual.Complete ();
 		}
-		// After the dark fade, the fade clears only if Normal was already set.
+		// After the dark fade, the fade clears back, once (NormalFade sets Normal).
 		actual=Fade.DOColor(new Color(0,0,0,75F/255F),0.2F).OnComplete(ValidateNormalFade);
 
 	}
@@ -44,7 +44,7 @@ public class PW1Rayos1y2 : MonoBehaviour {
 		actual=Fade.DOColor(new Color(1,1,1,0),0.1F);
 	}
 	private void ValidateNormalFade(){
-		if (Normal) {
+		if (!Normal) {
 			NormalFade ();
 		}
 	}
