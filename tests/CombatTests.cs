@@ -96,6 +96,7 @@ public class CombatTests
     // monsters and level-strip indicators come from that world's assets.
     [Theory]
     [InlineData(6, 2)]
+    [InlineData(36, 8)]
     [InlineData(51, 1)]
     public void BeatingTheBossMovesToTheNextLevelAndEveryFiveToANewWorld(int level, int world)
     {
@@ -104,6 +105,7 @@ public class CombatTests
         gm.pjLvl = 1000;
         gm.level = level - 1;
         Bonuses.CriticalChance = -1;
+        Bonuses.GlobinAppearance = 0;   // no random goblin above level 10: the next monster is the world's
         for (int i = 0; i < 40 && !gm.fightingAgainstBoss; i++) { gm.Tap(true); run.Wait(0.7f); }
         Assert.True(gm.fightingAgainstBoss);    // the quota of 10 brings the boss by itself
         Assert.Equal(10, gm.monstersKilled);

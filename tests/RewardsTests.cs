@@ -158,6 +158,7 @@ public class RewardsTests
     {
         using var run = new GameRun();
         GM.level = 20;
+        Bonuses.GlobinAppearance = 0;   // no random goblin (10 times the gold) between the two kills
         double KillGold()
         {
             double before = GM.gold;
