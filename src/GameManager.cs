@@ -1242,7 +1242,7 @@ public class GameManager : MonoBehaviour
 
     public void InstantiateSmoke()
     {
-        var obj = (GameObject)Instantiate(deathParticles, Vector3.up * 2.1f, PJ.transform.rotation);
+        var obj = Instantiate(deathParticles, Vector3.up * 2.1f, PJ.transform.rotation);
         obj.transform.localScale *= 1.2f;
     }
 
@@ -2491,19 +2491,19 @@ public class GameManager : MonoBehaviour
     private void PrizeHeroDamage(Vector3 position)
     {
         PWBattleCry.ActivatePower(true);// Se activa con el panel.
-        PowerUpActivatedMessageManager.instance.AddMessage("+" + _instance.PWBattleCry.damageMultiplier.ToString("P0") + " " + LanguageManager.Instance.GetTextValue("PW.BattleCry.Message"), (float)_instance.PWBattleCry.GetDuration() / 2, PWBattleCry.image.sprite, UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
+        PowerUpActivatedMessageManager.instance.AddMessage("+" + _instance.PWBattleCry.damageMultiplier.ToString("P0") + " " + LanguageManager.Instance.GetTextValue("PW.BattleCry.Message"), _instance.PWBattleCry.GetDuration() / 2, PWBattleCry.image.sprite, UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
     }
 
     private void PrizePlayerDamage(Vector3 position)
     {
         PWPlayerDamage.ActivatePower(true);
-        PowerUpActivatedMessageManager.instance.AddMessage("+" + _instance.PWPlayerDamage.damageMultiplier.ToString("P0") + " " + LanguageManager.Instance.GetTextValue("PW.DamageYami.Message"), (float)_instance.PWPlayerDamage.GetDuration() / 2, PWPlayerDamage.image.sprite, UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
+        PowerUpActivatedMessageManager.instance.AddMessage("+" + _instance.PWPlayerDamage.damageMultiplier.ToString("P0") + " " + LanguageManager.Instance.GetTextValue("PW.DamageYami.Message"), _instance.PWPlayerDamage.GetDuration() / 2, PWPlayerDamage.image.sprite, UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
     }
 
     private void PrizeCritical(Vector3 position)
     {
         PWCriticalPower.ActivatePower(true);
-        PowerUpActivatedMessageManager.instance.AddMessage("+" + _instance.PWCriticalPower.criticalMultiplier.ToString("P0") + " " + LanguageManager.Instance.GetTextValue("PW.Critical.Message"), (float)_instance.PWCriticalPower.GetDuration() / 2, PWCriticalPower.image.sprite, UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
+        PowerUpActivatedMessageManager.instance.AddMessage("+" + _instance.PWCriticalPower.criticalMultiplier.ToString("P0") + " " + LanguageManager.Instance.GetTextValue("PW.Critical.Message"), _instance.PWCriticalPower.GetDuration() / 2, PWCriticalPower.image.sprite, UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
     }
 
     private void PrizeShowAdsForMidas(Vector3 position)
@@ -2551,7 +2551,7 @@ public class GameManager : MonoBehaviour
     private void PrizeClone(Vector3 position)
     {
         PWClone.ActivatePower(true);
-        PowerUpActivatedMessageManager.instance.AddMessage(LanguageManager.Instance.GetTextValue("PW.Clon.Message") + " " + _instance.PWClone.hitsPerSecond + " " + LanguageManager.Instance.GetTextValue("TimesPerSec"), (float)_instance.PWClone.GetDuration() / 2, PWClone.image.sprite, UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
+        PowerUpActivatedMessageManager.instance.AddMessage(LanguageManager.Instance.GetTextValue("PW.Clon.Message") + " " + _instance.PWClone.hitsPerSecond + " " + LanguageManager.Instance.GetTextValue("TimesPerSec"), _instance.PWClone.GetDuration() / 2, PWClone.image.sprite, UIcontroller.rewardBalloonPanel.Balloon_Sprite, true);
     }
 
     private void PrizeShowAdsForHard(Vector3 position)
