@@ -2001,8 +2001,7 @@ public class GameManager : MonoBehaviour
             Directory.CreateDirectory(Path.GetDirectoryName(getFilePath()));
             SaveData();
         }
-        var data = string.Empty;
-        data = File.ReadAllText(getFilePath());
+        var data = File.ReadAllText(getFilePath());
         state = JsonMapper.ToObject<GameState>(data);
         state.LoadAchievementData();
         state.LoadPowers();
@@ -2104,7 +2103,7 @@ public class GameManager : MonoBehaviour
     public void SaveInCloud()
     {
         SaveData();//Primero estara guardado en local.
-        var data = JsonMapper.ToJson(state);
+        JsonMapper.ToJson(state);
     }
 
     public void LoadFromCloud()
