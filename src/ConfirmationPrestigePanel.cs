@@ -82,7 +82,7 @@ public class ConfirmationPrestigePanel : MonoBehaviour {
 		// of 15 above the current level, e.g. level 97 gives 90 + 15 = 105, level 105 gives 120.
 		int nextLevel = 105; // hardcodeado
 		if (GameManager._instance.level >= 90) {
-			nextLevel = (Mathf.FloorToInt(GameManager._instance.level / 15) * 15) + 15;; // hardcodeado
+			nextLevel = (Mathf.FloorToInt(GameManager._instance.level / 15) * 15) + 15; // hardcodeado
 		}
 		relicsProgressText.text = LanguageManager.Instance.GetTextValue("Prestige.NextStageBonusAtLevel") + " " + nextLevel + " (" + GameManager._instance.formatBigNum(GameManager._instance.Prestige_StageCompletionBonusRelics(nextLevel)) + ")";
 

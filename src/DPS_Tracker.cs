@@ -116,7 +116,7 @@ public class TrackHeroDPS : MonoBehaviour
 
         // The first value comes from HeroManager.GetHeroDPS, while later updates read
         // GameManager.heroDamage.
-        text.text = GameManager._instance.formatBigNum (HeroManager.instance.GetHeroDPS()) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>"; ;
+        text.text = GameManager._instance.formatBigNum (HeroManager.instance.GetHeroDPS()) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>";
     }
 
     void instance_BuyNewHero_Event(string HeroKey)
@@ -125,13 +125,13 @@ public class TrackHeroDPS : MonoBehaviour
     }
     void _instance_HeroLevelUp()
     {
-        text.text = GameManager._instance.formatBigNum (GameManager._instance.heroDamage) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>"; ;
+        text.text = GameManager._instance.formatBigNum (GameManager._instance.heroDamage) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>";
     }
 
     public void Update()
     {
         // Rewriting every frame keeps the label current even when no event fires.
-        text.text = GameManager._instance.formatBigNum(GameManager._instance.heroDamage) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>"; ;
+        text.text = GameManager._instance.formatBigNum(GameManager._instance.heroDamage) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>";
 
     }
 }
