@@ -30,7 +30,6 @@ public class TrackAllDamage : MonoBehaviour
     {
         // Bonuses.AllDamage is a multiplier, so 1.25 is shown as "+25 %".
         text.text = "+" + (Bonuses.AllDamage - 1).ToString("P0") + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("Bonuses.AllDamage") + "</color>";
-        return;
     }
 }
 
@@ -55,7 +54,6 @@ public class TrackButtonGetNewArtifact : MonoBehaviour
     void _instance_RelicsChanged()
     {
         UpdateButton();
-        return;
     }
 
     /// <summary>
