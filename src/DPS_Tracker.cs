@@ -227,12 +227,11 @@ public class TrackRewardedOffLineGold : MonoBehaviour
     void Start()
     {
         t = GetComponent<Text>();
-        // This subscribes to GoldChanged, despite the handler's name.
-        GameManager._instance.GoldChanged += _instance_MonsterDeath;
-        _instance_MonsterDeath();
+        GameManager._instance.GoldChanged += _instance_GoldChanged;
+        _instance_GoldChanged();
     }
 
-    void _instance_MonsterDeath()
+    void _instance_GoldChanged()
     {
         t.text = GameManager._instance.formatBigNum(GameManager._instance.pendingGold);
     }
