@@ -398,8 +398,7 @@ public class AnalyticsEventLauncher : MonoBehaviour {
 
 	public static void Tutorial(string step, string name) {
 		// The value sent is the number of tutorials already finished.
-		int temp = TutorialManager.instance.GetNumTutorialsFinished ();
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent ("tutorial:" + step + ":" + name, temp);
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent ("tutorial:" + step + ":" + name, TutorialManager.instance.GetNumTutorialsFinished ());
 
 	}
 
