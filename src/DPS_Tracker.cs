@@ -30,7 +30,6 @@ public class TrackAllDamage : MonoBehaviour
     {
         // Bonuses.AllDamage is a multiplier, so 1.25 is shown as "+25 %".
         text.text = "+" + (Bonuses.AllDamage - 1).ToString("P0") + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("Bonuses.AllDamage") + "</color>";
-        return;
     }
 }
 
@@ -55,7 +54,6 @@ public class TrackButtonGetNewArtifact : MonoBehaviour
     void _instance_RelicsChanged()
     {
         UpdateButton();
-        return;
     }
 
     /// <summary>
@@ -116,7 +114,7 @@ public class TrackHeroDPS : MonoBehaviour
 
         // The first value comes from HeroManager.GetHeroDPS, while later updates read
         // GameManager.heroDamage.
-        text.text = GameManager._instance.formatBigNum (HeroManager.instance.GetHeroDPS()) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>"; ;
+        text.text = GameManager._instance.formatBigNum (HeroManager.instance.GetHeroDPS()) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>";
     }
 
     void instance_BuyNewHero_Event(string HeroKey)
@@ -125,13 +123,13 @@ public class TrackHeroDPS : MonoBehaviour
     }
     void _instance_HeroLevelUp()
     {
-        text.text = GameManager._instance.formatBigNum (GameManager._instance.heroDamage) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>"; ;
+        text.text = GameManager._instance.formatBigNum (GameManager._instance.heroDamage) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>";
     }
 
     public void Update()
     {
         // Rewriting every frame keeps the label current even when no event fires.
-        text.text = GameManager._instance.formatBigNum(GameManager._instance.heroDamage) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>"; ;
+        text.text = GameManager._instance.formatBigNum(GameManager._instance.heroDamage) + "<color=#48505e> " + LanguageManager.Instance.GetTextValue("DPSTracker.heroes") + "</color>";
 
     }
 }
@@ -229,12 +227,11 @@ public class TrackRewardedOffLineGold : MonoBehaviour
     void Start()
     {
         t = GetComponent<Text>();
-        // This subscribes to GoldChanged, despite the handler's name.
-        GameManager._instance.GoldChanged += _instance_MonsterDeath;
-        _instance_MonsterDeath();
+        GameManager._instance.GoldChanged += _instance_GoldChanged;
+        _instance_GoldChanged();
     }
 
-    void _instance_MonsterDeath()
+    void _instance_GoldChanged()
     {
         t.text = GameManager._instance.formatBigNum(GameManager._instance.pendingGold);
     }
