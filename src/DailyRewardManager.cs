@@ -21,8 +21,7 @@ public class DailyRewardManager
             return;
         }
 
-        DateTime dt= gm.state.LastDayPlayed.Date;
-        if (dt.Equals(System.DateTime.Now.Date.AddDays(-1)))
+        if (dtp.Equals(System.DateTime.Now.Date.AddDays(-1)))
         {
             gm.state.daysPlayedStreak++;
             // After a 14-day streak the count goes back to 1, starting a new cycle.
