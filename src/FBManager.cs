@@ -208,7 +208,7 @@ public class FBManager : MonoBehaviour {
 
 		WWWForm wwwForm = new WWWForm ();
 		wwwForm.AddField ("message","My AWESOME stats =D");
-		wwwForm.AddBinaryData ("source", File.ReadAllBytes(Application.persistentDataPath + "/statsShot.png"), "statsshot.png", "multipart/form-data");
+		wwwForm.AddBinaryData ("source", ssBytes, "statsshot.png", "multipart/form-data");
 		ShareStatsConfirmed.SetActive (true);
 	}
 
