@@ -17,7 +17,7 @@ public class ItemBalanceRegister {
     public static void AddOneOf(string ItemId)
     {
         GameState state = GameManager._instance.state;
-        int balance = BalanceOf(ItemId);
+        BalanceOf(ItemId);
 
         state.itemBalance[ItemId]++;
     }
