@@ -40,8 +40,6 @@ public class RatePanel : MonoBehaviour {
 		//disable claim button
 		ClaimButton.interactable = false;
 
-		int Total=5;
-
 		//hide ratestars
 		Star1.gameObject.SetActive(false);
 		Star2.gameObject.SetActive(false);
