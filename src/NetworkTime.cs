@@ -44,9 +44,6 @@ public class NetworkTime
 		var milliseconds = (intPart * 1000) + ((fractPart * 1000) / 0x100000000L);
 		
 		//**UTC** time
-		var networkDateTime = (new DateTime(1900, 1, 1)).AddMilliseconds((long)milliseconds);
-
-		
-		return networkDateTime;
+		return (new DateTime(1900, 1, 1)).AddMilliseconds((long)milliseconds);
 	}
 }
