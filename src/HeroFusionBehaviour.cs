@@ -20,7 +20,7 @@ public class HeroFusionBehaviour : MonoBehaviour {
 	void Start () {
 		skeletonAnimation = GetComponent<Spine.Unity.SkeletonAnimation>();
 		fade = GetComponent<HeroFusionFade>();
-		FusionGlow1_Instance = (GameObject)Instantiate(FusionGlow1,transform.position,transform.rotation);
+		FusionGlow1_Instance = Instantiate(FusionGlow1,transform.position,transform.rotation);
 		FusionGlow1_Instance.transform.parent = this.transform;
 		FusionGlow1_Instance.transform.localPosition = new Vector3(0,4,-1);
 		StartCoroutine(AnimationFusion_Coroutine());
@@ -43,7 +43,7 @@ public class HeroFusionBehaviour : MonoBehaviour {
 			// only once, on success.
 			if(fController.TryChangeState(h1,1))
 			{
-				FusionGlow2_Instance = (GameObject)Instantiate(FusionGlow2,transform.position,transform.rotation);
+				FusionGlow2_Instance = Instantiate(FusionGlow2,transform.position,transform.rotation);
 				FusionGlow2_Instance.transform.parent = this.transform;
 				FusionGlow2_Instance.transform.localPosition = new Vector3(0,4,-1);
 				break;
