@@ -408,8 +408,7 @@ public class HeroManager : MonoBehaviour{
 
         if (CurrentHeroes[HeroKey].alive)
             CurrentHeroes[HeroKey].UnapplyAbilities();
-        GameObject go = CurrentHeroes[HeroKey].gameObject;
-        Destroy(go);
+        Destroy(CurrentHeroes[HeroKey].gameObject);
         CurrentHeroes.Remove(HeroKey);
         HeroPanelManager.instance.RemovePanel(HeroKey);
     }
