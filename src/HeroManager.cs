@@ -202,7 +202,6 @@ public class HeroManager : MonoBehaviour{
         if (GameManager._instance.state.totalFusions == 10){
             Social.ReportProgress("ACHIEVEMENT_ID_FUSIONS", 100.0, (bool success) =>
             {
-                return;
             });
         }
         GameManager._instance.state.totalFusions++;
@@ -313,7 +312,6 @@ public class HeroManager : MonoBehaviour{
             if (HeroKey == "Hestra")
                 Social.ReportProgress("ACHIEVEMENT_ID_DIVERSE_MAGE", 100, (bool success) =>
             {
-                return;
             });
             HeroPanelManager.instance.NewHeroBought(HeroesByKey[HeroKey].heroPosition);
         }
