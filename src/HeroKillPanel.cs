@@ -47,7 +47,6 @@ public class HeroKillPanel : MonoBehaviour {
 
 		heroImage.sprite = h.HeroNormalFaceImage;
 		deathDescription.text = "<color=#21252C>" + h.HeroName + "</color>" + LanguageManager.Instance.GetTextValue("DeathHero.KilledBy") + "<color=#21252CFF>" + GameManager._instance.lastHeroAssasin + "</color>";
-		var abilities = h.GetAllAbilitiesEffect();
 	
 		abilitiesLostText.text = InfoAbilities_All(h);
 		revivalDate = h.resurrectionTime;
