@@ -418,10 +418,8 @@ public class Hero : MonoBehaviour {
 
 		// AbilityHeroBonusDPS and Bonuses.AllDamage add together as one multiplier. If both are
 		// zero, DPS is zero whatever the level.
-		double dps = finalValue*(AbilityHeroBonusDPS + Bonuses.AllDamage)*
+		return finalValue*(AbilityHeroBonusDPS + Bonuses.AllDamage)*
 		 (GameManager._instance.PWBattleCry.active ?  1 + GameManager._instance.PWBattleCry.damageMultiplier : 1);
-
-		return dps;
 
 	}
 
