@@ -622,8 +622,8 @@ public class Hero : MonoBehaviour {
     {
         GetComponent<MeshRenderer> ().enabled = alive;
 		grave.SetActive(!alive);
-		SkeletonAnimation skeletonAnimation = grave.GetComponent<SkeletonAnimation> ();
-        skeletonAnimation.timeScale = UnityEngine.Random.Range(0.9f, 1.1f);
+		SkeletonAnimation graveAnimation = grave.GetComponent<SkeletonAnimation> ();
+        graveAnimation.timeScale = UnityEngine.Random.Range(0.9f, 1.1f);
     }
     public DateTime GetResurrectionTimeKillNow()
     {
