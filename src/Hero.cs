@@ -405,14 +405,14 @@ public class Hero : MonoBehaviour {
 
 		// Discount shrinks DPS per level and per slot in the roster. With heroPosition 3, a
 		// discount of 0.01 and an increase cap of 5, the second factor is (1-0.03)^3.
-		double numerator = Math.Pow(RemoteParameters.GetInstance().HeroLevelDamageDiscount,lvl-1) *
+		double discount = Math.Pow(RemoteParameters.GetInstance().HeroLevelDamageDiscount,lvl-1) *
 			Math.Pow(1.0-(RemoteParameters.GetInstance().HeroDamageDiscount*Math.Min(heroPosition,RemoteParameters.GetInstance().HeroDamageDiscountIncrease)),heroPosition);
 
 		// Cost of levels 0..lvl-1 as a geometric sum (base*(m^lvl-1)/(m-1)) times the level and
 		// position discounts and the damage scale. With m = 1.07 and lvl = 1 the sum is just the
 		// level-0 cost. A HeroCostMultiplier of exactly 1 divides by zero.
 		double finalValue = (GetBaseUpgradeCost(lvl-1)*(Math.Pow(RemoteParameters.GetInstance().HeroCostMultiplier,lvl)-1)/(RemoteParameters.GetInstance().HeroCostMultiplier-1))
-			* numerator * RemoteParameters.GetInstance().HeroDamageDeScale;
+			* discount * RemoteParameters.GetInstance().HeroDamageDeScale;
 
 		finalValue += inheritedDamage;
 
