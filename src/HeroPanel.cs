@@ -78,14 +78,12 @@ public class HeroPanel : MonoBehaviour {
         // This first lookup is replaced a few lines down by the owned instance when one exists.
         heroReference = HeroManager.instance.HeroesByKey[KeyHeroIDPanel];
         
-        Hero temp;
         if (HeroManager.instance.CurrentHeroes.ContainsKey(KeyHeroIDPanel))
-            temp = HeroManager.instance.CurrentHeroes[KeyHeroIDPanel];
+            heroReference = HeroManager.instance.CurrentHeroes[KeyHeroIDPanel];
         else
-            temp = HeroManager.instance.HeroesByKey[KeyHeroIDPanel];
+            heroReference = HeroManager.instance.HeroesByKey[KeyHeroIDPanel];
         
         HeroReviveButton.onClick.AddListener(() => this.ShowReviveConfirmation());
-        heroReference = temp;
         heroReference.LevelChanged += UpdateInfo;
         HeroManager.instance.UpdateAllHeroPanels += UpdateInfo;
         // Runs before the first ability slot is set up below, and RefreshAbilitiesImages then
@@ -126,13 +124,11 @@ public class HeroPanel : MonoBehaviour {
         if (heroReference != null)
             heroReference.LevelChanged -= UpdateInfo;
 
-        Hero temp;
         if (HeroManager.instance.CurrentHeroes.ContainsKey(KeyHeroIDPanel))
-            temp = HeroManager.instance.CurrentHeroes[KeyHeroIDPanel];
+            heroReference = HeroManager.instance.CurrentHeroes[KeyHeroIDPanel];
         else
-            temp = HeroManager.instance.HeroesByKey[KeyHeroIDPanel];
+            heroReference = HeroManager.instance.HeroesByKey[KeyHeroIDPanel];
         
-        heroReference = temp;
         heroReference.LevelChanged += UpdateInfo;
         UpdateInfo();
     }
@@ -156,13 +152,11 @@ public class HeroPanel : MonoBehaviour {
             // the old object.
             heroReference.LevelChanged -= UpdateInfo;
 
-            Hero temp;
             if (HeroManager.instance.CurrentHeroes.ContainsKey(KeyHeroIDPanel))
-                temp = HeroManager.instance.CurrentHeroes[KeyHeroIDPanel];
+                heroReference = HeroManager.instance.CurrentHeroes[KeyHeroIDPanel];
             else
-                temp = HeroManager.instance.HeroesByKey[KeyHeroIDPanel];
+                heroReference = HeroManager.instance.HeroesByKey[KeyHeroIDPanel];
             
-            heroReference = temp;
             heroReference.LevelChanged += UpdateInfo;
         }
         // Only reached when heroReference was null on entry, because the branch above always
