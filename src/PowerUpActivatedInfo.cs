@@ -28,7 +28,7 @@ public class PowerUpActivatedInfo : MonoBehaviour {
         ActivateAnimation();
 	}
 
-    void awx()
+    void RemoveFromManager()
     {
         PowerUpActivatedMessageManager.instance.RemoveMessage(this);
     }
