@@ -81,12 +81,12 @@ public class PowerSuperHit : MonoBehaviour
     public void StartPowerAnimation()
     {
         // Effects are parented beside the player character so they share its space.
-        GameObject rayos1y2 = Instantiate(Rayos1y2) as GameObject;
+        GameObject rayos1y2 = Instantiate(Rayos1y2);
         rayos1y2.transform.parent = gManager.PJ.transform.parent;
         PW1Rayos1y2 scriptRayos = rayos1y2.gameObject.GetComponent<PW1Rayos1y2>();
         scriptRayos.Fade = Fade;
         scriptRayos.yami = gManager.PJ;
-        GameObject viento = Instantiate(Viento) as GameObject;
+        GameObject viento = Instantiate(Viento);
         viento.transform.parent = gManager.PJ.transform.parent;
 
         // Starts the character's attack animation, which is expected to lead to

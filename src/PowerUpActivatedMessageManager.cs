@@ -33,7 +33,7 @@ public class PowerUpActivatedMessageManager : MonoBehaviour {
 
     public PowerUpActivatedInfo AddMessage(string message, float Time, Sprite PWIcon = null, Sprite FirstIcon = null, bool ShowTime = true)
     {
-        PowerUpActivatedInfo go = Instantiate(_prefab) as PowerUpActivatedInfo;
+        PowerUpActivatedInfo go = Instantiate(_prefab);
 
         // The notice is reparented with the default worldPositionStays, then scale and position
         // are reset so the prefab's world transform is not kept.

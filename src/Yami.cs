@@ -100,7 +100,7 @@ public class Yami : MonoBehaviour {
 
                 // Each halo is parented to the character, centred on it, and removed after one
                 // second.
-                GameObject halo = Instantiate(halo1, Vector2.up * 0.3f, transform.rotation) as GameObject;
+                GameObject halo = Instantiate(halo1, Vector2.up * 0.3f, transform.rotation);
                 halo.transform.parent = transform;
                 halo.transform.localPosition = Vector2.zero;
                 halo.SetActive(true);
@@ -112,7 +112,7 @@ public class Yami : MonoBehaviour {
                 skeletonAnimation.state.SetAnimation(0, "ATAQUE2", true);
                 skeletonAnimation.state.AddAnimation(0, "IDLE", true, 0.0f);
 
-                halo = Instantiate(halo2, Vector2.up * 0.3f, transform.rotation) as GameObject;
+                halo = Instantiate(halo2, Vector2.up * 0.3f, transform.rotation);
                 halo.transform.parent = transform;
                 halo.transform.localPosition = Vector2.zero;
                 halo.SetActive(true);
@@ -125,7 +125,7 @@ public class Yami : MonoBehaviour {
                 skeletonAnimation.state.SetAnimation(0, "ATAQUE3", true);
                 skeletonAnimation.state.AddAnimation(0, "IDLE", true, 0.0f);
 
-                halo = Instantiate(halo3, Vector2.up * 0.3f, transform.rotation) as GameObject;
+                halo = Instantiate(halo3, Vector2.up * 0.3f, transform.rotation);
                 halo.transform.parent = transform;
                 halo.transform.localPosition = Vector2.zero;
                 halo.SetActive(true);
@@ -138,7 +138,7 @@ public class Yami : MonoBehaviour {
                 skeletonAnimation.state.SetAnimation(0, "ATAQUE4", true);
                 skeletonAnimation.state.AddAnimation(0, "IDLE", true, 0.0f);
 
-                halo = Instantiate(halo4, Vector2.up * 0.3f, transform.rotation) as GameObject;
+                halo = Instantiate(halo4, Vector2.up * 0.3f, transform.rotation);
                 halo.transform.parent = transform;
                 halo.transform.localPosition = Vector2.zero;
                 halo.SetActive(true);
@@ -152,7 +152,7 @@ public class Yami : MonoBehaviour {
                 skeletonAnimation.state.SetAnimation(0, "ATAQUE5", true);
                 skeletonAnimation.state.AddAnimation(0, "IDLE", true, 0.0f);
 
-                halo = Instantiate(halo5, Vector2.up * 0.3f, transform.rotation) as GameObject;
+                halo = Instantiate(halo5, Vector2.up * 0.3f, transform.rotation);
                 halo.transform.parent = transform;
                 halo.transform.localPosition = Vector2.zero;
                 halo.SetActive(true);
@@ -224,7 +224,7 @@ public class Yami : MonoBehaviour {
     /// Spawns particles as a child at the character's centre with unit local scale.
     /// </summary>
     internal void LevelUp() {
-        GameObject go = Instantiate(LevelUpParticles) as GameObject;
+        GameObject go = Instantiate(LevelUpParticles);
         go.transform.parent = transform;
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = Vector3.one;

@@ -38,7 +38,7 @@ public class YamiTest : MonoBehaviour {
 
                 // Halos spawn at the world origin and are not parented, unlike the main character
                 // version.
-                GameObject halo = Instantiate(halo1, new Vector3(0f, 0f, 0f), transform.rotation) as GameObject;
+                GameObject halo = Instantiate(halo1, new Vector3(0f, 0f, 0f), transform.rotation);
                 halo.SetActive(true);
                 Destroy(halo, 1.0f);
 
@@ -48,7 +48,7 @@ public class YamiTest : MonoBehaviour {
                 skeletonAnimation.state.SetAnimation(0, "ATAQUE2", true);
                 skeletonAnimation.state.AddAnimation(0, "IDLE", true, 0.0f);
 
-                halo = Instantiate(halo2, new Vector3(0f, 0f, 0f), transform.rotation) as GameObject;
+                halo = Instantiate(halo2, new Vector3(0f, 0f, 0f), transform.rotation);
                 halo.SetActive(true);
 
                 Destroy(halo, 1.0f);
@@ -59,7 +59,7 @@ public class YamiTest : MonoBehaviour {
                 skeletonAnimation.state.SetAnimation(0, "ATAQUE3", true);
                 skeletonAnimation.state.AddAnimation(0, "IDLE", true, 0.0f);
 
-                halo = Instantiate(halo3, new Vector3(0f, 0f, 0f), transform.rotation) as GameObject;
+                halo = Instantiate(halo3, new Vector3(0f, 0f, 0f), transform.rotation);
                 halo.SetActive(true);
 
                 Destroy(halo, 1.0f);
@@ -70,7 +70,7 @@ public class YamiTest : MonoBehaviour {
                 skeletonAnimation.state.SetAnimation(0, "ATAQUE4", true);
                 skeletonAnimation.state.AddAnimation(0, "IDLE", true, 0.0f);
 
-                halo = Instantiate(halo4, new Vector3(0f, 0f, 0f), transform.rotation) as GameObject;
+                halo = Instantiate(halo4, new Vector3(0f, 0f, 0f), transform.rotation);
                 halo.SetActive(true);
 
                 Destroy(halo, 1.0f);
@@ -81,7 +81,7 @@ public class YamiTest : MonoBehaviour {
                 skeletonAnimation.state.SetAnimation(0, "ATAQUE5", true);
                 skeletonAnimation.state.AddAnimation(0, "IDLE", true, 0.0f);
 
-                halo = Instantiate(halo5, new Vector3(0f, 0f, 0f), transform.rotation) as GameObject;
+                halo = Instantiate(halo5, new Vector3(0f, 0f, 0f), transform.rotation);
                 halo.SetActive(true);
 
                 Destroy(halo, 1.0f);
