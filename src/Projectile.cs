@@ -101,7 +101,7 @@ public class Projectile : MonoBehaviour
 
     }
 
-    void aqv()
+    void ResetToStartPoint()
     {
         this.gameObject.SetActive(false);
         this.transform.position = StartPoint.position;
