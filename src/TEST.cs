@@ -8,11 +8,11 @@ public class TEST : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		c = this.GetComponent<Canvas>();
-		// Started by name, so StopCoroutine("cou") can end it.
-		StartCoroutine("cou");
+		// Started by name, so StopCoroutine("ToggleCanvas") can end it.
+		StartCoroutine("ToggleCanvas");
 	}
 
-	private IEnumerator cou(){
+	private IEnumerator ToggleCanvas(){
 		while (true) {
 			// Toggles this object's Canvas every 7 seconds for as long as the object is active.
 			yield return new WaitForSeconds (7);
