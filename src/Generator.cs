@@ -37,7 +37,7 @@ public class Generator : MonoBehaviour {
 			pos.y += Random.Range(-height/2,height/2);
 			// The int overload excludes its upper bound, so every index can be picked; an empty
 			// list throws.
-			e = Instantiate(elements[Random.Range(0,(elements.Count))],pos,transform.rotation) as GameObject;
+			e = Instantiate(elements[Random.Range(0,(elements.Count))],pos,transform.rotation);
 			e.transform.parent = transform;
 			ElementGenerated el = e.GetComponent<ElementGenerated>();
 			// Set right after Instantiate, before the element's Start reads EndPoint.

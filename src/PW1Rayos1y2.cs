@@ -50,7 +50,7 @@ public class PW1Rayos1y2 : MonoBehaviour {
 	}
 	
 	public void InstantiateThander(){
-		((GameObject)Instantiate(thander)).transform.parent=this.transform.parent;
+		Instantiate(thander).transform.parent=this.transform.parent;
 		yami.AnimationStartIdle ();
 		GameManager._instance.PWSuperHit.FinishPowerAnimation ();
 		// The short delay lets this frame finish before the object is removed.
