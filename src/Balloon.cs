@@ -86,7 +86,7 @@ public class Balloon : MonoBehaviour
         {
             // A fixed z of -2.3 puts the box in front along the depth axis. The claimed flag makes
             // sure a single balloon drops only one box.
-            GameObject box = Instantiate(boxPrefab, new Vector3(transform.position.x, transform.position.y, -2.3f), transform.rotation);
+            Instantiate(boxPrefab, new Vector3(transform.position.x, transform.position.y, -2.3f), transform.rotation);
             claimed = true;
         }
     }

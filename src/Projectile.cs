@@ -96,7 +96,7 @@ public class Projectile : MonoBehaviour
             {
                 launched = true;
             }
-            var newExplotion = (GameObject)Instantiate(explosionEffect, position, transform.rotation);
+            Instantiate(explosionEffect, position, transform.rotation);
         }
 
     }
