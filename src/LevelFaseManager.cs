@@ -328,10 +328,10 @@ public class LevelFaseManager : MonoBehaviour {
     /// </summary>
     private void DisableSkeletonRecursive(Transform t)
     {
-        var sAndamim = t.gameObject.GetComponent<Spine.Unity.SkeletonAnimation>();
-        if (sAndamim != null)
+        var skeletonAnimation = t.gameObject.GetComponent<Spine.Unity.SkeletonAnimation>();
+        if (skeletonAnimation != null)
         {
-            sAndamim.enabled = false;
+            skeletonAnimation.enabled = false;
         }
 
         for (int i = 0; i < t.childCount; i++)
@@ -342,10 +342,10 @@ public class LevelFaseManager : MonoBehaviour {
 
     private void EnableSkeletonRecursive(Transform t)
     {
-        var sAndamim = t.gameObject.GetComponent<Spine.Unity.SkeletonAnimation>();
-        if (sAndamim != null)
+        var skeletonAnimation = t.gameObject.GetComponent<Spine.Unity.SkeletonAnimation>();
+        if (skeletonAnimation != null)
         {
-            sAndamim.enabled = true;
+            skeletonAnimation.enabled = true;
         }
 
         for (int i = 0; i < t.childCount; i++)
