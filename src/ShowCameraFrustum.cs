@@ -11,8 +11,7 @@ public class ShowCameraFrustum : MonoBehaviour {
 	     // next line throws.
 	     Type T = Type.GetType("UnityEditor.GameView,UnityEditor");
 	     MethodInfo GetSizeOfMainGameView = T.GetMethod("GetSizeOfMainGameView",System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-	     System.Object Res = GetSizeOfMainGameView.Invoke(null,null);
-	     return (Vector2)Res;
+	     return (Vector2)GetSizeOfMainGameView.Invoke(null,null);
 	}
 
 	/// <summary>
