@@ -6,7 +6,7 @@ public class DeactiveByTime : MonoBehaviour {
     /// The object hides itself this many seconds after its last Activate.
     /// </summary>
     public float secondsToDeactivate;
-    float lastDeactivate;
+    float lastActivate;
 
 	// Use this for initialization
 	void Start ()
@@ -18,7 +18,7 @@ public class DeactiveByTime : MonoBehaviour {
 	void Update () 
     {
         // Uses scaled time, so a zero time scale holds the object visible.
-        if (secondsToDeactivate + lastDeactivate < Time.time)
+        if (secondsToDeactivate + lastActivate < Time.time)
             Deactivate();
 	}
 
@@ -29,7 +29,7 @@ public class DeactiveByTime : MonoBehaviour {
 
     public void Activate()
     {
-        lastDeactivate = Time.time;
+        lastActivate = Time.time;
         this.gameObject.SetActive(true);
     }
 }
