@@ -9,7 +9,7 @@ public class Separation : MonoBehaviour {
 	public bool inverse;
 	public Vector2 RandomTimeMove = new Vector2(2,4);
 	private float ammount = 0;
-	private float ammountColor = 0;
+	private float distanceToCamera = 0;
 	private Vector3 baseTrans;
 	private SpriteRenderer SRenderer;
 	public bool usingSpine;
@@ -59,7 +59,7 @@ public class Separation : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		ammount = Mathf.Abs(this.transform.position.z - cam.position.z);
-		ammountColor = ammount;
+		distanceToCamera = ammount;
 		// Negative when the object is closer than Desplazamiento. At distance 5 with 8 it is -3,
 		// pushing z 3 units away from base.
 		ammount -= Desplazamiento;
@@ -70,11 +70,11 @@ public class Separation : MonoBehaviour {
 		if (!usingSpine)
 		{
 			// The distance before the Desplazamiento offset, so farther objects draw behind.
-			SRenderer.sortingOrder = -(int)(ammountColor*100);
+			SRenderer.sortingOrder = -(int)(distanceToCamera*100);
 		}
 		else
 		{
-			skanim.GetComponent<Renderer>().sortingOrder = -(int)(ammountColor*100);
+			skanim.GetComponent<Renderer>().sortingOrder = -(int)(distanceToCamera*100);
 		}
 		
 	}
