@@ -96,12 +96,12 @@ public class Projectile : MonoBehaviour
             {
                 launched = true;
             }
-            var newExplotion = (GameObject)Instantiate(explosionEffect, position, transform.rotation);
+            Instantiate(explosionEffect, position, transform.rotation);
         }
 
     }
 
-    void aqv()
+    void ResetToStartPoint()
     {
         this.gameObject.SetActive(false);
         this.transform.position = StartPoint.position;
