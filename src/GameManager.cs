@@ -2103,7 +2103,7 @@ public class GameManager : MonoBehaviour
     public void SaveInCloud()
     {
         SaveData();//Primero estara guardado en local.
-        JsonMapper.ToJson(state);
+        var data = JsonMapper.ToJson(state);
     }
 
     public void LoadFromCloud()
